@@ -1,0 +1,7 @@
+public enum PrincessSkillSlotState
+{
+	None,
+	Enable,
+	UseSkill,
+	CoolTime
+}

@@ -1,0 +1,5 @@
+public enum RuneSortingType
+{
+	HighLevel,
+	LowLevel
+}

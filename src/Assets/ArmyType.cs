@@ -1,0 +1,10 @@
+public enum ArmyType
+{
+	Knight,
+	Archer,
+	Magician,
+	Healer,
+	Princess,
+	Pet,
+	Kimyongsa,
+}

@@ -1,0 +1,8 @@
+public enum ArrowArrivePosType
+{
+	Fixed,
+	TargetPos,
+	AllyCenter,
+	EnemyCenter,
+	EnemyEnd,
+}

@@ -1,0 +1,6 @@
+public enum DropItemType
+{
+	GOLD,
+	ITEM,
+	FARM
+}

@@ -1,0 +1,5 @@
+public enum GCCollectionType
+{
+	GLOBAL = 1,
+	FRIENDS = 0
+}

@@ -1,0 +1,7 @@
+public enum HeronState
+{
+	None,
+	Idle,
+	Battle,
+	Die,
+}

@@ -1,0 +1,8 @@
+public interface IReuseCellData
+{
+	int Index
+	{
+		get;
+		set;
+	}
+}

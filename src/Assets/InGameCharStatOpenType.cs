@@ -1,0 +1,5 @@
+public enum InGameCharStatOpenType
+{
+	Stage,
+	ResultWindow,
+}

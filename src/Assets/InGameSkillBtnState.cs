@@ -1,0 +1,7 @@
+public enum InGameSkillBtnState
+{
+	NONE,
+	RESTORE,
+	RESTORECOMPLETE,
+	ENABLE
+}

@@ -1,0 +1,8 @@
+public enum InGameSkillType
+{
+	NONE,
+	ICE,
+	FIREBALL,
+	RETREAT,
+	MYUNIT
+}

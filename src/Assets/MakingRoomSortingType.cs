@@ -1,0 +1,7 @@
+public enum MakingRoomSortingType
+{
+	SummonStone,
+	PrincessCustom,
+	Artifact,
+	ETC
+}

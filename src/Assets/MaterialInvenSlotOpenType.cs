@@ -1,0 +1,12 @@
+public enum MaterialInvenSlotOpenType
+{
+	Inven,
+	SeedList,
+	SelectedSeedSlot,
+	Sell,
+	RefineResult,
+	RuneCreate,
+	InvenWeapon,
+	InvenRune,
+	InvenChar,
+}

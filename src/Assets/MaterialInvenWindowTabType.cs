@@ -1,0 +1,9 @@
+public enum MaterialInvenWindowTabType
+{
+	MIT,
+	ITEM,
+	WEAPON,
+	RUNE,
+	CHARPIECE,
+	SEED
+}

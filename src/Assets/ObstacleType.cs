@@ -1,0 +1,6 @@
+public enum ObstacleType
+{
+	DynamicObstacle,
+	StaticObstacle,
+	BothObstacle,
+}

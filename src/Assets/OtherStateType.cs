@@ -1,0 +1,8 @@
+public enum OtherStateType
+{
+	Poisoning,
+	haste,
+	Slow,
+	God,
+	BreakShild
+}

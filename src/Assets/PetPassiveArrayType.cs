@@ -1,0 +1,19 @@
+public enum PetPassiveArrayType
+{
+	GoldDropPercentUp,
+	ItemDropPercentUP,
+	AddHPPercent,
+	AddMPPercent,
+	CriticalDefenceCnt,
+	AttackDamagePercentUp,
+	SuckbloodPercent,
+	DamageReturnPercent,
+	CriticalPercentUp,
+	InchantStoneDropPercentUp,
+	AddATK_Normal,
+	AddATK_TestTower,
+	AddATK_Azit,
+	AddATK_InfinityDungeon,
+	AddATK_Logbridge,
+	AddATK_PvP
+}

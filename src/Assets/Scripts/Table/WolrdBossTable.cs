@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class WorldBossTable {
+
+    public int m_Index;
+    public int m_RewardJewel;
+    public long m_MaxHP;
+    public int m_BossIndex;
+}

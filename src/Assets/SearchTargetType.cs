@@ -1,0 +1,8 @@
+public enum SearchTargetType
+{
+	None = -1,
+	Near,
+	WeekEnemy,
+	StrongEnemy,
+	WeekAlly
+}

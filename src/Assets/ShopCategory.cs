@@ -1,0 +1,7 @@
+public enum ShopCategory
+{
+	Item,
+	Ruby,
+	Gold,
+	Money
+}

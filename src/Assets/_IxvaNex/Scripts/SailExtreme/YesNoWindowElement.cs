@@ -1,0 +1,7 @@
+using UnityEngine;
+
+class YesNoWindowElement
+{
+	public GameMessageType WindowType;
+	public string exp;
+}

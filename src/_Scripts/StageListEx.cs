@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class StageListExSlotEnemyIndex
+{
+	public int m_MonsterIndex;
+}

@@ -1,0 +1,6 @@
+public enum ArrowState
+{
+	None,
+	Move,
+	Arrive
+}

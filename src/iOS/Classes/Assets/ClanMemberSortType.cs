@@ -1,0 +1,8 @@
+public enum ClanMemberSortType
+{
+	ClanPoint,
+	AzitPoint,
+	ServerPoint,
+	GuildBossPoint,
+	RubyDungeonPoint
+}

@@ -1,0 +1,10 @@
+public enum CollectionWindowOpenType
+{
+	None = -1,
+	Hero,
+	Equip,
+	Weapon,
+	Pet,
+	Rune,
+	Trophy
+}

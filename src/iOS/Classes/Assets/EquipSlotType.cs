@@ -1,0 +1,6 @@
+public enum EquipSlotType
+{
+	SWORD,
+	SHIELD,
+	ACCESSORY
+}

@@ -1,0 +1,7 @@
+public enum FriendType
+{
+	Friend,
+	RequestFriend,
+	ClanMember,
+	ClanWantJoinUser
+}

@@ -1,0 +1,5 @@
+public enum GuildShopCategory
+{
+	Item,
+	Weapon
+}

@@ -1,0 +1,9 @@
+public enum INNWindowManagerElementFilterType
+{
+	All,
+	Water,
+	Fire,
+	Wind,
+	Light,
+	Dark
+}

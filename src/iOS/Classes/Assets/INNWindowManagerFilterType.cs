@@ -1,0 +1,8 @@
+public enum INNWindowManagerFilterType
+{
+	All,
+	Knight,
+	Archer,
+	Magician,
+	Healer
+}

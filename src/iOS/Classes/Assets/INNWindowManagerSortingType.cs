@@ -1,0 +1,6 @@
+public enum INNWindowManagerSortingType
+{
+	Level,
+	Grade,
+	Multiple
+}

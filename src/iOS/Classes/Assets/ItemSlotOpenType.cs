@@ -1,0 +1,6 @@
+public enum ItemSlotOpenType
+{
+	StageList = 0,
+	MakingPopUp = 1,
+	StageResult = 2
+}
