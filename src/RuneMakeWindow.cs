@@ -4,8 +4,6 @@ using System.Collections;
 using System.Collections.Generic;
 using CodeStage.AntiCheat.ObscuredTypes;
 
-public enum RuneSortingType { HighLevel, LowLevel }
-
 public class RuneMakeWindow : MonoBehaviour
 {
     private bool m_InitGUI = false;

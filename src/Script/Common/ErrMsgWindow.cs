@@ -75,7 +75,7 @@ public class ArtifactState
 		}
 		
 		// 세트테이블을 돌리자
-		for (int i = (int)ArmyType.Sword; i < (int)ArmyType.Princess; i++)
+		for (int i = (int)ArmyType.Knight; i < (int)ArmyType.Princess; i++)
 		{
 			for (int j = (int)QualityGarde.N; j < (int)QualityGarde.Max; j++)
 			{

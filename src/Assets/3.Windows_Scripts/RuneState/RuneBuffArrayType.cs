@@ -1,5 +1,6 @@
 public enum RuneBuffArrayType
 {
+	Non = -1,
 	MPCapacity,
 	SkillCoolTime,
 	CriticalPercentUp,

@@ -133,7 +133,7 @@ public class BattleMPManager : MonoBehaviour
                                 //////////////////////////////////////////////////////////////////////////
                                 // 마나 최대량 증가.
                                 //////////////////////////////////////////////////////////////////////////
-                                case RuneBuffArrayType.MPAdd:
+                                case RuneBuffArrayType.MPCapacity:
                                     {
                                         m_MaxMP[j] += (m_DefaultMP[j] / (float)TablePACKAGE.BT_MAX_SLOT_COUNT) * pRuneT.RuneEffectsValue;
                                         m_CurMP[j] += (m_DefaultMP[j] / (float)TablePACKAGE.BT_MAX_SLOT_COUNT) * pRuneT.RuneEffectsValue;
@@ -168,7 +168,7 @@ public class BattleMPManager : MonoBehaviour
                                 //////////////////////////////////////////////////////////////////////////
                                 // 마나 최대량 증가.
                                 //////////////////////////////////////////////////////////////////////////
-                                case RuneBuffArrayType.MPAdd:
+                                case RuneBuffArrayType.MPCapacity:
                                     {
                                         m_MaxMP[TablePACKAGE.BT_ENEMY_MP_START + j] += (m_DefaultMP[TablePACKAGE.BT_ENEMY_MP_START + j] / (float)TablePACKAGE.BT_MAX_SLOT_COUNT) * pRuneT.RuneEffectsValue;
                                         m_CurMP[TablePACKAGE.BT_ENEMY_MP_START + j] += (m_DefaultMP[TablePACKAGE.BT_ENEMY_MP_START + j] / (float)TablePACKAGE.BT_MAX_SLOT_COUNT) * pRuneT.RuneEffectsValue;

@@ -233,7 +233,7 @@ public class CharCardInfoSlot : MonoBehaviour {
 			case (int)ArmyType.Archer:
 				m_ArmyTypeIcon.spriteName = "card_job_archer";
 				break;
-			case (int)ArmyType.Wizard:
+			case (int)ArmyType.Magician:
 				m_ArmyTypeIcon.spriteName = "card_job_wizard";
 				break;
 			case (int)ArmyType.Healer:

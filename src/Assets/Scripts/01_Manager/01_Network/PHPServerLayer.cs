@@ -1040,7 +1040,7 @@ public class PHPServerLayer : MonoBehaviour
 					{
 						Main.m_FriendManager.AddFriend(pFriendData);
 					}
-					else if(iFriendType == (int)(FriendType.OtherFriend))
+					else if(iFriendType == (int)(FriendType.RequestFriend))
 					{
 						Main.m_OtherFriendManager.AddOtherFriend(pFriendData);
 					}
@@ -1048,7 +1048,7 @@ public class PHPServerLayer : MonoBehaviour
 					{
 						Main.m_Clan_Member_Window.AddMemberInfo(pFriendData);
 					}
-					else if (iFriendType == (int)(FriendType.ClanWantJoinMember))
+					else if (iFriendType == (int)(FriendType.ClanWantJoinUser))
 					{
 						Main.m_Clan_ClanMaster_Window.AddWantJoinUserInfo(pFriendData);
 					}
@@ -1060,7 +1060,7 @@ public class PHPServerLayer : MonoBehaviour
 					Main.m_FriendListWindow.UpdateWindow();
 					Main.m_RaidFriendListWindow.UpdateWindow();
 				}
-				else if (iFriendType == (int)(FriendType.OtherFriend))
+				else if (iFriendType == (int)(FriendType.RequestFriend))
 				{
 					Main.m_OtherFriendListWindow.UpdateWindow();
 				}
@@ -1068,7 +1068,7 @@ public class PHPServerLayer : MonoBehaviour
 				{
 					Main.m_Clan_Member_Window.UpdateWindow();
 				}
-				else if (iFriendType == (int)(FriendType.ClanWantJoinMember))
+				else if (iFriendType == (int)(FriendType.ClanWantJoinUser))
 				{
 					Main.m_Clan_ClanMaster_Window.UpdateWindow();
 				}

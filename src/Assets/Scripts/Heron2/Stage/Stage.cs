@@ -11,7 +11,7 @@ public class Stage : MonoBehaviour
 {
     private int m_iUnloadUnusedAssetsCnt = 0;
     public StageStateTable m_CurSST = null;
-	public GAMEROOMSTATE m_RoomState = GAMEROOMSTATE.Undefined;
+	public GAMEROOMSTATE m_RoomState = GAMEROOMSTATE.NONE;
 
 	
 	public Heron m_EndLineBossHeron = null;

@@ -1,17 +1,5 @@
 using UnityEngine;
 
-public class CharNoticeData
-{
-    public int m_ID;
-    public string m_UserID;
-    public string m_UserNickName;
-    public int m_BattleRating;
-    public long m_CreateTime;
-    public string m_Message;
-    public int m_likeCnt;
-    public int m_ServerIndex;
-}
-
 public class CharNoticeLine : UIReuseScrollViewCell
 {
     [HideInInspector]
