@@ -1,3 +1,7 @@
+public class CEvent
+{
+}
+
 public delegate void DataEventHandlerFunction(CEvent e);
 public enum DeckIndexType
 {

@@ -1,0 +1,4 @@
+public enum ObscuredAchievementType
+{
+	GuildChallengeCnt = 5,
+}

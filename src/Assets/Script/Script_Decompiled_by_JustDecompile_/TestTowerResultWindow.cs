@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class TestTowerResultWindow : MonoBehaviour
+{
+	public void OpenWindow(TestTowerBossData _TestTowerBossData) { throw new System.NotImplementedException("SKELETON"); }
+}

@@ -1,0 +1,5 @@
+using UnityEngine;
+
+public class Arena_Lock : MonoBehaviour
+{
+}

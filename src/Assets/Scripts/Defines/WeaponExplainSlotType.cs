@@ -1,0 +1,5 @@
+public enum WeaponExplainSlotType
+{
+	Setting,
+	SettingList,
+}

@@ -1,0 +1,5 @@
+public enum EAzitBattleState
+{
+	None,
+	Reg,
+}

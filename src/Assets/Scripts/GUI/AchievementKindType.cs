@@ -1,0 +1,5 @@
+public enum AchievementKindType
+{
+	Make_Dress = 21,
+	Make_Equip = 22,
+}

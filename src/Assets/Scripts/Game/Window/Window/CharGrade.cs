@@ -1,0 +1,5 @@
+public enum CharGrade
+{
+	C = 3,
+	I = 9,
+}

@@ -1,0 +1,20 @@
+public enum StageType
+{
+	Normal,
+	Raid,
+	PVP,
+	LogBridge,
+	AvgDPSBattle,
+	DayDungeon,
+	GuildBoss,
+	InfinityDungeon,
+	Azit,
+	TestAzit,
+	PrivateAzit,
+	ServerBattle,
+	Server5WinBattle,
+	TestTower,
+	MaxDPSBattle,
+	RubyDungeon,
+	WorldBoss,
+}

@@ -1,0 +1,5 @@
+public enum ENABLE_STATE
+{
+	DISABLE,
+	ENABLE,
+}

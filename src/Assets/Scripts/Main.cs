@@ -1,0 +1,447 @@
+using UnityEngine;
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+
+/// <summary>
+/// The start: the scene's one object. Creates every manager and window, reads the settings, builds the GUI and starts the lobby.
+/// </summary>
+public class Main : MonoBehaviour
+{
+	public static AchievementListWindow	m_AchievementListWindow;
+	public static AntiMacroWindow	m_AntiMacroWindow;
+	public static ArenaWindow	m_ArenaWindow;
+	public static ArrowManager	m_ArrowManager;
+	public static AutoWindow	m_AutoWindow;
+	public static AvgDPSBattleResultWindow	m_AvgDPSBattleResultWindow;
+	public static AvgDPSBattleWindow	m_AvgDPSBattleWindow;
+	public static AzitInfoWindow	m_AzitInfoWindow;
+	public static AzitMapWindow	m_AzitMapWindow;
+	public static AzitResultWindow	m_AzitResultWindow;
+	public static BattleManager	m_BattleManager;
+	public static BattleMapManager	m_BattleMapManager;
+	public static CardGameWindow	m_CardGameWindow;
+	public static ChangeClanNoticeWindow	m_ChangeClanNoticeWindow;
+	public static ChangeFriendMessageWindow	m_ChangeFriendMessageWindow;
+	public static ChangeNickName	m_ChangeNickName;
+	public static ChangePvPMessageWindow	m_ChangePvPMessageWindow;
+	public static CharCard	m_CharCard;
+	public static CharCardWindow	m_CharCardWindow;
+	public static CharDefaultGradeUpWindow	m_CharDefaultGradeUpWindow;
+	public static CharEnchantWindow	m_CharEnchantWindow;
+	public static CharListWindow	m_CharListWindow;
+	public static CharNoticeWindow	m_CharNoticeWindow;
+	public static CharUpGradeWindow	m_CharUpGradeWindow;
+	public static CharacterManager	m_CharacterManager;
+	public static ChatWindow	m_ChatWindow;
+	public static ClanMessageWindow	m_ClanMessageWindow;
+	public static ClanWindow	m_ClanWindow;
+	public static Clan_ClanChatting_Window	m_Clan_ClanChatting_Window;
+	public static Clan_ClanList_Window	m_Clan_ClanList_Window;
+	public static Clan_ClanMaster_Window	m_Clan_ClanMaster_Window;
+	public static Clan_CreateClan_Window	m_Clan_CreateClan_Window;
+	public static Clan_Member_Window	m_Clan_Member_Window;
+	public static Clan_MyClanInfo_Window	m_Clan_MyClanInfo_Window;
+	public static CollectionWindow	m_CollectionWindow;
+	public static CommonRewardWindow	m_CommonRewardWindow;
+	public static CreateNickName	m_CreateNickName;
+	public static DamageNumManager	m_DamageNumManager;
+	public static DayDungeonResultWindow	m_DayDungeonResultWindow;
+	public static DayDungeonWindow	m_DayDungeonWindow;
+	public static DayRawardWindow	m_DayRawardWindow;
+	public static DeckMessageWindow	m_DeckMessageWindow;
+	public static DeckNoticeWindow	m_DeckNoticeWindow;
+	public static DeckWindowManager	m_DeckWindowManager;
+	public static DefenseTownWindow	m_DefenseTownWindow;
+	public static DressMakingWindow	m_DressMakingWindow;
+	public static EnchantCharWindow	m_EnchantCharWindow;
+	public static EnchantOptionWindow	m_EnchantOptionWindow;
+	public static EnchantRuneWindow	m_EnchantRuneWindow;
+	public static EnchantWeaponWindow	m_EnchantWeaponWindow;
+	public static EquipAlbumInfoWindow	m_EquipAlbumInfoWindow;
+	public static EquipListWindow	m_EquipListWindow;
+	public static EquipMakingPopUpWindow	m_EquipMakingPopUpWindow;
+	public static EquipMakingWindow	m_EquipMakingWindow;
+	public static EquipSlotWindow	m_EquipSlotWindow;
+	public static EquipWindow	m_EquipWindow;
+	public static EventCodeWindow	m_EventCodeWindow;
+	public static ExtractRuneWindow	m_ExtractRuneWindow;
+	public static ExtractWeaponWindow	m_ExtractWeaponWindow;
+	public static FarmDropItemManager	m_FarmDropItemManager;
+	public static FarmWindow	m_FarmWindow;
+	public static FileIO	m_FileIO;
+	public static FriendListWindow	m_FriendListWindow;
+	public static FriendManager	m_FriendManager;
+	public static GameTableManager	m_GameTableManager;
+	public static GuildBossResultWindow	m_GuildBossResultWindow;
+	public static GuildBossWindow	m_GuildBossWindow;
+	public static GuildShopWindow	m_GuildShopWindow;
+	public static INNWindowManager	m_INNWindowManager;
+	public static ImmersiveModeEnabler	m_ImmersiveModeEnabler;
+	public static InAppPurchaser	m_InAppPurchaser;
+	public static InfinityDungeonResultWindow	m_InfinityDungeonResultWindow;
+	public static InfinityDungeonWindow	m_InfinityDungeonWindow;
+	public static KriptoniteMiningManager	m_KriptoniteMiningManager;
+	public static System.DateTime	m_LastCheckTime;
+	public static LevelBonusWindow	m_LevelBonusWindow;
+	public static Lobby	m_Lobby;
+	public static LobbyBGWindow	m_LobbyBGWindow;
+	public static LobbyWindowManager	m_LobbyWindowManager;
+	public static LogBridgeManager	m_LogBridgeManager;
+	public static LogbridgeResultWindow	m_LogbridgeResultWindow;
+	public static LogbridgeSimpleRankingWindow	m_LogbridgeSimpleRankingWindow;
+	public static LogbridgeWindow	m_LogbridgeWindow;
+	public static LoginWindow	m_LoginWindow;
+	public static MailBoxWindow	m_MailBoxWindow;
+	public static MailMessageWindow	m_MailMessageWindow;
+	public static MakingWindow	m_MakingWindow;
+	public static MaterialInvenWindow	m_MaterialInvenWindow;
+	public static MaterialItemManager	m_MaterialItemManager;
+	public static MaxDPSBattleResultWindow	m_MaxDPSBattleResultWindow;
+	public static MaxDPSBattleWindow	m_MaxDPSBattleWindow;
+	public static MessageBoxManager	m_MessageBoxManager;
+	public static bool	m_MustUpdate;
+	public static NormalChatting_Window	m_NormalChatting_Window;
+	public static OptionWindow	m_OptionWindow;
+	public static OtherFriendListWindow	m_OtherFriendListWindow;
+	public static OtherFriendManager	m_OtherFriendManager;
+	public static PHPServer5WinBattle	m_PHPServer5WinBattle;
+	public static PHPServerBattle	m_PHPServerBattle;
+	public static PHPServerLayer	m_PHPServerLayer;
+	public static PVPManager	m_PVPManager;
+	public static PWChestPlayWindow	m_PWChestPlayWindow;
+	public static PasswordChestWindowManager	m_PasswordChestWindowManager;
+	public static PauseWindow	m_PauseWindow;
+	public static PetExpRuneWindow	m_PetExpRuneWindow;
+	public static PetWindow	m_PetWindow;
+	public static PrivateAzitInfoWindow	m_PrivateAzitInfoWindow;
+	public static PrivateAzitMapWindow	m_PrivateAzitMapWindow;
+	public static PrivateAzitResultWindow	m_PrivateAzitResultWindow;
+	public static PvPResultWindow	m_PvPResultWindow;
+	public static PvPWindow	m_PvPWindow;
+	public static QuestWindow	m_QuestWindow;
+	public static RaidFriendListWindow	m_RaidFriendListWindow;
+	public static RaidResultWindow	m_RaidResultWindow;
+	public static RealtimeChatting_Window	m_RealtimeChatting_Window;
+	public static RefiningResultWindow	m_RefiningResultWindow;
+	public static RefiningWindow	m_RefiningWindow;
+	public static RewardTextManager	m_RewardTextManager;
+	public static RubyDungeonResultWindow	m_RubyDungeonResultWindow;
+	public static RubyDungeonWindow	m_RubyDungeonWindow;
+	public static RuneMakeWindow	m_RuneMakeWindow;
+	public static RuneResultWindow	m_RuneResultWindow;
+	public static RuneSettingWindow	m_RuneSettingWindow;
+	public static SFXManager	m_SFXManager;
+	public static ScoreWindow	m_ScoreWindow;
+	public static SearchFriendListWindow	m_SearchFriendListWindow;
+	public static SeedListWindow	m_SeedListWindow;
+	public static SelectLanguage	m_SelectLanguage;
+	public static SellCharWindow	m_SellCharWindow;
+	public static SellMaterialWindow	m_SellMaterialWindow;
+	public static SellSummonStoneWindow	m_SellSummonStoneWindow;
+	public static Server5WinBattleInfoWindow	m_Server5WinBattleInfoWindow;
+	public static Server5WinBattleMapWindow	m_Server5WinBattleMapWindow;
+	public static Server5WinBattleResultWindow	m_Server5WinBattleResultWindow;
+	public static ServerBattleInfoWindow	m_ServerBattleInfoWindow;
+	public static ServerBattleMapWindow	m_ServerBattleMapWindow;
+	public static ServerBattleResultWindow	m_ServerBattleResultWindow;
+	public static ServerChatting_Window	m_ServerChatting_Window;
+	public static double	m_ServerTime;
+	public static ShopWindow	m_ShopWindow;
+	public static SkillLevelUpWindow	m_SkillLevelUpWindow;
+	public static SkyManager	m_SkyManager;
+	public static SotangResultWindow	m_SotangResultWindow;
+	public static SotangWindow	m_SotangWindow;
+	public static SpecialSummonWindow	m_SpecialSummonWindow;
+	public static SpecialWeaponSettingWindow	m_SpecialWeaponSettingWindow;
+	public static Stage	m_Stage;
+	public static StageListWindow	m_StageListWindow;
+	public static StageResultWindow	m_StageResultWindow;
+	public static StageWindowManager	m_StageWindowManager;
+	public static StoreHouseWindow	m_StoreHouseWindow;
+	public static StoryQuestLobbyWindow	m_StoryQuestLobbyWindow;
+	public static StoryQuestWindow	m_StoryQuestWindow;
+	public static SummonAllResultWindow	m_SummonAllResultWindow;
+	public static SummonManager	m_SummonManager;
+	public static SummonWindowManager	m_SummonWindowManager;
+	public static SummoningWindowManager	m_SummoningWindowManager;
+	public static TalkWindowManager	m_TalkWindowManager;
+	public static TestTowerResultWindow	m_TestTowerResultWindow;
+	public static TestTowerWindow	m_TestTowerWindow;
+	public static TicketMakerWindow	m_TicketMakerWindow;
+	public static TicketMiningManager	m_TicketMiningManager;
+	public static UDIDLoginWindow	m_UDIDLoginWindow;
+	public static UsePotionWindow	m_UsePotionWindow;
+	public static UserData	m_UserData;
+	public static WorldBossResultWindow	m_WorldBossResultWindow;
+	public static WorldBossWindow	m_WorldBossWindow;
+	public static WorldMapWindow	m_WorldMapWindow;
+	public static GoogleAnalyticsV3	m_googleAnalytics;
+
+	List<MonoBehaviour> m_Managers = new List<MonoBehaviour>();
+
+	T Create<T>() where T : MonoBehaviour
+	{
+		GameObject obj = new GameObject(typeof(T).Name);
+		obj.SetActive(false);
+		T manager = obj.AddComponent<T>();
+		m_Managers.Add(manager);
+		return manager;
+	}
+
+	void Awake()
+	{
+		NGUI_IDManager.m_CreatedObjects.Clear();
+		m_AchievementListWindow = Create<AchievementListWindow>();
+		m_AntiMacroWindow = Create<AntiMacroWindow>();
+		m_ArenaWindow = Create<ArenaWindow>();
+		m_ArrowManager = Create<ArrowManager>();
+		m_AutoWindow = Create<AutoWindow>();
+		m_AvgDPSBattleResultWindow = Create<AvgDPSBattleResultWindow>();
+		m_AvgDPSBattleWindow = Create<AvgDPSBattleWindow>();
+		m_AzitInfoWindow = Create<AzitInfoWindow>();
+		m_AzitMapWindow = Create<AzitMapWindow>();
+		m_AzitResultWindow = Create<AzitResultWindow>();
+		m_BattleManager = Create<BattleManager>();
+		m_BattleMapManager = Create<BattleMapManager>();
+		m_CardGameWindow = Create<CardGameWindow>();
+		m_ChangeClanNoticeWindow = Create<ChangeClanNoticeWindow>();
+		m_ChangeFriendMessageWindow = Create<ChangeFriendMessageWindow>();
+		m_ChangeNickName = Create<ChangeNickName>();
+		m_ChangePvPMessageWindow = Create<ChangePvPMessageWindow>();
+		m_CharCard = Create<CharCard>();
+		m_CharCardWindow = Create<CharCardWindow>();
+		m_CharDefaultGradeUpWindow = Create<CharDefaultGradeUpWindow>();
+		m_CharEnchantWindow = Create<CharEnchantWindow>();
+		m_CharListWindow = Create<CharListWindow>();
+		m_CharNoticeWindow = Create<CharNoticeWindow>();
+		m_CharUpGradeWindow = Create<CharUpGradeWindow>();
+		m_CharacterManager = Create<CharacterManager>();
+		m_ChatWindow = Create<ChatWindow>();
+		m_ClanMessageWindow = Create<ClanMessageWindow>();
+		m_ClanWindow = Create<ClanWindow>();
+		m_Clan_ClanChatting_Window = Create<Clan_ClanChatting_Window>();
+		m_Clan_ClanList_Window = Create<Clan_ClanList_Window>();
+		m_Clan_ClanMaster_Window = Create<Clan_ClanMaster_Window>();
+		m_Clan_CreateClan_Window = Create<Clan_CreateClan_Window>();
+		m_Clan_Member_Window = Create<Clan_Member_Window>();
+		m_Clan_MyClanInfo_Window = Create<Clan_MyClanInfo_Window>();
+		m_CollectionWindow = Create<CollectionWindow>();
+		m_CommonRewardWindow = Create<CommonRewardWindow>();
+		m_CreateNickName = Create<CreateNickName>();
+		m_DamageNumManager = Create<DamageNumManager>();
+		m_DayDungeonResultWindow = Create<DayDungeonResultWindow>();
+		m_DayDungeonWindow = Create<DayDungeonWindow>();
+		m_DayRawardWindow = Create<DayRawardWindow>();
+		m_DeckMessageWindow = Create<DeckMessageWindow>();
+		m_DeckNoticeWindow = Create<DeckNoticeWindow>();
+		m_DeckWindowManager = Create<DeckWindowManager>();
+		m_DefenseTownWindow = Create<DefenseTownWindow>();
+		m_DressMakingWindow = Create<DressMakingWindow>();
+		m_EnchantCharWindow = Create<EnchantCharWindow>();
+		m_EnchantOptionWindow = Create<EnchantOptionWindow>();
+		m_EnchantRuneWindow = Create<EnchantRuneWindow>();
+		m_EnchantWeaponWindow = Create<EnchantWeaponWindow>();
+		m_EquipAlbumInfoWindow = Create<EquipAlbumInfoWindow>();
+		m_EquipListWindow = Create<EquipListWindow>();
+		m_EquipMakingPopUpWindow = Create<EquipMakingPopUpWindow>();
+		m_EquipMakingWindow = Create<EquipMakingWindow>();
+		m_EquipSlotWindow = Create<EquipSlotWindow>();
+		m_EquipWindow = Create<EquipWindow>();
+		m_EventCodeWindow = Create<EventCodeWindow>();
+		m_ExtractRuneWindow = Create<ExtractRuneWindow>();
+		m_ExtractWeaponWindow = Create<ExtractWeaponWindow>();
+		m_FarmDropItemManager = Create<FarmDropItemManager>();
+		m_FarmWindow = Create<FarmWindow>();
+		m_FileIO = Create<FileIO>();
+		m_FriendListWindow = Create<FriendListWindow>();
+		m_FriendManager = Create<FriendManager>();
+		m_GameTableManager = Create<GameTableManager>();
+		m_GuildBossResultWindow = Create<GuildBossResultWindow>();
+		m_GuildBossWindow = Create<GuildBossWindow>();
+		m_GuildShopWindow = Create<GuildShopWindow>();
+		m_INNWindowManager = Create<INNWindowManager>();
+		m_ImmersiveModeEnabler = Create<ImmersiveModeEnabler>();
+		m_InAppPurchaser = Create<InAppPurchaser>();
+		m_InfinityDungeonResultWindow = Create<InfinityDungeonResultWindow>();
+		m_InfinityDungeonWindow = Create<InfinityDungeonWindow>();
+		m_KriptoniteMiningManager = Create<KriptoniteMiningManager>();
+		m_LevelBonusWindow = Create<LevelBonusWindow>();
+		m_Lobby = Create<Lobby>();
+		m_LobbyBGWindow = Create<LobbyBGWindow>();
+		m_LobbyWindowManager = Create<LobbyWindowManager>();
+		m_LogBridgeManager = Create<LogBridgeManager>();
+		m_LogbridgeResultWindow = Create<LogbridgeResultWindow>();
+		m_LogbridgeSimpleRankingWindow = Create<LogbridgeSimpleRankingWindow>();
+		m_LogbridgeWindow = Create<LogbridgeWindow>();
+		m_LoginWindow = Create<LoginWindow>();
+		m_MailBoxWindow = Create<MailBoxWindow>();
+		m_MailMessageWindow = Create<MailMessageWindow>();
+		m_MakingWindow = Create<MakingWindow>();
+		m_MaterialInvenWindow = Create<MaterialInvenWindow>();
+		m_MaterialItemManager = Create<MaterialItemManager>();
+		m_MaxDPSBattleResultWindow = Create<MaxDPSBattleResultWindow>();
+		m_MaxDPSBattleWindow = Create<MaxDPSBattleWindow>();
+		m_MessageBoxManager = Create<MessageBoxManager>();
+		m_NormalChatting_Window = Create<NormalChatting_Window>();
+		m_OptionWindow = Create<OptionWindow>();
+		m_OtherFriendListWindow = Create<OtherFriendListWindow>();
+		m_OtherFriendManager = Create<OtherFriendManager>();
+		m_PHPServer5WinBattle = Create<PHPServer5WinBattle>();
+		m_PHPServerBattle = Create<PHPServerBattle>();
+		m_PHPServerLayer = Create<PHPServerLayer>();
+		m_PVPManager = Create<PVPManager>();
+		m_PWChestPlayWindow = Create<PWChestPlayWindow>();
+		m_PasswordChestWindowManager = Create<PasswordChestWindowManager>();
+		m_PauseWindow = Create<PauseWindow>();
+		m_PetExpRuneWindow = Create<PetExpRuneWindow>();
+		m_PetWindow = Create<PetWindow>();
+		m_PrivateAzitInfoWindow = Create<PrivateAzitInfoWindow>();
+		m_PrivateAzitMapWindow = Create<PrivateAzitMapWindow>();
+		m_PrivateAzitResultWindow = Create<PrivateAzitResultWindow>();
+		m_PvPResultWindow = Create<PvPResultWindow>();
+		m_PvPWindow = Create<PvPWindow>();
+		m_QuestWindow = Create<QuestWindow>();
+		m_RaidFriendListWindow = Create<RaidFriendListWindow>();
+		m_RaidResultWindow = Create<RaidResultWindow>();
+		m_RealtimeChatting_Window = Create<RealtimeChatting_Window>();
+		m_RefiningResultWindow = Create<RefiningResultWindow>();
+		m_RefiningWindow = Create<RefiningWindow>();
+		m_RewardTextManager = Create<RewardTextManager>();
+		m_RubyDungeonResultWindow = Create<RubyDungeonResultWindow>();
+		m_RubyDungeonWindow = Create<RubyDungeonWindow>();
+		m_RuneMakeWindow = Create<RuneMakeWindow>();
+		m_RuneResultWindow = Create<RuneResultWindow>();
+		m_RuneSettingWindow = Create<RuneSettingWindow>();
+		m_SFXManager = Create<SFXManager>();
+		m_ScoreWindow = Create<ScoreWindow>();
+		m_SearchFriendListWindow = Create<SearchFriendListWindow>();
+		m_SeedListWindow = Create<SeedListWindow>();
+		m_SelectLanguage = Create<SelectLanguage>();
+		m_SellCharWindow = Create<SellCharWindow>();
+		m_SellMaterialWindow = Create<SellMaterialWindow>();
+		m_SellSummonStoneWindow = Create<SellSummonStoneWindow>();
+		m_Server5WinBattleInfoWindow = Create<Server5WinBattleInfoWindow>();
+		m_Server5WinBattleMapWindow = Create<Server5WinBattleMapWindow>();
+		m_Server5WinBattleResultWindow = Create<Server5WinBattleResultWindow>();
+		m_ServerBattleInfoWindow = Create<ServerBattleInfoWindow>();
+		m_ServerBattleMapWindow = Create<ServerBattleMapWindow>();
+		m_ServerBattleResultWindow = Create<ServerBattleResultWindow>();
+		m_ServerChatting_Window = Create<ServerChatting_Window>();
+		m_ShopWindow = Create<ShopWindow>();
+		m_SkillLevelUpWindow = Create<SkillLevelUpWindow>();
+		m_SkyManager = Create<SkyManager>();
+		m_SotangResultWindow = Create<SotangResultWindow>();
+		m_SotangWindow = Create<SotangWindow>();
+		m_SpecialSummonWindow = Create<SpecialSummonWindow>();
+		m_SpecialWeaponSettingWindow = Create<SpecialWeaponSettingWindow>();
+		m_Stage = Create<Stage>();
+		m_StageListWindow = Create<StageListWindow>();
+		m_StageResultWindow = Create<StageResultWindow>();
+		m_StageWindowManager = Create<StageWindowManager>();
+		m_StoreHouseWindow = Create<StoreHouseWindow>();
+		m_StoryQuestLobbyWindow = Create<StoryQuestLobbyWindow>();
+		m_StoryQuestWindow = Create<StoryQuestWindow>();
+		m_SummonAllResultWindow = Create<SummonAllResultWindow>();
+		m_SummonManager = Create<SummonManager>();
+		m_SummonWindowManager = Create<SummonWindowManager>();
+		m_SummoningWindowManager = Create<SummoningWindowManager>();
+		m_TalkWindowManager = Create<TalkWindowManager>();
+		m_TestTowerResultWindow = Create<TestTowerResultWindow>();
+		m_TestTowerWindow = Create<TestTowerWindow>();
+		m_TicketMakerWindow = Create<TicketMakerWindow>();
+		m_TicketMiningManager = Create<TicketMiningManager>();
+		m_UDIDLoginWindow = Create<UDIDLoginWindow>();
+		m_UsePotionWindow = Create<UsePotionWindow>();
+		m_UserData = Create<UserData>();
+		m_WorldBossResultWindow = Create<WorldBossResultWindow>();
+		m_WorldBossWindow = Create<WorldBossWindow>();
+		m_WorldMapWindow = Create<WorldMapWindow>();
+		m_googleAnalytics = Create<GoogleAnalyticsV3>();
+
+		foreach (MonoBehaviour manager in m_Managers)
+		{
+			manager.gameObject.SetActive(true);
+		}
+
+		LoadSettings();
+		InitWindows();
+	}
+
+	void Start()
+	{
+		m_Lobby.init();
+	}
+
+	// Server addresses and the key, one "Name=value" a line.
+	void LoadSettings()
+	{
+		TextAsset settings = (TextAsset)Resources.Load("Settings");
+		Dictionary<string, string> values = new Dictionary<string, string>();
+		foreach (string line in settings.text.Split('\n'))
+		{
+			int iIndex = line.IndexOf('=');
+			if (iIndex > 0)
+			{
+				values[line.Substring(0, iIndex).Trim()] = line.Substring(iIndex + 1).Trim();
+			}
+		}
+
+		m_PHPServerLayer.Server1 = values["Server1"];
+		m_PHPServerLayer.Server2 = values["Server2"];
+		m_PHPServerLayer.Server3 = values["Server3"];
+		m_PHPServerLayer.Server4 = values["Server4"];
+		m_PHPServerLayer.Server5 = values["Server5"];
+		m_PHPServerLayer.tempkey = values["tempkey"];
+		m_PHPServerLayer.url = m_PHPServerLayer.Server1;
+		m_PHPServerBattle.Server1 = values["Server1"];
+		m_PHPServerBattle.tempkey = values["tempkey"];
+		m_PHPServer5WinBattle.Server1 = values["Server1"];
+		m_PHPServer5WinBattle.tempkey = values["tempkey"];
+	}
+
+	// Each InitGUI finds its window's widgets. Those a window is the first to ask for, other than the windows' main panels,
+	// go under its main panel, as the scene held them; every main panel starts hidden.
+	void InitWindows()
+	{
+		Dictionary<MonoBehaviour, int[]> created = new Dictionary<MonoBehaviour, int[]>();
+		Dictionary<MonoBehaviour, GameObject> panels = new Dictionary<MonoBehaviour, GameObject>();
+		foreach (MonoBehaviour window in m_Managers)
+		{
+			MethodInfo initGUI = window.GetType().GetMethod("InitGUI", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null);
+			if (initGUI == null)
+			{
+				continue;
+			}
+			int iFirst = NGUI_IDManager.m_CreatedObjects.Count;
+			initGUI.Invoke(window, null);
+			created[window] = new int[] { iFirst, NGUI_IDManager.m_CreatedObjects.Count };
+
+			FieldInfo field = window.GetType().GetField("m_MainPanel", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+			object mainPanel = field == null ? null : field.GetValue(window);
+			GameObject panelObj = mainPanel is Component ? ((Component)mainPanel).gameObject : mainPanel as GameObject;
+			if (panelObj != null)
+			{
+				panels[window] = panelObj;
+			}
+		}
+
+		HashSet<GameObject> allPanels = new HashSet<GameObject>(panels.Values);
+		foreach (KeyValuePair<MonoBehaviour, GameObject> pair in panels)
+		{
+			int[] range = created[pair.Key];
+			for (int i = range[0]; i < range[1]; ++i)
+			{
+				GameObject obj = NGUI_IDManager.m_CreatedObjects[i];
+				if (!allPanels.Contains(obj) && obj.transform.parent == null)
+				{
+					obj.transform.parent = pair.Value.transform;
+				}
+			}
+		}
+		foreach (GameObject panelObj in allPanels)
+		{
+			panelObj.SetActive(false);
+		}
+	}
+}

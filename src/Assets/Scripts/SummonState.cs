@@ -1,0 +1,6 @@
+public enum SummonState
+{
+	None,
+	Summoning,
+	SummonLeftTimeEnd,
+}

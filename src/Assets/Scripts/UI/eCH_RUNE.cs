@@ -1,0 +1,4 @@
+public enum eCH_RUNE
+{
+	eMAX = 5,
+}

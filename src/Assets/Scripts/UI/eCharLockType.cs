@@ -1,0 +1,4 @@
+public enum eCharLockType
+{
+	eCharLockType_Lock = 1,
+}

@@ -1,0 +1,4 @@
+public enum eENCHANTMAX
+{
+	eENCHANTMAX_OPTION = 4,
+}

@@ -1,0 +1,7 @@
+public enum eLvBonusRewardType
+{
+	CRS,
+	Ticket5,
+	Ticket6,
+	Ticket7,
+}

@@ -1,0 +1,6 @@
+public enum LANGUAGE
+{
+	KOREAN,
+	ENGLISH,
+	JAPAN,
+}

@@ -1,0 +1,5 @@
+public enum StoreType
+{
+	Normal,
+	Insert,
+}

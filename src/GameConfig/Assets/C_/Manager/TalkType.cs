@@ -1,0 +1,8 @@
+public enum TalkType
+{
+	StageIntro,
+	StageEnd,
+	Intro,
+	FirstLobbyTalk,
+	TutorialTalk,
+}

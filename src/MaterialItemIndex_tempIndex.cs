@@ -1,0 +1,4 @@
+public enum MaterialItemIndex_tempIndex
+{
+	rune_piece = 108,
+}

@@ -1,0 +1,5 @@
+public static class AzitBattleState
+{
+	public const int WaitTime = 0;
+	public const int Progress = 1;
+}

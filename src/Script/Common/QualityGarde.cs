@@ -1,0 +1,5 @@
+public enum QualityGarde
+{
+	N,
+	Max = 4,
+}

@@ -1,0 +1,5 @@
+public enum RestorationPartyState
+{
+	My = 0,
+	Enemy = 1,
+}

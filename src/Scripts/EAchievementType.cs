@@ -1,0 +1,4 @@
+public enum EAchievementType
+{
+	_20 = 20,
+}

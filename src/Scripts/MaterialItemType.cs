@@ -1,0 +1,4 @@
+public enum MaterialItemType
+{
+	SEED = 1,
+}

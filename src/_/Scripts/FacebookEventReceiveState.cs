@@ -1,0 +1,5 @@
+public enum FacebookEventReceiveState
+{
+	NotReceived,
+	Received,
+}
