@@ -158,6 +158,17 @@ namespace UnityEngine
 			return null;
 		}
 
+		public T[] GetComponents<T>()
+		{
+			List<T> found = new List<T>();
+			foreach (Component c in m_Components)
+			{
+				if (c is T t && !c.m_Destroyed)
+					found.Add(t);
+			}
+			return found.ToArray();
+		}
+
 		public T[] GetComponentsInChildren<T>(bool includeInactive)
 		{
 			List<T> found = new List<T>();

@@ -1,0 +1,207 @@
+// Stand-in for the Unity player, the host's part only: makes the scene's one object (with Main), runs
+// frames at a fixed simulated step, and takes typed commands in place of touches:
+//   click ADDRESS[.Method]  press the button at ADDRESS (or call that slot's click method, as its button would)
+//   type ADDRESS TEXT       set an input's text and submit it
+//   slide ADDRESS VALUE     move a slider
+//   toggle ADDRESS          press a toggle
+//   show                    print the open windows and every active widget that holds text
+//   wait SECONDS            let simulated time pass
+//   quit
+// ADDRESS is a widget id (the numbers in the code), or for objects without one the path `show` prints.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+
+public class Player
+{
+	readonly TextWriter m_Out;
+
+	public Player(TextWriter output)
+	{
+		m_Out = output;
+	}
+
+	/// <summary>Loads the scene: its one object holds Main. Runs frames until the game waits for input.</summary>
+	public void Boot()
+	{
+		new GameObject("Main").AddComponent<global::Main>();
+		PlayerLoop.RunUntilIdle();
+	}
+
+	/// <summary>Runs one command; false once the game or the command quits.</summary>
+	public bool Execute(string line)
+	{
+		string[] words = line.Trim().Split(' ', 3, StringSplitOptions.RemoveEmptyEntries);
+		if (words.Length == 0)
+			return true;
+		switch (words[0])
+		{
+			case "click":
+				Press(words[1]);
+				break;
+			case "type":
+				UIInput input = Find(words[1]).GetComponent<UIInput>();
+				input.value = words.Length > 2 ? words[2] : string.Empty;
+				input.Submit();
+				break;
+			case "slide":
+				Find(words[1]).GetComponent<UISlider>().value = float.Parse(words[2], CultureInfo.InvariantCulture);
+				break;
+			case "toggle":
+				Find(words[1]).SendMessage("OnClick");
+				break;
+			case "show":
+				Show();
+				return !Application.isQuitting;
+			case "wait":
+				PlayerLoop.RunSeconds(float.Parse(words[1], CultureInfo.InvariantCulture));
+				break;
+			case "quit":
+				return false;
+			default:
+				m_Out.WriteLine("unknown command: " + words[0]);
+				return true;
+		}
+		PlayerLoop.RunUntilIdle();
+		return !Application.isQuitting;
+	}
+
+	void Press(string address)
+	{
+		int dot = address.LastIndexOf('.');
+		if (dot > 0)
+			Find(address.Substring(0, dot)).SendMessage(address.Substring(dot + 1));
+		else
+			Find(address).SendMessage("OnClick");
+	}
+
+	/// <summary>The active object at an address.</summary>
+	public GameObject Find(string address)
+	{
+		foreach (GameObject go in PlayerLoop.AllObjects())
+		{
+			if (go.activeInHierarchy && Address(go) == address)
+				return go;
+		}
+		throw new ArgumentException("nothing active at " + address);
+	}
+
+	static bool IsId(string name)
+	{
+		return name.Length > 0 && name.All(char.IsDigit);
+	}
+
+	/// <summary>A widget's id, or the path to it from the nearest object with an id (siblings of one name told apart by #n).</summary>
+	public static string Address(GameObject go)
+	{
+		if (IsId(go.name))
+			return go.name;
+		Transform parent = go.transform.parent;
+		string name = go.name;
+		if (parent != null)
+		{
+			int same = 0, index = 0;
+			for (int i = 0; i < parent.childCount; i++)
+			{
+				GameObject sibling = parent.GetChild(i).gameObject;
+				if (sibling.name != go.name)
+					continue;
+				same++;
+				if (sibling == go)
+					index = same;
+			}
+			if (same > 1)
+				name += "#" + index;
+			return Address(parent.gameObject) + "/" + name;
+		}
+		return name;
+	}
+
+	void Show()
+	{
+		List<string> windows = new List<string>();
+		List<string> lines = new List<string>();
+		List<string> buttons = new List<string>();
+		foreach (GameObject go in PlayerLoop.AllObjects())
+		{
+			if (!go.activeInHierarchy)
+				continue;
+			foreach (MonoBehaviour mb in go.GetComponents<MonoBehaviour>())
+			{
+				if (go.transform.parent == null && OpenPanel(mb))
+					windows.Add(mb.GetType().Name);
+				if (mb is UILabel label && label.text.Length > 0)
+					lines.Add(Address(go) + ": " + label.text.Replace("\n", " | "));
+				else if (mb is UIInput input)
+					lines.Add(Address(go) + ": [input] " + input.value);
+				else if (mb is UIToggle toggle)
+					lines.Add(Address(go) + ": [toggle] " + (toggle.value ? "on" : "off"));
+				else if (mb is UISlider slider)
+					lines.Add(Address(go) + ": [slider] " + slider.value.ToString("0.##", CultureInfo.InvariantCulture));
+				else if (mb is UIButton button && button.onClick.Count > 0)
+					buttons.Add(Address(go) + (button.isEnabled ? string.Empty : "(off)"));
+				else if (!IsId(go.name) && mb.GetType().Assembly == typeof(global::Main).Assembly)
+				{
+					foreach (MethodInfo m in mb.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+					{
+						if (m.Name.StartsWith("Click") && m.GetParameters().Length == 0)
+							buttons.Add(Address(go) + "." + m.Name);
+					}
+				}
+			}
+		}
+		lines.Sort(CompareAddress);
+		buttons.Sort(CompareAddress);
+		m_Out.WriteLine("== open: " + string.Join(", ", windows));
+		foreach (string line in lines)
+			m_Out.WriteLine(line);
+		m_Out.WriteLine("== buttons: " + string.Join(" ", buttons));
+	}
+
+	// A window of Main's whose main panel is showing.
+	static bool OpenPanel(MonoBehaviour window)
+	{
+		FieldInfo field = window.GetType().GetField("m_MainPanel", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+		object panel = field == null ? null : field.GetValue(window);
+		GameObject go = panel is Component c ? c.gameObject : panel as GameObject;
+		return go != null && go.activeInHierarchy;
+	}
+
+	static int CompareAddress(string a, string b)
+	{
+		string ka = a.Split(':', '/', '.')[0], kb = b.Split(':', '/', '.')[0];
+		if (IsId(ka) && IsId(kb) && ka != kb)
+			return long.Parse(ka).CompareTo(long.Parse(kb));
+		return string.CompareOrdinal(a, b);
+	}
+
+	public static void Main(string[] args)
+	{
+		for (int i = 0; i + 1 < args.Length; i += 2)
+		{
+			if (args[i] == "--data")
+				Application.dataPath = Path.Combine(Path.GetFullPath(args[i + 1]), "Data");
+		}
+		Directory.CreateDirectory(Path.GetDirectoryName(Application.dataPath));
+		Player player = new Player(Console.Out);
+		player.Boot();
+		string line;
+		while ((line = Console.In.ReadLine()) != null)
+		{
+			Console.Out.WriteLine("> " + line);
+			try
+			{
+				if (!player.Execute(line))
+					break;
+			}
+			catch (ArgumentException e)
+			{
+				Console.Out.WriteLine(e.Message);
+			}
+		}
+	}
+}
