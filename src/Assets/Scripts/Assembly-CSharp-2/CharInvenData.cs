@@ -13,13 +13,13 @@ public class CharInvenData
 	public ObscuredInt m_CurGrade;
 	public int m_EnchantLevel;
 	public int m_SkillLevel;
-	public int m_PassiveIndex;
-	public int m_SpecialWeaponIndex;
+	public int m_PassiveIndex = -1;
+	public int m_SpecialWeaponIndex = -1;
 	public int m_isLock;
 
 	public ObscuredInt[] m_BuffIndex = new ObscuredInt[] { -1, -1, -1, -1 };
 	public ObscuredInt[] m_BuffValue = new ObscuredInt[4];
-	public ObscuredInt[] m_RuneIndexes = new ObscuredInt[TablePACKAGE.BT_CHAR_RUNE_SIZE];
+	public ObscuredInt[] m_RuneIndexes = new ObscuredInt[] { -1, -1, -1, -1, -1 };
 
 	public PetTable m_pPET;
 
@@ -27,8 +27,15 @@ public class CharInvenData
 	public float m_Percent;
 	public long m_SortPoint;
 
+	// The active skill's attack multiple (SkillTable of m_SkillIndexs[3]), +0.05 a skill level; 0 without an active skill.
 	public float m_SkillMultiple
 	{
-		get { throw new System.NotImplementedException("SKELETON"); }
+		get
+		{
+			SkillTable pSKT = Main.m_GameTableManager.Find_SKT_Table(pCHT.m_SkillIndexs[3]);
+			if (pSKT == null)
+				return 0f;
+			return pSKT.m_AttackMultiple + m_SkillLevel * 0.05f;
+		}
 	}
 }
