@@ -25,10 +25,17 @@ public class Player
 		m_Out = output;
 	}
 
-	/// <summary>Loads the scene: its one object holds Main. Runs frames until the game waits for input.</summary>
-	public void Boot()
+	/// <summary>Loads the scene: its one object holds Main. Runs frames until the game waits for input.
+	/// A server address given here takes the place of the settings' (all servers at one address).</summary>
+	public void Boot(string serverUrl = null)
 	{
 		new GameObject("Main").AddComponent<global::Main>();
+		if (serverUrl != null)
+		{
+			global::Main.m_PHPServerLayer.Server1 = global::Main.m_PHPServerLayer.Server2 = global::Main.m_PHPServerLayer.Server3 = serverUrl;
+			global::Main.m_PHPServerLayer.Server4 = global::Main.m_PHPServerLayer.Server5 = global::Main.m_PHPServerLayer.url = serverUrl;
+			global::Main.m_PHPServerBattle.Server1 = global::Main.m_PHPServer5WinBattle.Server1 = serverUrl;
+		}
 		PlayerLoop.RunUntilIdle();
 	}
 
@@ -181,14 +188,17 @@ public class Player
 
 	public static void Main(string[] args)
 	{
+		string serverUrl = null;
 		for (int i = 0; i + 1 < args.Length; i += 2)
 		{
 			if (args[i] == "--data")
 				Application.dataPath = Path.Combine(Path.GetFullPath(args[i + 1]), "Data");
+			else if (args[i] == "--server")
+				serverUrl = args[i + 1];
 		}
 		Directory.CreateDirectory(Path.GetDirectoryName(Application.dataPath));
 		Player player = new Player(Console.Out);
-		player.Boot();
+		player.Boot(serverUrl);
 		string line;
 		while ((line = Console.In.ReadLine()) != null)
 		{

@@ -1,4 +1,4 @@
 public static class ENUM_ACHIEVEMENT_LIST
 {
-	public const int AchievementPrivateAzit = 23;
+	public const int AchievementPrivateAzit = 9;
 }

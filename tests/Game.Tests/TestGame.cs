@@ -1,0 +1,65 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using UnityEngine;
+
+/// <summary>
+/// The game booted as the player boots it, against the game server stand-in on a free loopback port.
+/// Replies given here are answered before those of stubs/GameServer/replies.txt.
+/// </summary>
+public sealed class TestGame : IDisposable
+{
+	public readonly GameServer Server;
+	public readonly Player Player;
+	readonly string m_Dir = Path.Combine(Path.GetTempPath(), "game-" + Guid.NewGuid().ToString("N"));
+
+	public TestGame(params string[] replies)
+	{
+		PlayerLoop.Reset();
+		Directory.CreateDirectory(m_Dir);
+		Application.dataPath = Path.Combine(m_Dir, "Data");
+		string own = Path.Combine(m_Dir, "replies.txt");
+		File.WriteAllLines(own, replies);
+		TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+		probe.Start();
+		int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+		probe.Stop();
+		string dir = AppContext.BaseDirectory;
+		Server = new GameServer(port, GameServer.ReadKey(Path.Combine(dir, "Settings.txt")), own, Path.Combine(dir, "replies.txt"));
+		Server.Start();
+		Player = new Player(TextWriter.Null);
+		Player.Boot("http://127.0.0.1:" + port + "/");
+	}
+
+	public void Do(params string[] commands)
+	{
+		foreach (string command in commands)
+			Player.Execute(command);
+	}
+
+	public string Text(string address)
+	{
+		return Player.Find(address).GetComponent<UILabel>().text;
+	}
+
+	/// <summary>The selects the server received, in order.</summary>
+	public List<string> Selects()
+	{
+		List<string> selects = new List<string>();
+		lock (Server.Requests)
+		{
+			foreach (Dictionary<string, string> request in Server.Requests)
+				selects.Add(request["select"]);
+		}
+		return selects;
+	}
+
+	public void Dispose()
+	{
+		Server.Stop();
+		PlayerLoop.Reset();
+		Directory.Delete(m_Dir, true);
+	}
+}
