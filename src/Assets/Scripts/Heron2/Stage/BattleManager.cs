@@ -22,7 +22,6 @@ public class BattleManager : MonoBehaviour
 	public int[] m_PetIndex = new int[TablePACKAGE.BT_MAX_SLOT_COUNT];
 	public float[] m_PetExp = new float[TablePACKAGE.BT_MAX_SLOT_COUNT];
 	public string[] m_GroupUserName = new string[TablePACKAGE.BT_MAX_SLOT_COUNT];
-	public int[] m_GroupLevel = new int[TablePACKAGE.BT_MAX_SLOT_COUNT];
 	public ArtifactState[] m_ArtifactState = new ArtifactState[TablePACKAGE.BT_MAX_SLOT_COUNT];
 	public List<Heron> m_UnitList = new List<Heron>();
 
@@ -105,7 +104,6 @@ public class BattleManager : MonoBehaviour
 			m_PetIndex[i] = -1;
 			m_PetExp[i] = 0f;
 			m_GroupUserName[i] = string.Empty;
-			m_GroupLevel[i] = 0;
 		}
 		// My own artifacts (slot 0) are kept: the lobby sets them.
 		for (int i = 1; i < m_ArtifactState.Length; ++i)
@@ -128,7 +126,6 @@ public class BattleManager : MonoBehaviour
 		m_PetIndex[0] = Main.m_UserData.iSelectedPetIndex;
 		m_PetExp[0] = Main.m_UserData.fPetExp;
 		m_GroupUserName[0] = Main.m_UserData.m_UserInfo.m_NickName;
-		m_GroupLevel[0] = Main.m_UserData.m_UserInfo.m_BattleRating;
 	}
 
 	public void SetGroupInfo(bool _isAlly, int _Group, CharInvenData[] _CharList, int _PrincessCostumIndex, string _UserName, int _PrincessLevel, string _ArtifactState, int _PetIndex, float _PetExp)
@@ -143,7 +140,6 @@ public class BattleManager : MonoBehaviour
 		m_PetIndex[iSlot] = _PetIndex;
 		m_PetExp[iSlot] = _PetExp;
 		m_GroupUserName[iSlot] = _UserName;
-		m_GroupLevel[iSlot] = _PrincessLevel;
 
 		if (_isAlly)
 			m_AllyGroupCnt = Math.Max(m_AllyGroupCnt, _Group + 1);
@@ -246,7 +242,7 @@ public class BattleManager : MonoBehaviour
 		for (int i = 0; i < m_UnitList.Count; ++i)
 		{
 			Heron pUnit = m_UnitList[i];
-			if (pUnit.m_isAlly == _isAlly && !pUnit.isDie() && pUnit.m_ArmyType != ArmyType.Princess && pUnit.m_ArmyType != ArmyType.Pet)
+			if (pUnit.m_isAlly == _isAlly && !pUnit.isDie() && pUnit.isFighter())
 				return true;
 		}
 		return false;
@@ -259,7 +255,7 @@ public class BattleManager : MonoBehaviour
 		for (int i = 0; i < m_UnitList.Count; ++i)
 		{
 			Heron pUnit = m_UnitList[i];
-			if (pUnit.m_isAlly && !pUnit.isDie() && pUnit.m_ArmyType != ArmyType.Princess
+			if (pUnit.m_isAlly && !pUnit.isDie() && pUnit.isFighter()
 				&& (m_CurFrontLineHeron == null || pUnit.transform.localPosition.x > m_CurFrontLineHeron.transform.localPosition.x))
 			{
 				m_CurFrontLineHeron = pUnit;
@@ -278,7 +274,7 @@ public class BattleManager : MonoBehaviour
 		for (int i = 0; i < m_UnitList.Count; ++i)
 		{
 			Heron pUnit = m_UnitList[i];
-			if (pUnit.m_isAlly == isTargetAlly && !pUnit.isDie() && pUnit.m_ArmyType != ArmyType.Princess
+			if (pUnit.m_isAlly == isTargetAlly && !pUnit.isDie() && pUnit.isFighter()
 				&& Mathf.Abs(pUnit.transform.localPosition.x - _Position.x) <= _AttackData.m_pSKT.m_MultiTargetRange)
 			{
 				pList.Add(pUnit);
@@ -326,13 +322,18 @@ public class BattleManager : MonoBehaviour
 
 		StageStateTable pSST = Main.m_Stage.GetCurStageTable();
 		MonsterGroupTable pMGT = Main.m_GameTableManager.Find_MGT_Table(pSST.m_iMGT_Index);
-		if (pMGT == null || pMGT.m_MonsterCnt <= 0)
+		if (pMGT == null)
 			return;
 
-		int iKill = Mathf.Min(m_iKillCnt, pMGT.m_MonsterCnt);
+		int iMonsterCnt = 0;
+		for (int i = 0; i < pMGT.m_MonsterLines.Count; ++i)
+		{
+			iMonsterCnt += pMGT.m_MonsterLines[i].m_MonsterIndexes.Count;
+		}
+		int iKill = Mathf.Min(m_iKillCnt, iMonsterCnt);
 		Vector3 vPos = _Heron.transform.position;
 
-		int iGold = m_ServerStageStartInfo.m_DropCoinCnt * iKill / pMGT.m_MonsterCnt - m_ClientStageStartInfo.m_DropCoinCnt;
+		int iGold = m_ServerStageStartInfo.m_DropCoinCnt * iKill / iMonsterCnt - m_ClientStageStartInfo.m_DropCoinCnt;
 		if (iGold > 0)
 		{
 			m_ClientStageStartInfo.m_DropCoinCnt += iGold;
@@ -340,11 +341,11 @@ public class BattleManager : MonoBehaviour
 			Main.m_FarmDropItemManager.CreateEnemyDieDropItem(DropItemType.GOLD, 0, vPos);
 		}
 
-		m_ClientStageStartInfo.m_ExpValue = m_ServerStageStartInfo.m_ExpValue * iKill / pMGT.m_MonsterCnt;
+		m_ClientStageStartInfo.m_ExpValue = m_ServerStageStartInfo.m_ExpValue * iKill / iMonsterCnt;
 
 		for (int i = 0; i < m_ClientStageStartInfo.m_ItemDropCnt.Length; ++i)
 		{
-			int iDrop = m_ServerStageStartInfo.m_ItemDropCnt[i] * iKill / pMGT.m_MonsterCnt;
+			int iDrop = m_ServerStageStartInfo.m_ItemDropCnt[i] * iKill / iMonsterCnt;
 			while (m_ClientStageStartInfo.m_ItemDropCnt[i] < iDrop)
 			{
 				m_ClientStageStartInfo.m_ItemDropCnt[i]++;

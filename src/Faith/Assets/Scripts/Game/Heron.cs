@@ -55,6 +55,12 @@ public class Heron : MonoBehaviour
 		return m_State == HeronState.Die;
 	}
 
+	// The princess and the pets do not fight, nor are they fought.
+	public bool isFighter()
+	{
+		return m_ArmyType != ArmyType.Princess && m_ArmyType != ArmyType.Pet;
+	}
+
 	public void AddHP(ObscuredInt _HP)
 	{
 		if (isDie())
@@ -128,7 +134,7 @@ public class Heron : MonoBehaviour
 
 	void Update()
 	{
-		if (m_State != HeronState.Battle || m_ArmyType == ArmyType.Princess)
+		if (m_State != HeronState.Battle || !isFighter())
 			return;
 
 		// Nothing animates here: the attack's events follow time.
@@ -174,7 +180,7 @@ public class Heron : MonoBehaviour
 
 	bool isTargetEnemy(Heron _Unit)
 	{
-		return _Unit.m_isAlly != m_isAlly && !_Unit.isDie() && _Unit.m_ArmyType != ArmyType.Princess;
+		return _Unit.m_isAlly != m_isAlly && !_Unit.isDie() && _Unit.isFighter();
 	}
 
 	void Move(float _Dir)
@@ -232,7 +238,7 @@ public class Heron : MonoBehaviour
 						pTarget = pUnit;
 					break;
 				case SearchTargetType.WeekAlly:
-					if (pUnit.m_isAlly == m_isAlly && !pUnit.isDie() && pUnit.m_ArmyType != ArmyType.Princess
+					if (pUnit.m_isAlly == m_isAlly && !pUnit.isDie() && pUnit.isFighter()
 						&& (pTarget.m_isAlly != m_isAlly || GetHPRate(pUnit) < GetHPRate(pTarget)))
 						pTarget = pUnit;
 					break;
