@@ -41,7 +41,7 @@ public class CharStateValue
 			SkillTable pSKT = Main.m_GameTableManager.Find_SKT_Table(pCHT.m_SkillIndexs[3]);
 			if (pSKT != null)
 			{
-				m_CurSkillAttackMultiple = pSKT.m_AttackMultiple + _CharInvenData.m_SkillLevel * 0.1f;
+				m_CurSkillAttackMultiple = pSKT.m_AttackMultiple + _CharInvenData.m_SkillLevel * 0.05f;
 			}
 		}
 
