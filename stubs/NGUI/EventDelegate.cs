@@ -22,6 +22,16 @@ public class EventDelegate
 		m_MethodName = methodName;
 	}
 
+	public MonoBehaviour target
+	{
+		get { return m_Target; }
+	}
+
+	public string methodName
+	{
+		get { return m_Callback != null ? m_Callback.Method.Name : m_MethodName; }
+	}
+
 	public bool Execute()
 	{
 		if (m_Callback != null)

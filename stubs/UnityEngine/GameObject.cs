@@ -1,6 +1,7 @@
 // Stand-in for Unity's GameObject: components, activation, SendMessage, and the two rules that
 // replace the scene and the prefabs (GetComponent attaches what is missing; a newly attached
-// component's empty public GameObject/Component fields get child objects of their own).
+// component's empty public GameObject/Component fields, and the empty elements of the arrays it
+// allocates for them, get child objects of their own).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -222,28 +223,43 @@ namespace UnityEngine
 			{
 				foreach (FieldInfo f in c.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public))
 				{
-					Type ft = f.FieldType;
-					if (f.IsInitOnly || f.GetValue(c) != null)
+					if (f.IsInitOnly)
 						continue;
-					if (ft != typeof(GameObject) && !(typeof(Component).IsAssignableFrom(ft) && !ft.IsAbstract))
-						continue;
-					if (s_Owners.Exists(o => ft.IsAssignableFrom(o)))
-						continue;
-					GameObject child = new GameObject(f.Name);
-					child.layer = layer;
-					child.transform.SetParent(m_Transform, false);
-					if (ft == typeof(GameObject))
-						f.SetValue(c, child);
-					else if (ft == typeof(Transform))
-						f.SetValue(c, child.transform);
-					else
-						f.SetValue(c, child.AddComponent(ft));
+					object value = f.GetValue(c);
+					if (value == null && IsLinkable(f.FieldType))
+						f.SetValue(c, MakeLinked(f.FieldType, f.Name));
+					else if (value is Array array && IsLinkable(f.FieldType.GetElementType()))
+					{
+						for (int i = 0; i < array.Length; i++)
+						{
+							if (array.GetValue(i) == null)
+								array.SetValue(MakeLinked(f.FieldType.GetElementType(), f.Name + "[" + i + "]"), i);
+						}
+					}
 				}
 			}
 			finally
 			{
 				s_Owners.RemoveAt(s_Owners.Count - 1);
 			}
+		}
+
+		static bool IsLinkable(Type type)
+		{
+			return (type == typeof(GameObject) || (typeof(Component).IsAssignableFrom(type) && !type.IsAbstract))
+				&& !s_Owners.Exists(o => type.IsAssignableFrom(o));
+		}
+
+		object MakeLinked(Type type, string name)
+		{
+			GameObject child = new GameObject(name);
+			child.layer = layer;
+			child.transform.SetParent(m_Transform, false);
+			if (type == typeof(GameObject))
+				return child;
+			if (type == typeof(Transform))
+				return child.transform;
+			return child.AddComponent(type);
 		}
 
 		// Instantiate: a copy of the hierarchy and its components, links inside it pointing at the copies.

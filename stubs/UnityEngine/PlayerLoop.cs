@@ -1,4 +1,4 @@
-// Stand-in for Unity's player loop: steps frames in simulated time (Start, Update, coroutines,
+// Stand-in for Unity's player loop: steps frames in simulated time (Start, FixedUpdate once a frame, Update, coroutines,
 // LateUpdate, end of frame, deferred Destroy). The player program and the tests drive it.
 // An exception thrown from a callback or a coroutine is logged to standard error and the loop goes on.
 using System;
@@ -48,6 +48,11 @@ namespace UnityEngine
 						if (r is IEnumerator routine && b is MonoBehaviour mb)
 							mb.StartCoroutine(routine);
 					}
+				}
+				foreach (Behaviour b in s_Behaviours.ToArray())
+				{
+					if (b.m_Started && b.isActiveAndEnabled && !b.m_Destroyed)
+						CallMethod(b, "FixedUpdate", null);
 				}
 				foreach (Behaviour b in s_Behaviours.ToArray())
 				{

@@ -130,6 +130,28 @@ public class Player
 
 	void Show()
 	{
+		// Main's windows and their main panels.
+		Dictionary<GameObject, string> panels = new Dictionary<GameObject, string>();
+		foreach (GameObject go in PlayerLoop.AllObjects())
+		{
+			if (go.transform.parent != null)
+				continue;
+			foreach (MonoBehaviour window in go.GetComponents<MonoBehaviour>())
+			{
+				GameObject panel = MainPanel(window);
+				if (panel != null)
+					panels[panel] = panels.ContainsKey(panel) ? string.Join("/", new SortedSet<string> { panels[panel], window.GetType().Name }) : window.GetType().Name;
+			}
+		}
+		// Widgets asked for after the windows were built stand beside the nearest lower id of a window.
+		SortedDictionary<long, GameObject> owners = new SortedDictionary<long, GameObject>();
+		foreach (GameObject go in PlayerLoop.AllObjects())
+		{
+			GameObject panel = PanelOf(go, panels);
+			if (panel != null && IsId(go.name) && go.name.Length < 12)
+				owners[long.Parse(go.name)] = panel;
+		}
+
 		List<string> windows = new List<string>();
 		List<string> lines = new List<string>();
 		List<string> buttons = new List<string>();
@@ -137,10 +159,12 @@ public class Player
 		{
 			if (!go.activeInHierarchy)
 				continue;
+			if (panels.ContainsKey(go))
+				windows.Add(panels[go]);
+			if (!Visible(go, panels, owners))
+				continue;
 			foreach (MonoBehaviour mb in go.GetComponents<MonoBehaviour>())
 			{
-				if (go.transform.parent == null && OpenPanel(mb))
-					windows.Add(mb.GetType().Name);
 				if (mb is UILabel label && label.text.Length > 0)
 					lines.Add(Address(go) + ": " + label.text.Replace("\n", " | "));
 				else if (mb is UIInput input)
@@ -150,7 +174,11 @@ public class Player
 				else if (mb is UISlider slider)
 					lines.Add(Address(go) + ": [slider] " + slider.value.ToString("0.##", CultureInfo.InvariantCulture));
 				else if (mb is UIButton button && button.onClick.Count > 0)
-					buttons.Add(Address(go) + (button.isEnabled ? string.Empty : "(off)"));
+				{
+					EventDelegate press = button.onClick[0];
+					string action = press.target != null ? press.target.GetType().Name + "." + press.methodName : press.methodName;
+					buttons.Add(Address(go) + "=" + action + (button.isEnabled ? string.Empty : "(off)"));
+				}
 				else if (!IsId(go.name) && mb.GetType().Assembly == typeof(global::Main).Assembly)
 				{
 					foreach (MethodInfo m in mb.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
@@ -161,21 +189,53 @@ public class Player
 				}
 			}
 		}
+		windows.Sort();
 		lines.Sort(CompareAddress);
 		buttons.Sort(CompareAddress);
 		m_Out.WriteLine("== open: " + string.Join(", ", windows));
 		foreach (string line in lines)
 			m_Out.WriteLine(line);
-		m_Out.WriteLine("== buttons: " + string.Join(" ", buttons));
+		m_Out.WriteLine("== buttons:");
+		foreach (string button in buttons)
+			m_Out.WriteLine("  " + button);
 	}
 
-	// A window of Main's whose main panel is showing.
-	static bool OpenPanel(MonoBehaviour window)
+	static GameObject MainPanel(MonoBehaviour window)
 	{
 		FieldInfo field = window.GetType().GetField("m_MainPanel", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
 		object panel = field == null ? null : field.GetValue(window);
-		GameObject go = panel is Component c ? c.gameObject : panel as GameObject;
-		return go != null && go.activeInHierarchy;
+		return panel is Component c ? c.gameObject : panel as GameObject;
+	}
+
+	static GameObject PanelOf(GameObject go, Dictionary<GameObject, string> panels)
+	{
+		for (Transform t = go.transform; t != null; t = t.parent)
+		{
+			if (panels.ContainsKey(t.gameObject))
+				return t.gameObject;
+		}
+		return null;
+	}
+
+	// Inside an open window; or, for a widget outside every window, beside the nearest lower id of an open one.
+	static bool Visible(GameObject go, Dictionary<GameObject, string> panels, SortedDictionary<long, GameObject> owners)
+	{
+		if (PanelOf(go, panels) != null)
+			return true;
+		Transform root = go.transform;
+		while (root.parent != null)
+			root = root.parent;
+		if (!IsId(root.name) || root.name.Length >= 12)
+			return false;
+		long id = long.Parse(root.name);
+		GameObject owner = null;
+		foreach (KeyValuePair<long, GameObject> pair in owners)
+		{
+			if (pair.Key > id)
+				break;
+			owner = pair.Value;
+		}
+		return owner != null && owner.activeInHierarchy;
 	}
 
 	static int CompareAddress(string a, string b)

@@ -359,6 +359,13 @@ public class Main : MonoBehaviour
 		m_WorldMapWindow = Create<WorldMapWindow>();
 		m_googleAnalytics = Create<GoogleAnalyticsV3>();
 
+		// The scene's sound clips are not here, and its UserData links no value controllers: it makes its own when it starts.
+		m_SFXManager.m_AudioSource = new AudioClip[0];
+		for (int i = m_UserData.transform.childCount - 1; i >= 0; --i)
+		{
+			Destroy(m_UserData.transform.GetChild(i).gameObject);
+		}
+
 		foreach (MonoBehaviour manager in m_Managers)
 		{
 			manager.gameObject.SetActive(true);
@@ -401,7 +408,7 @@ public class Main : MonoBehaviour
 	}
 
 	// Each InitGUI finds its window's widgets. Those a window is the first to ask for, other than the windows' main panels,
-	// go under its main panel, as the scene held them; every main panel starts hidden.
+	// and the widgets linked to its fields go under its main panel, as the scene held them; every main panel starts hidden.
 	void InitWindows()
 	{
 		Dictionary<MonoBehaviour, int[]> created = new Dictionary<MonoBehaviour, int[]>();
@@ -429,14 +436,23 @@ public class Main : MonoBehaviour
 		HashSet<GameObject> allPanels = new HashSet<GameObject>(panels.Values);
 		foreach (KeyValuePair<MonoBehaviour, GameObject> pair in panels)
 		{
+			List<Transform> widgets = new List<Transform>();
+			for (int i = 0; i < pair.Key.transform.childCount; ++i)
+			{
+				widgets.Add(pair.Key.transform.GetChild(i));
+			}
 			int[] range = created[pair.Key];
 			for (int i = range[0]; i < range[1]; ++i)
 			{
 				GameObject obj = NGUI_IDManager.m_CreatedObjects[i];
 				if (!allPanels.Contains(obj) && obj.transform.parent == null)
 				{
-					obj.transform.parent = pair.Value.transform;
+					widgets.Add(obj.transform);
 				}
+			}
+			foreach (Transform widget in widgets)
+			{
+				widget.parent = pair.Value.transform;
 			}
 		}
 		foreach (GameObject panelObj in allPanels)

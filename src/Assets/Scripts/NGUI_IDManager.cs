@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
+using System.Reflection;
 
 /// <summary>
 /// The widgets of the GUI by id. An id asked for the first time gets its object, named by its id.
@@ -29,11 +30,21 @@ public class NGUI_IDManager : MonoBehaviour
 		return FindObject(_ID).GetComponent<T>();
 	}
 
-	// A press of the button calls the method of that name on the target, as SendMessage does.
+	// A press of the button calls the method of that name on the target's script that has it.
 	public static void SetButtonEvent(int _ID, GameObject _Target, string _FuncName)
 	{
 		UIButton pButton = FindInID<UIButton>(_ID);
-		EventDelegate.Set(pButton.onClick, delegate { _Target.SendMessage(_FuncName); });
+		foreach (MonoBehaviour pScript in _Target.GetComponents<MonoBehaviour>())
+		{
+			for (System.Type pType = pScript.GetType(); pType != typeof(MonoBehaviour); pType = pType.BaseType)
+			{
+				if (pType.GetMethod(_FuncName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly) != null)
+				{
+					EventDelegate.Set(pButton.onClick, new EventDelegate(pScript, _FuncName));
+					return;
+				}
+			}
+		}
 	}
 
 	public static void ClearSubObj(GameObject _Obj)

@@ -1,5 +1,5 @@
 public enum RestorationPartyState
 {
 	My = 0,
-	Enemy = 1,
+	Enemy = 4,
 }

@@ -56,8 +56,17 @@ public class GameTableManager : MonoBehaviour
 	const int MIX_PRINCESS_DRESS_POS = 40;
 	const int MIX_KIMYONGSA_POS = 50;
 
+	// The tables are there from the start: the login reply already writes into their rows.
+	void Awake()
+	{
+		LoadGameTable();
+	}
+
 	public void LoadGameTable()
 	{
+		if (m_CHT != null)
+			return;
+
 		m_ACV = LoadTable<AchievementTable>("AchievementTable", "index");
 		m_AZT = LoadTable<AzitTable>("AzitTable", "m_Index");
 		m_BUF = LoadTable<BuffTable>("BuffTable", "m_BuffIndex");
@@ -335,7 +344,7 @@ public class GameTableManager : MonoBehaviour
 		return null;
 	}
 
-	// The highest step of this part that the group owns (m_isHave: ally group g at g, enemy group g at 1+g).
+	// The highest step of this part that the group owns (m_isHave: ally group g at My + g, enemy group g at Enemy + g).
 	public MaterialMixTable Find_PartMaxMIX_Table(bool _isAlly, int _Group, ArmyType _ArmyType, int _SlotIndex)
 	{
 		int HaveIndex = _isAlly ? (int)RestorationPartyState.My + _Group : (int)RestorationPartyState.Enemy + _Group;
