@@ -40,6 +40,7 @@ public class GameServer
 	}
 
 	// One reply a line: select[TAB]result[TAB]payload; `select[Field=value]` answers only when that field has that value.
+	// A result written `word?result` answers under that word instead of the select (error, keyerror, banuser...).
 	// Lines read first win; # starts a comment.
 	void LoadReplies(string file)
 	{
@@ -135,7 +136,7 @@ public class GameServer
 			if (reply.Field != null && (!fields.TryGetValue(reply.Field, out value) || value != reply.Value))
 				continue;
 			string payload = Regex.Replace(reply.Payload, @"\{(\w+)\}", m => fields.TryGetValue(m.Groups[1].Value, out string v) ? v : m.Value);
-			return Encrypt(select + "?" + reply.Result + "&" + payload);
+			return Encrypt((reply.Result.Contains('?') ? reply.Result : select + "?" + reply.Result) + "&" + payload);
 		}
 		return Encrypt("error?0&No reply for select '" + select + "'");
 	}

@@ -71,6 +71,8 @@ namespace UnityEngine
 
 	public static class Input
 	{
+		static int s_TouchFrame = -1;
+
 		public static Vector3 mousePosition
 		{
 			get { return Vector3.zero; }
@@ -83,7 +85,13 @@ namespace UnityEngine
 
 		public static bool GetMouseButtonDown(int button)
 		{
-			return false;
+			return button == 0 && Time.frameCount == s_TouchFrame;
+		}
+
+		/// <summary>The host's part: the screen is touched in the next frame.</summary>
+		public static void Touch()
+		{
+			s_TouchFrame = Time.frameCount + 1;
 		}
 	}
 

@@ -127,6 +127,7 @@ namespace UnityEngine
 			WWW.s_Pending.Clear();
 			Time.ResetClock();
 			Random.Reseed();
+			Application.isQuitting = false;
 		}
 
 		internal static int s_PassId;

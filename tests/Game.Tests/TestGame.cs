@@ -15,7 +15,12 @@ public sealed class TestGame : IDisposable
 	public readonly Player Player;
 	readonly string m_Dir = Path.Combine(Path.GetTempPath(), "game-" + Guid.NewGuid().ToString("N"));
 
-	public TestGame(params string[] replies)
+	public TestGame(params string[] replies) : this(replies, null)
+	{
+	}
+
+	/// <summary>A server key other than the settings' makes every reply unreadable to the client.</summary>
+	public TestGame(string[] replies, string serverKey)
 	{
 		PlayerLoop.Reset();
 		Directory.CreateDirectory(m_Dir);
@@ -27,7 +32,7 @@ public sealed class TestGame : IDisposable
 		int port = ((IPEndPoint)probe.LocalEndpoint).Port;
 		probe.Stop();
 		string dir = AppContext.BaseDirectory;
-		Server = new GameServer(port, GameServer.ReadKey(Path.Combine(dir, "Settings.txt")), own, Path.Combine(dir, "replies.txt"));
+		Server = new GameServer(port, serverKey ?? GameServer.ReadKey(Path.Combine(dir, "Settings.txt")), own, Path.Combine(dir, "replies.txt"));
 		Server.Start();
 		Player = new Player(TextWriter.Null);
 		Player.Boot("http://127.0.0.1:" + port + "/");
