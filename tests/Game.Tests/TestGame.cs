@@ -38,6 +38,21 @@ public sealed class TestGame : IDisposable
 		Player.Boot("http://127.0.0.1:" + port + "/");
 	}
 
+	/// <summary>Logs in as a guest on server 1 (the lobby, with the daily reward window closed).</summary>
+	public void LogIn()
+	{
+		Do("click 1042", "click 1021");
+		if (Main.m_DayRawardWindow.m_isVisible)
+			Do("click 4101");
+	}
+
+	/// <summary>The text of the message box showing, or null when none is.</summary>
+	public string Message()
+	{
+		UnityEngine.GameObject box = NGUI_IDManager.FindObject(97000);
+		return box.activeInHierarchy ? Text("97001") : null;
+	}
+
 	public void Do(params string[] commands)
 	{
 		foreach (string command in commands)
