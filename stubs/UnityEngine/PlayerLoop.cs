@@ -293,6 +293,9 @@ namespace UnityEngine
 					Stop();
 					return;
 				}
+				// Its own step deactivated or destroyed its owner: it is stopped.
+				if (m_Done)
+					return;
 				if (!more)
 				{
 					m_Stack.Pop();

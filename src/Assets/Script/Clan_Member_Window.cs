@@ -456,8 +456,8 @@ public class Clan_Member_Window : MonoBehaviour
 				string NewMasterID 		= str5[i][0];
 				string NewMasterNickName 	= str5[i][1];
 				
-				Main.m_UserData.m_MyClanData.m_MasterUserID = NewMasterID;
-				Main.m_UserData.m_MyClanData.m_MasterUserNickName = NewMasterNickName;
+				Main.m_UserData.m_MyClanData.m_CoMasterUserID = NewMasterID;
+				Main.m_UserData.m_MyClanData.m_CoMasterUserNickName = NewMasterNickName;
 				Main.m_UserData.m_MyClanData.m_ClanSecurityCode = 999;
 				
 				string MessageText = string.Format(ErrorList.GetErrorText(20436), NewMasterNickName);
