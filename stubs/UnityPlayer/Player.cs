@@ -1,6 +1,6 @@
 // Stand-in for the Unity player, the host's part only: makes the scene's one object (with Main), runs
 // frames at a fixed simulated step, and takes typed commands in place of touches:
-//   click ADDRESS[.Method]  touch the button at ADDRESS (or call that slot's click method, as its button would)
+//   click ADDRESS[.Method]  press the button at ADDRESS (or call that slot's click method, as its button would)
 //   tap                     touch the screen where no button is
 //   type ADDRESS TEXT       set an input's text and submit it
 //   slide ADDRESS VALUE     move a slider
@@ -49,7 +49,6 @@ public class Player
 		switch (words[0])
 		{
 			case "click":
-				Input.Touch();
 				Press(words[1]);
 				break;
 			case "tap":
