@@ -26,7 +26,6 @@ public class InGameCharStat : MonoBehaviour
 		CharTable pCHT = _Heron.m_pCharInvenData.pCHT;
 		m_FaceSprite.spriteName = pCHT.m_FaceSpriteName;
 		m_NameLabel.text = pCHT.m_CharName[Main.m_UserData.m_SelectedLanguageIndex];
-		m_GetExpLabel.text = string.Empty;
 		m_HPGauge.gameObject.SetActive(_OpenType == InGameCharStatOpenType.Stage);
 		m_ExpGauge.gameObject.SetActive(_OpenType == InGameCharStatOpenType.ResultWindow);
 		UpdateLevel();
