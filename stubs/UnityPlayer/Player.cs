@@ -49,7 +49,9 @@ public class Player
 		switch (words[0])
 		{
 			case "click":
+				// The finger comes down a frame before the button's OnClick (NGUI presses on release).
 				Input.Touch();
+				PlayerLoop.Step();
 				Press(words[1]);
 				break;
 			case "tap":

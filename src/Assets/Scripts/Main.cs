@@ -373,6 +373,7 @@ public class Main : MonoBehaviour
 
 		LoadSettings();
 		InitWindows();
+		PlaceSceneWidgets();
 	}
 
 	void Start()
@@ -405,6 +406,26 @@ public class Main : MonoBehaviour
 		m_PHPServerBattle.tempkey = values["tempkey"];
 		m_PHPServer5WinBattle.Server1 = values["Server1"];
 		m_PHPServer5WinBattle.tempkey = values["tempkey"];
+	}
+
+	// Widgets a window asks for first that the scene holds in another window: the lobby's level bonus, mine and vault
+	// widgets, the battle screen's auto-play slots, and the option window's nickname and language buttons.
+	void PlaceSceneWidgets()
+	{
+		int[][] places = new int[][] {
+			new int[] { 6100, 4403, 4404, 4601, 4602, 4603, 5102, 5103 },
+			new int[] { 4403, 4402 },
+			new int[] { 97200, 4520, 4521, 4522, 4523 },
+			new int[] { 5300, (int)CustomUIDIndex.ChangeNickName_ChangeNameBtn, 5303 },
+		};
+		foreach (int[] place in places)
+		{
+			for (int i = 1; i < place.Length; ++i)
+			{
+				NGUI_IDManager.FindObject(place[i]).transform.parent = NGUI_IDManager.FindObject(place[0]).transform;
+			}
+		}
+		NGUI_IDManager.SetButtonEvent(5303, m_SelectLanguage.gameObject, "OpenWindow");
 	}
 
 	// Each InitGUI finds its window's widgets. Those a window is the first to ask for, other than the windows' main panels,

@@ -26,6 +26,7 @@ public class OptionLine : MonoBehaviour {
     void Start () 
     {
         EventDelegate.Add(m_UseTimingSlider.onChange, OnValueChanged);
+        EventDelegate.Add(m_OnOffToggle.onChange, ClickCheck);
     }
     // Update is called once per frame
 	void Update () 

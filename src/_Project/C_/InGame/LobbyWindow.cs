@@ -615,6 +615,7 @@ public class LobbyWindowManager : MonoBehaviour
             return;
 
         SetFlyBirds();
+        UpdateTimeTicketLeftTime();
     }
 
     public void ClickMakeRuneBtn()

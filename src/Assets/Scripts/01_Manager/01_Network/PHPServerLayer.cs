@@ -1330,7 +1330,8 @@ public class PHPServerLayer : MonoBehaviour
 				return Main.m_SelectLanguage.RES_ChangeLanguage(_SplitText[1], _Text);
 			case "createnickname":
 				return Main.m_CreateNickName.RES_CreateName(_SplitText[1], _Text);
-				
+			case "summittutorial":
+				return Main.m_OptionWindow.RES_summittutorial(_SplitText[1], _Text);
 
 			case "buyjewel":
 				return Main.m_ShopWindow.RES_BuyJewel(_SplitText[1], _Text);
