@@ -113,6 +113,10 @@ public class MailBoxWindow : MonoBehaviour
 			return;
 		}
 		string strMailUniqueIndexArray = GetMailUniqueIndexArrayString();
+		if( strMailUniqueIndexArray == string.Empty )
+		{
+			return;
+		}
 		StartCoroutine( REQ_GetMailBoxReward(strMailUniqueIndexArray) ); //전체보상받는 부분
 	}
 
