@@ -269,8 +269,11 @@ public class LobbyJobTests
 			Assert.Equal("4", game.Text("6146"));
 			Assert.Equal(10, (int)Main.m_GameTableManager.Find_ACV_Table(AchievementType.TICKET).m_CurCnt);
 
+			game.Do("click 97002", "click 5103");
+			Assert.False(NGUI_IDManager.FindObject(6920).activeInHierarchy);
+
 			Assert.Equal("2", game.Text("4601"));
-			game.Do("click 97002", "click 4603");
+			game.Do("click 6921", "click 4603");
 			Assert.Equal("42", game.Text("6144"));
 			Assert.Equal("0", game.Text("4601"));
 			Assert.Empty(PlayerLoop.LoggedExceptions);

@@ -408,13 +408,14 @@ public class Main : MonoBehaviour
 		m_PHPServer5WinBattle.tempkey = values["tempkey"];
 	}
 
-	// Widgets a window asks for first that the scene holds in another window: the lobby's level bonus, mine and vault
-	// widgets, the battle screen's auto-play slots, and the option window's nickname and language buttons.
+	// Widgets a window asks for first that the scene holds elsewhere: the lobby's level bonus, mine and vault widgets,
+	// the battle screen's auto-play slots, the option window's nickname and language buttons; and nested widgets.
 	void PlaceSceneWidgets()
 	{
 		int[][] places = new int[][] {
 			new int[] { 6100, 4403, 4404, 4601, 4602, 4603, 5102, 5103 },
 			new int[] { 4403, 4402 },
+			new int[] { 6922, 6920 },
 			new int[] { 97200, 4520, 4521, 4522, 4523 },
 			new int[] { 5300, (int)CustomUIDIndex.ChangeNickName_ChangeNameBtn, 5303 },
 		};
