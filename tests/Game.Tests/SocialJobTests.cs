@@ -190,7 +190,8 @@ public class SocialJobTests
 		using (TestGame game = new TestGame())
 		{
 			game.LogIn();
-			game.Do("wait 30");
+			for (int i = 0; i < 40 && !Main.m_RealtimeChatting_Window.m_isVisible; ++i)
+				game.Do("wait 1");
 			Assert.Equal("Dain: Guild boss at nine!", game.Text("8851/m_MessageLabel"));
 			game.Do("wait 30");
 			Assert.Equal("[Clan] Bryn: Guild shop has potions.", NGUI_IDManager.FindInID<ClanChatLine>(8851).m_MessageLabel.text);
