@@ -167,6 +167,7 @@ public class Main : MonoBehaviour
 	public static SummoningWindowManager	m_SummoningWindowManager;
 	public static TalkWindowManager	m_TalkWindowManager;
 	public static TestTowerResultWindow	m_TestTowerResultWindow;
+	public static TestTowerRevivalWindow	m_TestTowerRevivalWindow;
 	public static TestTowerWindow	m_TestTowerWindow;
 	public static TicketMakerWindow	m_TicketMakerWindow;
 	public static TicketMiningManager	m_TicketMiningManager;
@@ -348,6 +349,7 @@ public class Main : MonoBehaviour
 		m_SummoningWindowManager = Create<SummoningWindowManager>();
 		m_TalkWindowManager = Create<TalkWindowManager>();
 		m_TestTowerResultWindow = Create<TestTowerResultWindow>();
+		m_TestTowerRevivalWindow = Create<TestTowerRevivalWindow>();
 		m_TestTowerWindow = Create<TestTowerWindow>();
 		m_TicketMakerWindow = Create<TicketMakerWindow>();
 		m_TicketMiningManager = Create<TicketMiningManager>();

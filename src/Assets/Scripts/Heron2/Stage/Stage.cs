@@ -1297,7 +1297,7 @@ public class Stage : MonoBehaviour
 						}
 						else
 						{
-							Main.m_TestTowerWindow.OpenNextTestTowerStage();
+							Main.m_TestTowerRevivalWindow.OpenWindow();
 						}
 					}
 	                break;

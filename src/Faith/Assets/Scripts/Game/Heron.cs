@@ -100,11 +100,6 @@ public class Heron : MonoBehaviour
 	// Shows the HP (after damage, or after another player's hits on a shared boss); no HP left is death.
 	public void UpdateHPBarHeight()
 	{
-		if (m_isBoss)
-		{
-			Main.m_StageWindowManager.UpdateStageBossHP(this, true);
-		}
-
 		if (m_CharStateValue.m_CurHP <= 0 && !isDie())
 		{
 			m_CharStateValue.m_CurHP = 0;
@@ -113,6 +108,11 @@ public class Heron : MonoBehaviour
 			{
 				Main.m_BattleManager.OnEnemyDie(this);
 			}
+		}
+
+		if (m_isBoss)
+		{
+			Main.m_StageWindowManager.UpdateStageBossHP(this, true);
 		}
 	}
 
