@@ -38,7 +38,7 @@ public class AvgDPSBattleWindow : MonoBehaviour
 		m_Grid = NGUI_IDManager.FindInID<UIGrid>(15952);
 		m_SlotPrefab = NGUI_IDManager.FindInID<Transform>(15998).gameObject;
 		m_SlotPrefab.SetActive(false);
-		NGUI_IDManager.SetButtonEvent(15653, gameObject, "ClickListReflash");
+		NGUI_IDManager.SetButtonEvent(15953, gameObject, "ClickListReflash");
 		m_LeftAttackCntLabel = NGUI_IDManager.FindInID<UILabel>(15954);
 		m_RankingLabel = NGUI_IDManager.FindInID<UILabel>(15955);
 		m_PointLabel = NGUI_IDManager.FindInID<UILabel>(15956);
