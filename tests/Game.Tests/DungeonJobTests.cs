@@ -59,7 +59,7 @@ public class DungeonJobTests
 			Assert.True(Main.m_DayDungeonResultWindow.m_isVisible);
 			Assert.True(NGUI_IDManager.FindObject(9002).activeSelf);
 			Assert.False(NGUI_IDManager.FindObject(9001).activeSelf);
-			Assert.Equal(125000, (long)Main.m_UserData.m_GoldController.GetValue());
+			Assert.Equal("Essence X", game.Text("9022/m_ItemNameLabel"));
 			Assert.Empty(PlayerLoop.LoggedExceptions);
 		}
 	}
