@@ -70,14 +70,14 @@ public class DungeonJobTests
 		using (TestGame game = OpenArena())
 		{
 			game.Do("click 15311", "click 7606/7699(Clone)#2.ClickAttackBtn");
-			Assert.Equal(new[] { "Bryn", "Cato", "Ewan", "Finn" }, Enumerable.Range(1, 4).Select(i => game.Text(FRIEND + i + "/m_FriendNameLabel")));
+			Assert.Equal(new[] { "Bryn", "Cora", "Ewan", "Finn" }, Enumerable.Range(1, 4).Select(i => game.Text(FRIEND + i + "/m_FriendNameLabel")));
 
 			PickFriend(game, 1);
 			PickFriend(game, 2);
 			PickFriend(game, 3);
 			game.Do("click 7703", "click 14525", "wait 60");
 
-			Assert.Equal("10002,10003,10005,", Request(game, "startraid")["UsedFriendList"]);
+			Assert.Equal("10002,10003,10015,", Request(game, "startraid")["UsedFriendList"]);
 			Assert.Equal(4, Main.m_BattleManager.m_AllyGroupCnt);
 			Assert.Equal("1", Request(game, "endraid")["isWin"]);
 			Assert.True(Main.m_RaidResultWindow.m_isVisible);
@@ -106,7 +106,7 @@ public class DungeonJobTests
 				PickFriend(game, i);
 			Assert.Equal("You can choose up to 3 friends.", game.Message());
 			Assert.False(game.Player.Find(FRIEND + "4/m_CheckBox").GetComponent<UIToggle>().value);
-			Assert.Equal("10002,10003,10005,", Main.m_RaidFriendListWindow.GetCurUsedFriendListString());
+			Assert.Equal("10002,10003,10015,", Main.m_RaidFriendListWindow.GetCurUsedFriendListString());
 		}
 	}
 
@@ -125,7 +125,7 @@ public class DungeonJobTests
 			Assert.Equal(0, Main.m_GameTableManager.m_RBT[0].m_isClear);
 
 			game.Do("click 97002", "click 7606/7699(Clone)#2.ClickAttackBtn");
-			Assert.Equal("Dara", game.Text(FRIEND + "3/m_FriendNameLabel"));
+			Assert.Equal("Dara", game.Text(FRIEND + "2/m_FriendNameLabel"));
 		}
 	}
 
