@@ -17,8 +17,7 @@ public class GameServer
 	class Reply
 	{
 		public string Select;
-		public string Field;
-		public string Value;
+		public MatchCollection Conditions;
 		public string Result;
 		public string Payload;
 	}
@@ -39,7 +38,8 @@ public class GameServer
 		m_Listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
 	}
 
-	// One reply a line: select[TAB]result[TAB]payload; `select[Field=value]` answers only when that field has that value.
+	// One reply a line: select[TAB]result[TAB]payload; `select[Field=value]` answers only when that field has that value
+	// (several such conditions all must hold).
 	// A result written `word?result` answers under that word instead of the select (error, keyerror, banuser...).
 	// Lines read first win; # starts a comment.
 	void LoadReplies(string file)
@@ -49,12 +49,11 @@ public class GameServer
 			if (line.Length == 0 || line[0] == '#')
 				continue;
 			string[] cells = line.Split('\t');
-			Match m = Regex.Match(cells[0], @"^(\w+)(?:\[(\w+)=(.*)\])?$");
+			Match m = Regex.Match(cells[0], @"^(\w+)(.*)$");
 			m_Replies.Add(new Reply
 			{
 				Select = m.Groups[1].Value,
-				Field = m.Groups[2].Success ? m.Groups[2].Value : null,
-				Value = m.Groups[3].Value,
+				Conditions = Regex.Matches(m.Groups[2].Value, @"\[(\w+)=([^\]]*)\]"),
 				Result = cells[1],
 				Payload = cells.Length > 2 ? cells[2] : string.Empty
 			});
@@ -132,8 +131,10 @@ public class GameServer
 		{
 			if (reply.Select != select)
 				continue;
-			string value;
-			if (reply.Field != null && (!fields.TryGetValue(reply.Field, out value) || value != reply.Value))
+			bool fits = true;
+			foreach (Match condition in reply.Conditions)
+				fits &= fields.TryGetValue(condition.Groups[1].Value, out string value) && value == condition.Groups[2].Value;
+			if (!fits)
 				continue;
 			string payload = Regex.Replace(reply.Payload, @"\{(\w+)\}", m => fields.TryGetValue(m.Groups[1].Value, out string v) ? v : m.Value);
 			return Encrypt((reply.Result.Contains('?') ? reply.Result : select + "?" + reply.Result) + "&" + payload);

@@ -496,7 +496,7 @@ public class RubyDungeonWindow : MonoBehaviour
 
                     Main.m_UserData.m_JewelController.SetValue(OldRuby);
 
-                    Main.m_RubyDungeonResultWindow.OpenWindow(AddRuby, RubyDungeonLeftRuby, RubyDungeonGauge);
+                    Main.m_RubyDungeonResultWindow.OpenWindow(AddRuby, RubyDungeonLeftRuby, (int)Main.m_BattleManager.GetClientStageStartInfo().m_isClear);
                 }
                 break;                
         }

@@ -26,7 +26,7 @@ public class LogbridgeWindow : MonoBehaviour
 	[HideInInspector]
 	public int		m_CurPoint;
 	float			m_fMiningInterval;
-	public string	m_LogBridgeEnemyisDie;
+	public string	m_LogBridgeEnemyisDie = string.Empty;
 	bool			m_InitGUI = false;
 	UILabel 		m_LeftBattleTimeLabel;		//LeftTimeLabel
 	UILabel 		m_LeftAttackCntLabel;		

@@ -146,7 +146,7 @@ public class PasswordChestWindowManager : MonoBehaviour
                         int RewardRubyCnt = int.Parse(ParseArray[i][3]);
 
                         Main.m_UserData.m_PasswordChestController.SetValue(LeftTryCnt);
-                        Main.m_PWChestPlayWindow.init(MaxTryCnt, RewardRubyCnt, string.Empty);
+                        Main.m_PWChestPlayWindow.init(MaxTryCnt, MaxTryCnt, string.Empty);
                         Main.m_PWChestPlayWindow.OpenWindow();
                         CloseWindow();
                     }
