@@ -213,6 +213,7 @@ public class INNWindowManager : MonoBehaviour
         Main.m_CharacterManager.m_CurSelectedDeckIndex = 20;
         m_LastShowDeck = Main.m_CharacterManager.m_CurSelectedDeckIndex;
         Main.m_CharacterManager.LoadDeckSetting(Main.m_CharacterManager.m_CurSelectedDeckIndex);
+        UpdateCharSlot();
     }
     void ClickDeck2()
     {
@@ -222,6 +223,7 @@ public class INNWindowManager : MonoBehaviour
         Main.m_CharacterManager.m_CurSelectedDeckIndex = 21;
         m_LastShowDeck = Main.m_CharacterManager.m_CurSelectedDeckIndex;
         Main.m_CharacterManager.LoadDeckSetting(Main.m_CharacterManager.m_CurSelectedDeckIndex);
+        UpdateCharSlot();
     }
     void ClickDeck3()
     {
@@ -231,6 +233,7 @@ public class INNWindowManager : MonoBehaviour
         Main.m_CharacterManager.m_CurSelectedDeckIndex = 22;
         m_LastShowDeck = Main.m_CharacterManager.m_CurSelectedDeckIndex;
         Main.m_CharacterManager.LoadDeckSetting(Main.m_CharacterManager.m_CurSelectedDeckIndex);
+        UpdateCharSlot();
     }
     void ClickDeck4()
     {
@@ -240,6 +243,7 @@ public class INNWindowManager : MonoBehaviour
         Main.m_CharacterManager.m_CurSelectedDeckIndex = 23;
         m_LastShowDeck = Main.m_CharacterManager.m_CurSelectedDeckIndex;
         Main.m_CharacterManager.LoadDeckSetting(Main.m_CharacterManager.m_CurSelectedDeckIndex);
+        UpdateCharSlot();
     }
     void ClickDeck5()
     {
@@ -249,6 +253,7 @@ public class INNWindowManager : MonoBehaviour
         Main.m_CharacterManager.m_CurSelectedDeckIndex = 24;
         m_LastShowDeck = Main.m_CharacterManager.m_CurSelectedDeckIndex;
         Main.m_CharacterManager.LoadDeckSetting(Main.m_CharacterManager.m_CurSelectedDeckIndex);
+        UpdateCharSlot();
     }
     void ClickDeck6()
     {
@@ -258,6 +263,7 @@ public class INNWindowManager : MonoBehaviour
         Main.m_CharacterManager.m_CurSelectedDeckIndex = 25;
         m_LastShowDeck = Main.m_CharacterManager.m_CurSelectedDeckIndex;
         Main.m_CharacterManager.LoadDeckSetting(Main.m_CharacterManager.m_CurSelectedDeckIndex);
+        UpdateCharSlot();
     }
     void ClickDeck7()
     {
@@ -267,6 +273,7 @@ public class INNWindowManager : MonoBehaviour
         Main.m_CharacterManager.m_CurSelectedDeckIndex = 26;
         m_LastShowDeck = Main.m_CharacterManager.m_CurSelectedDeckIndex;
         Main.m_CharacterManager.LoadDeckSetting(Main.m_CharacterManager.m_CurSelectedDeckIndex);
+        UpdateCharSlot();
     }
     void ClickDeck8()
     {
@@ -276,6 +283,7 @@ public class INNWindowManager : MonoBehaviour
         Main.m_CharacterManager.m_CurSelectedDeckIndex = 27;
         m_LastShowDeck = Main.m_CharacterManager.m_CurSelectedDeckIndex;
         Main.m_CharacterManager.LoadDeckSetting(Main.m_CharacterManager.m_CurSelectedDeckIndex);
+        UpdateCharSlot();
     }
     void ClickDeck9()
     {
@@ -285,6 +293,7 @@ public class INNWindowManager : MonoBehaviour
         Main.m_CharacterManager.m_CurSelectedDeckIndex = 28;
         m_LastShowDeck = Main.m_CharacterManager.m_CurSelectedDeckIndex;
         Main.m_CharacterManager.LoadDeckSetting(Main.m_CharacterManager.m_CurSelectedDeckIndex);
+        UpdateCharSlot();
     }
     void ClickDeck10()
     {
@@ -294,6 +303,7 @@ public class INNWindowManager : MonoBehaviour
         Main.m_CharacterManager.m_CurSelectedDeckIndex = 29;
         m_LastShowDeck = Main.m_CharacterManager.m_CurSelectedDeckIndex;
         Main.m_CharacterManager.LoadDeckSetting(Main.m_CharacterManager.m_CurSelectedDeckIndex);
+        UpdateCharSlot();
     }
     void ClickDeck11()
     {
@@ -303,6 +313,7 @@ public class INNWindowManager : MonoBehaviour
         Main.m_CharacterManager.m_CurSelectedDeckIndex = 30;
         m_LastShowDeck = Main.m_CharacterManager.m_CurSelectedDeckIndex;
         Main.m_CharacterManager.LoadDeckSetting(Main.m_CharacterManager.m_CurSelectedDeckIndex);
+        UpdateCharSlot();
     }
     void ClickDeck12()
     {
@@ -312,6 +323,7 @@ public class INNWindowManager : MonoBehaviour
         Main.m_CharacterManager.m_CurSelectedDeckIndex = 31;
         m_LastShowDeck = Main.m_CharacterManager.m_CurSelectedDeckIndex;
         Main.m_CharacterManager.LoadDeckSetting(Main.m_CharacterManager.m_CurSelectedDeckIndex);
+        UpdateCharSlot();
     }
     void ClickDeck13()
     {
@@ -321,6 +333,7 @@ public class INNWindowManager : MonoBehaviour
         Main.m_CharacterManager.m_CurSelectedDeckIndex = 32;
         m_LastShowDeck = Main.m_CharacterManager.m_CurSelectedDeckIndex;
         Main.m_CharacterManager.LoadDeckSetting(Main.m_CharacterManager.m_CurSelectedDeckIndex);
+        UpdateCharSlot();
     }
     void ClickDeck14()
     {
@@ -330,6 +343,7 @@ public class INNWindowManager : MonoBehaviour
         Main.m_CharacterManager.m_CurSelectedDeckIndex = 33;
         m_LastShowDeck = Main.m_CharacterManager.m_CurSelectedDeckIndex;
         Main.m_CharacterManager.LoadDeckSetting(Main.m_CharacterManager.m_CurSelectedDeckIndex);
+        UpdateCharSlot();
     }
     void ClickDeck15()
     {
@@ -339,6 +353,7 @@ public class INNWindowManager : MonoBehaviour
         Main.m_CharacterManager.m_CurSelectedDeckIndex = 34;
         m_LastShowDeck = Main.m_CharacterManager.m_CurSelectedDeckIndex;
         Main.m_CharacterManager.LoadDeckSetting(Main.m_CharacterManager.m_CurSelectedDeckIndex);
+        UpdateCharSlot();
     }
     void ClickDeck16()
     {
@@ -348,6 +363,7 @@ public class INNWindowManager : MonoBehaviour
         Main.m_CharacterManager.m_CurSelectedDeckIndex = 35;
         m_LastShowDeck = Main.m_CharacterManager.m_CurSelectedDeckIndex;
         Main.m_CharacterManager.LoadDeckSetting(Main.m_CharacterManager.m_CurSelectedDeckIndex);
+        UpdateCharSlot();
     }
 
     public void FocusCurDeckToggle()
@@ -514,6 +530,7 @@ public class INNWindowManager : MonoBehaviour
             // 셀렉션 캐릭터 설정해주기
             CharInvenData _pCharInvenData = Main.m_CharacterManager.FindInvenChar(m_CurSelectedCharUniqueIndex);
             Main.m_CharacterManager.SetCharacterEx(_Slot.m_CharSlotIndex, _pCharInvenData, true);
+            UpdateCharSlot();
             m_isChangeData = true;
         }
 
