@@ -75,7 +75,7 @@ public class CharCardInfoSlot : MonoBehaviour {
 
 	void ClickPassiveOpen()
 	{
-
+		StartCoroutine(Main.m_INNWindowManager.REQ_passiveopen(m_pCharInvenData));
 	}
 	void ClickChangePassiveBtn()
 	{

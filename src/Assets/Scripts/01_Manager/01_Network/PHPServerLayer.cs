@@ -1711,6 +1711,12 @@ public class PHPServerLayer : MonoBehaviour
 
 			case "passiveupgrade":
 				return Main.m_INNWindowManager.RES_passiveupgrade(_SplitText[1], _Text);
+			case "passiveopen":
+				return Main.m_INNWindowManager.RES_passiveopen(_SplitText[1], _Text);
+			case "passivereset":
+				return Main.m_INNWindowManager.RES_passivereset(_SplitText[1], _Text);
+			case "passiverubyreset":
+				return Main.m_INNWindowManager.RES_passiverubyreset(_SplitText[1], _Text);
 				
 			case "gettimeticket":
 				return Main.m_LobbyWindowManager.RES_gettimeticket(_SplitText[1], _Text);

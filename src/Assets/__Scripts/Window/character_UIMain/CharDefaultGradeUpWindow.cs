@@ -298,12 +298,12 @@ public class CharDefaultGradeUpWindow : MonoBehaviour
 				int AfterExp	   = int.Parse(temp2[i][4]);
 				
 				
-				Main.m_CharacterManager.UpdateCharAlbum(UniqueIndex2);
+				Main.m_CharacterManager.UpdateCharAlbum(CharIndex);
 				Main.m_UserData.m_GoldController.SetValue(Jewel);
 				
 				
 				Main.m_CharacterManager.UpdateCharIndexInvenChar(CharIndex,UniqueIndex2, AfterExp);
-				CharInvenData pCharInvenData = Main.m_CharacterManager.FindInvenChar(CharIndex);
+				CharInvenData pCharInvenData = Main.m_CharacterManager.FindInvenChar(UniqueIndex2);
 				if(pCharInvenData != null)
 				{
 					Main.m_CharCardWindow.OpenWindow(pCharInvenData, true);

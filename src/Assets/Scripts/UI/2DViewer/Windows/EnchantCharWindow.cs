@@ -315,7 +315,7 @@ public class EnchantCharWindow : MonoBehaviour
 
                     long iGold = long.Parse(obj_split[i][4]);
 
-                    Main.m_UserData.m_JewelController.SetValue(iGold);
+                    Main.m_UserData.m_GoldController.SetValue(iGold);
 
                     // 강화할 타겟 캐릭터
                     CharInvenData pTargetCharInvenData = Main.m_CharacterManager.FindInvenChar(iTargetCharUniqueIndex);
