@@ -152,4 +152,280 @@ public class HeroJobTests
 			Assert.Empty(PlayerLoop.LoggedExceptions);
 		}
 	}
+
+	[Fact]
+	public void C3_SkillLevelUpAndPassives()
+	{
+		using (TestGame game = new TestGame())
+		{
+			game.LogIn();
+			game.Do("click 6103", "click 91038.ClickSkillLevelUp1", "click 91038.ClickSkillLevelUp10");
+			Assert.Equal("75000", Request(game, "skilllevelup")["NeedPrice"]);
+			Assert.Equal("Lv.13", game.Text("91038/m_SkillLevelLabel"));
+			Assert.Equal("43,000", game.Text("6140"));
+			game.Do("click 91038.ClickSkillLevelUp10");
+			Assert.Equal(ErrorList.GetErrorText(125), game.Message());
+
+			game.Do("click 97002", "click 91038.ClickPassiveLevelUpBtn");
+			Assert.Equal(ErrorList.GetErrorText(344), game.Message());
+			game.Do("click 97002", "click 91038.ClickPassiveOpen");
+			Assert.Equal(0, Main.m_CharacterManager.FindInvenChar(1001).m_PassiveIndex);
+			game.Do("click 91038.ClickResetPassiveBtn", "click 97002");
+			Assert.Equal("-1", Request(game, "passivereset")["iCharCardIndex"]);
+			Assert.Equal(-1, Main.m_CharacterManager.FindInvenChar(1001).m_PassiveIndex);
+
+			game.Do(Cell(91025, 1002), "click 91038.ClickChangePassiveBtn", "click 97002", "click 91038.ClickPassiveLevelUpBtn", "click 97002");
+			Assert.Equal(new[] { "passiveopen", "passivereset", "changepassive", "passiveupgrade" }, game.Selects().Where(p => p.Contains("passive")));
+			Assert.Equal(3, Main.m_CharacterManager.FindInvenChar(1002).m_PassiveIndex);
+			Assert.Equal("400", game.Text("6141"));
+			Assert.Empty(PlayerLoop.LoggedExceptions);
+		}
+	}
+
+	[Fact]
+	public void C3_SevenStarPassiveResetTakesPiecesOrRubies()
+	{
+		using (TestGame game = new TestGame(Veteran()))
+		{
+			game.LogIn();
+			game.Do("click 6103");
+			game.Do(Cell(91025, 1009), "click 91038.ClickResetPassiveBtn", "click 97002");
+			Assert.Equal("10", Request(game, "passivereset")["iNeedPieceCnt"]);
+			Assert.Equal("75/10", game.Text("91038/m_CharCardCntLabel"));
+		}
+		using (TestGame game = new TestGame(Veteran(5)))
+		{
+			game.LogIn();
+			game.Do("click 6103");
+			game.Do(Cell(91025, 1009), "click 91038.ClickResetPassiveBtn");
+			Assert.Equal("조각이 부족합니다. 루비 5000개로 리셋하시겠습니까?", game.Message());
+			game.Do("click 97002");
+			Assert.Equal("25", Request(game, "passiverubyreset")["iCharCardIndex"]);
+			Assert.Equal("15,000", game.Text("6141"));
+			Assert.Empty(PlayerLoop.LoggedExceptions);
+		}
+	}
+
+	[Fact]
+	public void C4_FeedingHeroesAndABlackFeather()
+	{
+		using (TestGame game = new TestGame())
+		{
+			game.LogIn();
+			game.Do("click 6103");
+			game.Do(Cell(91025, 1006), "toggle 91038/m_LockToggle", "click 91038.ClickLockBtn");
+			game.Do(Cell(91025, 1001), "click 91038.ClickEnchantBtn");
+			game.Do(Cell(95023, 1005));
+			game.Do(Cell(95023, 1006));
+			Assert.Equal("1,200", game.Text("95029"));
+			Assert.Equal("Lv. 8 [00FFFF]/ 20[-]", game.Text("95028/m_LevelLabel"));
+
+			game.Do("click 95030");
+			Assert.Equal("1005,1006", Request(game, "enchantchar")["ResourceCharUniqueIndex"]);
+			Assert.Equal("Lv. 8 / 20", game.Text("90001/m_LevelLabel"));
+			Assert.Equal("118,800", game.Text("6140"));
+			Assert.Equal(4, Main.m_CharacterManager.m_CharInven.Count);
+
+			game.Do("click 90002", "click 95001", "click 91038.ClickEnchantBlackFeatherBtn");
+			Assert.Equal(string.Format(ErrorList.GetErrorText(316), 300, 1, 3000), game.Message());
+			game.Do("click 97002", "click 90002", "click 91038.ClickEnchantBlackFeatherBtn");
+			Assert.Equal("1", Request(game, "enchantcharblackfeather")["NeedBlackFeatherCnt"]);
+			Assert.Equal(ErrorList.GetErrorText(317), game.Message());
+			Assert.Empty(PlayerLoop.LoggedExceptions);
+		}
+	}
+
+	[Fact]
+	public void C5_EnchantLevelWithGoldAndWithRubies()
+	{
+		using (TestGame game = new TestGame())
+		{
+			game.LogIn();
+			game.Do("click 6103", "click 91038.ClickEnchantLevelBtn");
+			Assert.Equal(ErrorList.GetErrorText(377), game.Message());
+		}
+		using (TestGame game = new TestGame(Veteran()))
+		{
+			game.LogIn();
+			game.Do("click 6103");
+			game.Do(Cell(91025, 1008), "click 91038.ClickEnchantLevelBtn");
+			game.Do(Cell(14706, 1005), "click 14734");
+			Assert.Equal("1005", Request(game, "enchantlevelchar")["ResourceCharUniqueIndex"]);
+			Assert.Equal("+1 Seraph", game.Text("90001/m_NameLabel"));
+			Assert.Equal("110,000", game.Text("6140"));
+			Assert.Equal("20,000", game.Text("6141"));
+
+			game.Do("click 90002", "click 14737");
+			Assert.Equal(ErrorList.GetErrorText(20407), game.Message());
+			game.Do("click 97002");
+			Assert.Equal("2,000", game.Text("6141"));
+			Assert.Contains("rubyenchantlevelchar", game.Selects());
+			Assert.Empty(PlayerLoop.LoggedExceptions);
+		}
+	}
+
+	[Fact]
+	public void C6_StarGradeUpWithRubiesAndWithAHero()
+	{
+		using (TestGame game = new TestGame())
+		{
+			game.LogIn();
+			game.Do("click 6103");
+			game.Do(Cell(91025, 1005), "click 91038.ClickUpgradeBtn");
+			Assert.Equal("50", game.Text("3035"));
+			game.Do("click 3036", "click 97002");
+			Assert.Equal("1005", Request(game, "rubyupgradechar")["TargetCharUniqueIndex"]);
+			Assert.Equal("Lv. 3 / 20", game.Text("90001/m_LevelLabel"));
+			Assert.Equal("450", game.Text("6141"));
+			Assert.Empty(PlayerLoop.LoggedExceptions);
+		}
+		using (TestGame game = new TestGame(Veteran()))
+		{
+			game.LogIn();
+			game.Do("click 6103");
+			game.Do(Cell(91025, 1011), "click 91038.ClickUpgradeBtn");
+			Assert.Equal(new[] { "Hunter" }, Names(3006));
+			game.Do(Cell(3006, 1012));
+			Assert.Equal("4,500", game.Text("3033"));
+			game.Do("click 3034");
+			Assert.Equal("1012", Request(game, "upgradechar")["ResourceCharUniqueIndex"]);
+			Assert.Equal(2, (int)Main.m_CharacterManager.FindInvenChar(1011).m_CurGrade);
+			Assert.Null(Main.m_CharacterManager.FindInvenChar(1012));
+			Assert.Equal("115,500", game.Text("6140"));
+
+			game.Do("click 90002");
+			game.Do(Cell(91025, 1008), "click 91038.ClickUpgradeBtn");
+			Assert.Equal(ErrorList.GetErrorText(103), game.Message());
+			Assert.Empty(PlayerLoop.LoggedExceptions);
+		}
+	}
+
+	[Fact]
+	public void C7_OptionReRollWithGoldAndWithRubies()
+	{
+		using (TestGame game = new TestGame())
+		{
+			game.LogIn();
+			game.Do("click 6103", "click 91038.ClickEnchantOptionBtn");
+			Assert.Equal(ErrorList.GetErrorText(105), game.Message());
+		}
+		using (TestGame game = new TestGame(Veteran()))
+		{
+			game.LogIn();
+			game.Do("click 6103");
+			game.Do(Cell(91025, 1008), "click 91038.ClickEnchantOptionBtn");
+			Assert.StartsWith("Healer Attack Speed\nHealer Skill Cooldown\n", game.Text("90085"));
+			game.Do(Cell(90078, 1013), "click 90084");
+			Assert.Equal("1013", Request(game, "enchantoptionchar")["ResourceCharUniqueIndex"]);
+			Assert.StartsWith("68%\nHealer Attack +8%\nHealer Critical +6%", game.Text("90001/m_BuffLabel"));
+			Assert.Equal("110,000", game.Text("6140"));
+
+			game.Do("click 90002", "click 91038.ClickEnchantOptionBtn", "click 90086");
+			Assert.Equal(ErrorList.GetErrorText(30002), game.Message());
+			game.Do("click 97002");
+			Assert.Equal("19,950", game.Text("6141"));
+			Assert.Equal(31, (int)Main.m_CharacterManager.FindInvenChar(1008).m_BuffIndex[2]);
+			Assert.Empty(PlayerLoop.LoggedExceptions);
+		}
+	}
+
+	[Fact]
+	public void C8_SevenStarBecomesEightStarAndShowsTheNewHero()
+	{
+		using (TestGame game = new TestGame(Veteran(85, "90000")))
+		{
+			game.LogIn();
+			game.Do("click 6103");
+			game.Do(Cell(91025, 1009), "click 91038.ClickDefaultGradeUpBtn");
+			game.Do(Cell(90031, 1010));
+			Assert.False(NGUI_IDManager.FindInID<UIButton>(90038).isEnabled);
+		}
+		using (TestGame game = new TestGame(Veteran()))
+		{
+			game.LogIn();
+			game.Do("click 6103");
+			game.Do(Cell(91025, 1009), "click 91038.ClickDefaultGradeUpBtn");
+			Assert.Equal(new[] { "Dragon Knight" }, Names(90031));
+			game.Do(Cell(90031, 1010), "click 90038");
+			Assert.Equal("1010", Request(game, "chardefaultgradeup")["ResourceCharUniqueIndex"]);
+			Assert.True(Main.m_CharCardWindow.m_isVisible);
+			Assert.Equal("Dragon Lord", game.Text("90001/m_NameLabel"));
+			Assert.Equal("Lv. 70 / 80", game.Text("90001/m_LevelLabel"));
+			Assert.Equal(1, Main.m_GameTableManager.Find_CHT_Table(26).m_InAlbum);
+			Assert.Null(Main.m_CharacterManager.FindInvenChar(1010));
+			Assert.Equal("20,000", game.Text("6140"));
+			Assert.Empty(PlayerLoop.LoggedExceptions);
+		}
+	}
+
+	[Fact]
+	public void C9_SellingHeroes()
+	{
+		using (TestGame game = new TestGame())
+		{
+			game.LogIn();
+			game.Do("click 6103");
+			game.Do(Cell(91025, 1006), "toggle 91038/m_LockToggle", "click 91038.ClickLockBtn", "click 91034");
+			Assert.Equal(new[] { "Squire", "Hunter" }, Names(1506));
+			Assert.False(NGUI_IDManager.FindInID<UIButton>(1534).isEnabled);
+			game.Do(Cell(1506, 1005));
+			game.Do(Cell(1506, 1006));
+			Assert.Equal("1000", game.Text("1533"));
+
+			game.Do("click 1534");
+			Assert.Equal("1000", Request(game, "sellchar")["GoldValue"]);
+			Assert.Equal("121,000", game.Text("6140"));
+			Assert.Equal("4 / 50", game.Text("6142"));
+			Assert.Equal(new[] { "Footman", "Scout", "Adept", "Cleric" }, Names(91025));
+			Assert.Empty(PlayerLoop.LoggedExceptions);
+		}
+		using (TestGame game = new TestGame(Veteran()))
+		{
+			game.LogIn();
+			game.Do("click 6103", "click 91034");
+			game.Do(Cell(1506, 1010));
+			Assert.Equal(ErrorList.GetErrorText(136), game.Message());
+			Assert.Equal("500", game.Text("1536"));
+		}
+	}
+
+	[Fact]
+	public void C10_DeckBoardAndHeroCommentBoard()
+	{
+		using (TestGame game = new TestGame())
+		{
+			game.LogIn();
+			game.Do("click 6103", "click 91040");
+			Assert.Equal("Two knights hold the line.", game.Text("13702/13702_0/m_MessageLabel"));
+			Assert.Equal("Dragon Knight", game.Text("13702/13702_0/m_CharSlot[0]/m_CharNameLabel"));
+			game.Do("click 13702/13702_1.ClickLikeBtn");
+			Assert.Equal("2", Request(game, "decknoticerecom")["NoticeID"]);
+			Assert.Equal("2", game.Text("13702/13702_1/m_LikePointLabel"));
+			game.Do("click 13721");
+			Assert.Equal("Kaya", game.Text("13702/13702_0/m_UserNickNameLabel"));
+
+			game.Do("click 13704", "click 91041", "type 13805 Four for the forest", "click 13806");
+			Assert.Equal(ErrorList.GetErrorText(20555), game.Message());
+
+			game.Do("click 97002", "click 13807", "click 91038.ClickCharNoticeBtn");
+			Assert.Equal("2", Request(game, "getcharnotice")["CharIndex"]);
+			Assert.Equal("Level his skill first.", game.Text("13602/13602_0/m_MessageLabel"));
+			game.Do("click 13602/13602_1.ClickLikeBtn");
+			Assert.Equal("3", game.Text("13602/13602_1/m_LikePointLabel"));
+			Assert.DoesNotContain("adddecknotice", game.Selects());
+			Assert.Empty(PlayerLoop.LoggedExceptions);
+		}
+		using (TestGame game = new TestGame(Veteran()))
+		{
+			game.LogIn();
+			game.Do("click 6103", "click 91041", "type 13805 Four for the forest", "click 13806");
+			Assert.Equal("1001,1002,1003,1004", Request(game, "adddecknotice")["CurSelectedChar"]);
+			Assert.False(Main.m_DeckMessageWindow.m_isVisible);
+
+			game.Do("click 91038.ClickCharNoticeBtn", "type 13603 Strong pick!");
+			Assert.Equal("Strong pick!", Request(game, "addcharnotice")["Message"]);
+			Assert.Equal("Arin", game.Text("13602/13602_0/m_UserNickNameLabel"));
+			Assert.Empty(PlayerLoop.LoggedExceptions);
+		}
+	}
 }
