@@ -207,7 +207,8 @@ public class Player
 
 	static GameObject MainPanel(MonoBehaviour window)
 	{
-		FieldInfo field = window.GetType().GetField("m_MainPanel", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+		FieldInfo field = window.GetType().GetField("m_MainPanel", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
+			?? window.GetType().GetField("m_MainPanelObj", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
 		object panel = field == null ? null : field.GetValue(window);
 		return panel is Component c ? c.gameObject : panel as GameObject;
 	}

@@ -380,6 +380,12 @@ public class Main : MonoBehaviour
 		m_Lobby.init();
 	}
 
+	// The server's clock runs on between its replies.
+	void Update()
+	{
+		m_ServerTime += Time.deltaTime;
+	}
+
 	// Server addresses and the key, one "Name=value" a line.
 	void LoadSettings()
 	{
@@ -424,7 +430,8 @@ public class Main : MonoBehaviour
 			initGUI.Invoke(window, null);
 			created[window] = new int[] { iFirst, NGUI_IDManager.m_CreatedObjects.Count };
 
-			FieldInfo field = window.GetType().GetField("m_MainPanel", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+			FieldInfo field = window.GetType().GetField("m_MainPanel", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
+				?? window.GetType().GetField("m_MainPanelObj", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
 			object mainPanel = field == null ? null : field.GetValue(window);
 			GameObject panelObj = mainPanel is Component ? ((Component)mainPanel).gameObject : mainPanel as GameObject;
 			if (panelObj != null)
