@@ -234,7 +234,7 @@ public class MakingWindow : MonoBehaviour
 
 	void ClickMakingBtn()
 	{
-		StartCoroutine( "REQ_MakingItem" );
+		StartCoroutine( Main.m_EquipWindow.REQ_MakingItem( m_MakingPopUpWindow.m_pMIX, m_MakingPopUpWindow.m_MakingCnt ) );
 	}
 	void ClickClosePopUpWindow()
 	{		

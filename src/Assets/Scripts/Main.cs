@@ -373,6 +373,7 @@ public class Main : MonoBehaviour
 
 		LoadSettings();
 		InitWindows();
+		WireSceneButtons();
 	}
 
 	void Start()
@@ -411,6 +412,17 @@ public class Main : MonoBehaviour
 		m_PHPServerBattle.tempkey = values["tempkey"];
 		m_PHPServer5WinBattle.Server1 = values["Server1"];
 		m_PHPServer5WinBattle.tempkey = values["tempkey"];
+	}
+
+	// Buttons the scene sends straight to a window: the raid ticket counter opens the ticket maker,
+	// a princess skill in the dress room opens the princess skill level-up.
+	void WireSceneButtons()
+	{
+		NGUI_IDManager.SetButtonEvent(6145, m_TicketMakerWindow.gameObject, "OpenWindow");
+		for (int i = 6742; i <= 6745; ++i)
+		{
+			NGUI_IDManager.SetButtonEvent(i, m_SkillLevelUpWindow.gameObject, "OpenWindow");
+		}
 	}
 
 	// Each InitGUI finds its window's widgets. Those a window is the first to ask for, other than the windows' main panels,

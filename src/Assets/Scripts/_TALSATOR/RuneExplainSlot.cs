@@ -250,7 +250,7 @@ public class RuneExplainSlot : UIReuseScrollViewCell
 		}
 		else
 		{
-			Main.m_MessageBoxManager.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText(125));
+			Main.m_MessageBoxManager.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText(123));
 		}
 	}
 
