@@ -373,7 +373,7 @@ public class Main : MonoBehaviour
 
 		LoadSettings();
 		InitWindows();
-		WireSceneButtons();
+		SceneLayout();
 	}
 
 	void Start()
@@ -414,14 +414,25 @@ public class Main : MonoBehaviour
 		m_PHPServer5WinBattle.tempkey = values["tempkey"];
 	}
 
-	// Buttons the scene sends straight to a window: the raid ticket counter opens the ticket maker,
-	// a princess skill in the dress room opens the princess skill level-up.
-	void WireSceneButtons()
+	// What the scene holds beyond the windows' own widgets. Buttons sent straight to a window: the raid ticket counter
+	// opens the ticket maker, a princess skill in the dress room opens the princess skill level-up.
+	void SceneLayout()
 	{
 		NGUI_IDManager.SetButtonEvent(6145, m_TicketMakerWindow.gameObject, "OpenWindow");
 		for (int i = 6742; i <= 6745; ++i)
 		{
 			NGUI_IDManager.SetButtonEvent(i, m_SkillLevelUpWindow.gameObject, "OpenWindow");
+		}
+
+		// The potion buffs stand on the lobby screen, each slot's sprite and time inside its root.
+		Transform pBuffWindow = NGUI_IDManager.FindObject(10230).transform;
+		pBuffWindow.parent = NGUI_IDManager.FindObject(6100).transform;
+		for (int i = 10220; i < 10225; ++i)
+		{
+			StageBuffSlot pSlot = NGUI_IDManager.FindInID<StageBuffSlot>(i);
+			pSlot.transform.parent = pBuffWindow;
+			pSlot.m_BuffImageSprite.transform.parent = pSlot.m_Root.transform;
+			pSlot.m_LeftTimeLabel.transform.parent = pSlot.m_Root.transform;
 		}
 	}
 
