@@ -424,6 +424,32 @@ public class Main : MonoBehaviour
 			NGUI_IDManager.SetButtonEvent(i, m_SkillLevelUpWindow.gameObject, "OpenWindow");
 		}
 
+		// The equipment room's views stand inside its panel; the crafting room's pop-up holds its own widgets and starts hidden.
+		foreach (int iPanel in new int[] { 6720, 6740, 6770, 6790 })
+		{
+			NGUI_IDManager.FindObject(iPanel).transform.parent = NGUI_IDManager.FindObject(6700).transform;
+		}
+		Transform pPopUp = NGUI_IDManager.FindObject(2710).transform;
+		foreach (Transform pWidget in NGUI_IDManager.FindObject(2700).GetComponentsInChildren<Transform>(true))
+		{
+			int iID;
+			if (int.TryParse(pWidget.name, out iID) && iID > 2710 && iID < 2750)
+			{
+				pWidget.parent = pPopUp;
+			}
+		}
+		pPopUp.gameObject.SetActive(false);
+
+		// A farm slot's details stand in its info panel.
+		for (int i = 2510; i < 2526; ++i)
+		{
+			FarmSlot pSlot = NGUI_IDManager.FindInID<FarmSlot>(i);
+			foreach (Component pDetail in new Component[] { pSlot.m_ProgressBar, pSlot.m_PlantNameLabel, pSlot.m_PlantLeftTimeLabel, pSlot.m_RewardGoldCntLabel })
+			{
+				pDetail.transform.parent = pSlot.m_InfoPanelObj.transform;
+			}
+		}
+
 		// The potion buffs stand on the lobby screen, each slot's sprite and time inside its root.
 		Transform pBuffWindow = NGUI_IDManager.FindObject(10230).transform;
 		pBuffWindow.parent = NGUI_IDManager.FindObject(6100).transform;
