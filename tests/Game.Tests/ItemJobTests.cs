@@ -1,0 +1,349 @@
+using System;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class ItemJobTests
+{
+	public ItemJobTests()
+	{
+		PlayerLoop.Reset();
+	}
+
+	// The login line of stubs/GameServer/replies.txt with 5000 rubies.
+	static string RichLogin()
+	{
+		string line = File.ReadAllLines(Path.Combine(AppContext.BaseDirectory, "replies.txt")).First(l => l.StartsWith("login\t1\t"));
+		return line.Replace("`500`120000`", "`5000`120000`");
+	}
+
+	static string Last(TestGame _Game, string _Select, string _Field)
+	{
+		lock (_Game.Server.Requests)
+			return _Game.Server.Requests.Last(r => r["select"] == _Select)[_Field];
+	}
+
+	[Fact]
+	public void D1_TimedSummonCountsDownAndSkipBringsTheHero()
+	{
+		using (TestGame game = new TestGame())
+		{
+			game.LogIn();
+			game.Do("click 6111", "click 90002");
+			Assert.Equal(7, Main.m_CharacterManager.m_CharInven.Count);
+
+			game.Do("click 6101", "click 9612", "click 9604");
+			Assert.Equal("1", Last(game, "startsummon", "SummonGrade"));
+			int iLeft = Main.m_SummonManager.m_LeftSummonTime;
+			Assert.InRange(iLeft, 590, 600);
+			game.Do("wait 10");
+			Assert.InRange(Main.m_SummonManager.m_LeftSummonTime, iLeft - 11, iLeft - 9);
+			Assert.StartsWith("00:09:", game.Text("9705"));
+			Assert.InRange(int.Parse(game.Text("9707")), 290, 296);
+
+			game.Do("click 9706");
+			Assert.Equal(new[] { "skipsummon", "summon" }, game.Selects().Skip(game.Selects().Count - 2));
+			Assert.Equal("Guardian", game.Text("90001/m_NameLabel"));
+			Assert.Equal(8, Main.m_CharacterManager.m_CharInven.Count);
+			Assert.Empty(PlayerLoop.LoggedExceptions);
+		}
+	}
+
+	[Fact]
+	public void D1_InstantSummonAndSummonAllListTheHeroes()
+	{
+		using (TestGame game = new TestGame())
+		{
+			game.LogIn();
+			game.Do("click 6111", "click 90002", "click 6101", "click 9612", "click 9608");
+			Assert.Equal("Scout", game.Text("90001/m_NameLabel"));
+			Assert.Equal("-1", Last(game, "instantsummon", "ElementType"));
+
+			game.Do("click 90002", "click 9620");
+			Assert.Equal("Not enough gold.", game.Message());
+
+			game.Do("click 97002", "click 9611", "click 9620");
+			Assert.Equal("3", Last(game, "instantsummonall", "SummonCnt"));
+			Assert.Equal("Ranger", game.Text("12506/12599(Clone)#1/m_CharNameLabel"));
+			Assert.Equal("Apprentice", game.Text("12506/12599(Clone)#3/m_CharNameLabel"));
+			Assert.Equal("0", game.Text("9611/m_CntLabel"));
+			Assert.Equal(11, Main.m_CharacterManager.m_CharInven.Count);
+			Assert.Empty(PlayerLoop.LoggedExceptions);
+		}
+	}
+
+	[Fact]
+	public void D1_NoStoneNoTimedSummon()
+	{
+		using (TestGame game = new TestGame())
+		{
+			game.LogIn();
+			game.Do("click 6111", "click 90002", "click 6101", "click 9614", "click 9604");
+			Assert.Equal("You have no summon stone of this kind.", game.Message());
+			Assert.DoesNotContain("startsummon", game.Selects());
+		}
+	}
+
+	[Fact]
+	public void D2_SpecialSummonForRubies()
+	{
+		using (TestGame game = new TestGame())
+		{
+			game.LogIn();
+			game.Do("click 6188", "click 1824", "click 1803");
+			Assert.Equal("Not enough rubies.", game.Message());
+
+			game.Do("click 97002", "click 1820", "click 1803");
+			Assert.Equal("5", Last(game, "instantsummon", "SummonGrade"));
+			Assert.Equal("Sniper", game.Text("90001/m_NameLabel"));
+			Assert.Equal(0.13f, Main.m_SpecialSummonWindow.m_7GradeFixGauge.value, 3);
+			Assert.Equal(400, (long)Main.m_UserData.m_JewelController.m_iValue);
+			Assert.Empty(PlayerLoop.LoggedExceptions);
+		}
+	}
+
+	[Fact]
+	public void E1_RunesEquipEnchantAndRemoveThroughTheirMessages()
+	{
+		using (TestGame game = new TestGame())
+		{
+			game.LogIn();
+			game.Do("click 6103", "click 91038.ClickRuneSettingBtn", "click 10606/10606_0.ClickCommonBtn");
+			Assert.Equal("This rune is already equipped.", game.Message());
+
+			game.Do("click 97002", "click 10606/10606_1.ClickCommonBtn");
+			Assert.Equal("Equip Life Rune I?", game.Message());
+			game.Do("click 97002");
+			Assert.Equal("Life Rune I equipped.", game.Message());
+			Assert.Equal("Life Rune I", game.Text("10632/m_RuneNameLabel"));
+
+			game.Do("click 97002", "click 10631.ClickEnchantBtn", "click 13215");
+			Assert.Equal("Attack Rune I +1", game.Text("10631/m_RuneNameLabel"));
+			Assert.Equal("Success rate 40%", game.Text("13216"));
+
+			game.Do("click 3720", "click 10632.ClickCommonBtn", "click 97002");
+			Assert.Equal("Life Rune I removed.", game.Message());
+			Assert.Equal(new[] { "settingrune", "enchantrune", "removerune" }, game.Selects().Where(s => s.EndsWith("rune")));
+			Assert.Equal(-1, (int)Main.m_CharacterManager.FindInvenChar(1001).m_RuneIndexes[1]);
+			Assert.Empty(PlayerLoop.LoggedExceptions);
+		}
+	}
+
+	[Fact]
+	public void E1_RuneSlotOpensForRubies()
+	{
+		using (TestGame game = new TestGame())
+		{
+			game.LogIn();
+			game.Do("click 6103", "click 91038.ClickRuneSettingBtn", "click 10634.ClickUnLockBtn");
+			Assert.Equal("Not enough rubies.", game.Message());
+		}
+		using (TestGame game = new TestGame(RichLogin()))
+		{
+			game.LogIn();
+			game.Do("click 6103", "click 91038.ClickRuneSettingBtn", "click 10634.ClickUnLockBtn");
+			Assert.Equal("Open this slot for 3000?", game.Message());
+			game.Do("click 97002");
+			Assert.Equal("3", Last(game, "runeslotunlock", "UnlockSlotIndex"));
+			Assert.Equal(-1, (int)Main.m_CharacterManager.FindInvenChar(1001).m_RuneIndexes[3]);
+			Assert.Equal(2000, (long)Main.m_UserData.m_JewelController.m_iValue);
+		}
+	}
+
+	[Fact]
+	public void E1_RunesMadeOneAndManyAndExtracted()
+	{
+		using (TestGame game = new TestGame())
+		{
+			game.LogIn();
+			game.Do("click 6191", "click 93009");
+			Assert.Equal("[22ff22]Critical Rune I[-]", game.Text("93010/m_ItemNameLabel"));
+			Assert.Equal("20", game.Text("93007/m_ItemCntLabel"));
+
+			game.Do("slide 93014 0.03", "click 93009");
+			Assert.Equal("You do not have the materials needed.", game.Message());
+
+			game.Do("click 97002", "slide 93014 0.01", "click 93009");
+			Assert.Equal("2", Last(game, "makerunemulti", "MakeCnt"));
+			Assert.Equal("Attack Rune II", game.Text("90052/90053(Clone)#1/m_ItemNameLabel"));
+			Assert.Equal("Haste Rune I", game.Text("90052/90053(Clone)#2/m_ItemNameLabel"));
+
+			game.Do("click 97002", "click 90054", "click 93003/93003_1.ClickCommonBtn", "click 10808");
+			Assert.Equal("0", Last(game, "extractrune", "RuneIndex"));
+			Assert.Equal("Extracted 2 rune pieces.", game.Message());
+			Assert.Equal(0, (int)Main.m_GameTableManager.Find_RNT_Table(0).m_CurCnt);
+			Assert.Empty(PlayerLoop.LoggedExceptions);
+		}
+	}
+
+	[Fact]
+	public void E2_SpecialWeaponRemovedEquippedEnchantedExtracted()
+	{
+		using (TestGame game = new TestGame())
+		{
+			game.LogIn();
+			game.Do("click 6103", "click 91038.ClickSetSpecialWeaponBtn", "click 11206/11206_0.ClickCommonBtn");
+			Assert.Equal("This hero already has a special weapon.", game.Message());
+
+			game.Do("click 97002", "click 11231.ClickCommonBtn");
+			Assert.Equal("Remove Knight's Blade +0? It costs 2000 gold.", game.Message());
+			game.Do("click 97002", "click 97002", "click 11206/11206_0.ClickCommonBtn", "click 97002");
+			Assert.Equal("Knight's Blade +0 equipped.", game.Message());
+
+			game.Do("click 97002", "click 11231.ClickEnchantBtn", "click 12915");
+			Assert.Equal(1, (int)Main.m_CharacterManager.FindInvenChar(1001).m_SpecialWeaponIndex);
+			Assert.Equal("Success rate 30%", game.Text("12916"));
+
+			game.Do("click 3720", "click 11206/11206_0.ClickExtractBtn", "click 13108");
+			Assert.Equal("0", Last(game, "extractweapon", "SpecialWeaponIndex"));
+			Assert.Equal(37, (long)Main.m_UserData.m_EnchantStoneController.m_iValue);
+			Assert.Equal(new[] { "removespecialweapon", "settingspecialweapon", "enchantweapon", "extractweapon" }, game.Selects().Where(s => s.Contains("weapon")));
+			Assert.Empty(PlayerLoop.LoggedExceptions);
+		}
+	}
+
+	[Fact]
+	public void E3_GearDressAndPrincessSkill()
+	{
+		using (TestGame game = new TestGame())
+		{
+			game.LogIn();
+			game.Do("click 6112", "click 6711", "click 6773.ClickBtn", "click 6734");
+			Assert.Equal("10", Last(game, "makingitem", "MIXIndex"));
+			Assert.Equal("You made Knight Helm I!", game.Text("3704"));
+
+			game.Do("click 3720", "click 6771.ClickBtn", "click 6734", "click 6805");
+			Assert.Equal("1", Last(game, "makingitem", "MIXIndex"));
+			Assert.Equal("Knight Weapon II", game.Text("6771/m_ItemNameLabel"));
+
+			game.Do("click 3720", "click 6710", "click 6762", "click 6759", "click 3720", "click 6763");
+			Assert.Equal(81, Main.m_CharacterManager.m_CurPrincessCostumIndex);
+			Assert.Equal("Heals the heroes by 10% for 6 seconds.", game.Text("6742/m_SkillEffectLabel"));
+
+			game.Do("click 97002", "click 6742", "click 6792.ClickLevelUpBtn");
+			Assert.Equal("1", Last(game, "princessskillupgrade", "SkillType"));
+			Assert.Equal("Lv.3 Battle Cry", game.Text("6792/m_SkillNameLabel"));
+			Assert.Equal(new[] { "getmitstate", "makingitem", "makingitem", "makingitem", "changeprincesscostum", "princessskillupgrade" },
+				game.Selects().SkipWhile(s => s != "getmitstate").Where(s => s != "summittutorial"));
+			Assert.Empty(PlayerLoop.LoggedExceptions);
+		}
+	}
+
+	[Fact]
+	public void E4_InventoryTabsSellAndRefine()
+	{
+		using (TestGame game = new TestGame())
+		{
+			game.LogIn();
+			game.Do("click 6108");
+			Assert.Equal("Rough Ore", game.Text("3306/3399(Clone)#4/m_ItemNameLabel"));
+			game.Do("click 3306/3399(Clone)#4", "click 3608");
+			Assert.Equal("20", Last(game, "sellmaterial", "sellcnt"));
+			Assert.Equal("Rough Leather", game.Text("3306/3399(Clone)#4/m_ItemNameLabel"));
+
+			game.Do("click 3311");
+			Assert.Equal("Spirit Orb", game.Text("3306/3399(Clone)#1/m_ItemNameLabel"));
+			game.Do("click 3306/3399(Clone)#1", "click 3508");
+			Assert.Equal("3", Last(game, "refining", "UseKryptoniteCnt"));
+			Assert.Equal("Plain Cloth", game.Text("8706/8799(Clone)#3/m_ItemNameLabel"));
+			Assert.Equal(3, (int)Main.m_GameTableManager.Find_MIT_Table(13).m_CurCnt);
+			Assert.False(NGUI_IDManager.FindInID<UIButton>(3508).isEnabled);
+			Assert.Empty(PlayerLoop.LoggedExceptions);
+		}
+	}
+
+	[Fact]
+	public void E4_PotionBuffStonesAndTickets()
+	{
+		using (TestGame game = new TestGame())
+		{
+			game.LogIn();
+			game.Do("wait 2");
+			Assert.False(Main.m_UsePotionWindow.GetPotionState(122));
+
+			game.Do("click 6108", "click 3311", "click 3306/3399(Clone)#4", "click 10208", "wait 2", "click 3304");
+			Assert.Equal("122", Last(game, "usepotion", "MITIndex"));
+			Assert.True(Main.m_UsePotionWindow.GetPotionState(122));
+			Assert.StartsWith("00 : ", game.Text("10220/m_Root/m_LeftTimeLabel"));
+
+			game.Do("click 6101", "click 9611/m_SellBtn", "click 1708");
+			Assert.Equal("Sold 3 Common Stone for 15 gold.", game.Message());
+
+			game.Do("click 97002", "click 9601", "click 6145", "slide 6605 0.1", "click 6608");
+			Assert.Equal("3", Last(game, "goldtoticket", "BuyTicketCnt"));
+			Assert.Equal("You got 2 tickets.", game.Message());
+			Assert.Equal(7, (long)Main.m_UserData.m_RaidTicketController.m_iValue);
+			Assert.Empty(PlayerLoop.LoggedExceptions);
+		}
+	}
+
+	[Fact]
+	public void E4_CraftingRoomMakesWhatThePopUpShows()
+	{
+		using (TestGame game = new TestGame())
+		{
+			game.LogIn();
+			game.Do("click 6104", "click 2753", "click 2707/2799(Clone)#84.ClickBtn");
+			Assert.False(NGUI_IDManager.FindInID<UIButton>(2714).isEnabled);
+
+			game.Do("click 2707/2799(Clone)#82.ClickBtn", "click 2714");
+			Assert.Equal("81", Last(game, "makingitem", "MIXIndex"));
+			Assert.Equal("You made Rose Dress!", game.Text("3704"));
+			Assert.Equal(110000, (long)Main.m_UserData.m_GoldController.m_iValue);
+			Assert.Empty(PlayerLoop.LoggedExceptions);
+		}
+	}
+
+	[Fact]
+	public void E5_PetBoughtFedAndEnchanted()
+	{
+		using (TestGame game = new TestGame())
+		{
+			game.LogIn();
+			game.Do("click 6192", "click 11922");
+			Assert.Equal("Not enough rubies.", game.Message());
+
+			game.Do("click 97002", "click 11916", "click 11918");
+			Assert.Equal("1", Last(game, "unlockpet", "PetCategoryIndex"));
+			Assert.Equal(1, Main.m_PetWindow.GetMaxLevelPet_Category(1).m_Level);
+
+			game.Do("click 97002", "click 11906/11906_0.ClickCommonBtn", "click 12108");
+			Assert.Equal("2", Last(game, "addpetexp", "extractcnt"));
+			Assert.Equal("2/100", game.Text("11912"));
+			Assert.Empty(PlayerLoop.LoggedExceptions);
+		}
+		using (TestGame game = new TestGame(RichLogin()))
+		{
+			game.LogIn();
+			game.Do("click 6192", "click 11922");
+			Assert.Equal("+2 Fox", game.Text("11921"));
+		}
+	}
+
+	[Fact]
+	public void E6_FarmPlantCancelAndHarvest()
+	{
+		using (TestGame game = new TestGame())
+		{
+			game.LogIn();
+			game.Do("click 6182", "click 2510.ClickSetPlantBtn");
+			Assert.Equal("Select a seed first.", game.Message());
+
+			game.Do("click 97002", "click 2504", "click 3406/3499(Clone)#1", "click 2510.ClickSetPlantBtn", "click 2510.ClickInfoBtn", "wait 1");
+			Assert.Equal("Wheat", game.Text("2510/m_InfoPanelObj/m_PlantNameLabel"));
+			game.Do("click 2510.CancelBtn");
+			Assert.Equal("Remove the Wheat planted here? The seed will be lost.", game.Message());
+			game.Do("click 97002");
+			Assert.Null(NGUI_IDManager.FindInID<FarmSlot>(2510).m_pCurFarmTable);
+
+			game.Do("click 2510.ClickSetPlantBtn");
+			NGUI_IDManager.FindInID<FarmSlot>(2510).m_PlatingTime = 80;	// the wheat's 80 seconds have passed
+			game.Do("wait 2", "click 2510.ClickCompleteBtn");
+			Assert.Equal(new[] { "setplant", "cancelplant", "setplant", "getcompleteplantreward" }, game.Selects().Where(s => s.Contains("plant")));
+			Assert.Equal(120500, (long)Main.m_UserData.m_GoldController.m_iValue);
+			Assert.Equal(0, (int)Main.m_GameTableManager.Find_MIT_Table(98).m_CurCnt);
+			Assert.Empty(PlayerLoop.LoggedExceptions);
+		}
+	}
+}
