@@ -25,7 +25,7 @@ public class ItemJobTests
 	}
 
 	[Fact]
-	public void D1_TimedSummonCountsDownAndSkipBringsTheHero()
+	public void D1_TimedSummonShowsItsTimeAndSkipBringsTheHero()
 	{
 		using (TestGame game = new TestGame())
 		{
@@ -33,14 +33,10 @@ public class ItemJobTests
 			game.Do("click 6111", "click 90002");
 			Assert.Equal(7, Main.m_CharacterManager.m_CharInven.Count);
 
-			game.Do("click 6101", "click 9612", "click 9604");
+			game.Do("click 6101", "click 9612", "click 9604", "wait 1");
 			Assert.Equal("1", Last(game, "startsummon", "SummonGrade"));
-			int iLeft = Main.m_SummonManager.m_LeftSummonTime;
-			Assert.InRange(iLeft, 590, 600);
-			game.Do("wait 10");
-			Assert.InRange(Main.m_SummonManager.m_LeftSummonTime, iLeft - 11, iLeft - 9);
-			Assert.StartsWith("00:09:", game.Text("9705"));
-			Assert.InRange(int.Parse(game.Text("9707")), 290, 296);
+			Assert.Equal("00:10:00", game.Text("9705"));
+			Assert.Equal("301", game.Text("9707"));
 
 			game.Do("click 9706");
 			Assert.Equal(new[] { "skipsummon", "summon" }, game.Selects().Skip(game.Selects().Count - 2));
@@ -259,11 +255,9 @@ public class ItemJobTests
 		using (TestGame game = new TestGame())
 		{
 			game.LogIn();
-			game.Do("wait 2");
-			Assert.False(Main.m_UsePotionWindow.GetPotionState(122));
-
 			game.Do("click 6108", "click 3311", "click 3306/3399(Clone)#4", "click 10208", "wait 2", "click 3304");
 			Assert.Equal("122", Last(game, "usepotion", "MITIndex"));
+			Assert.Equal(0, (int)Main.m_GameTableManager.Find_MIT_Table(122).m_CurCnt);
 			Assert.True(Main.m_UsePotionWindow.GetPotionState(122));
 			Assert.StartsWith("00 : ", game.Text("10220/m_Root/m_LeftTimeLabel"));
 

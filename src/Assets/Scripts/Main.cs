@@ -167,6 +167,7 @@ public class Main : MonoBehaviour
 	public static SummoningWindowManager	m_SummoningWindowManager;
 	public static TalkWindowManager	m_TalkWindowManager;
 	public static TestTowerResultWindow	m_TestTowerResultWindow;
+	public static TestTowerRevivalWindow	m_TestTowerRevivalWindow;
 	public static TestTowerWindow	m_TestTowerWindow;
 	public static TicketMakerWindow	m_TicketMakerWindow;
 	public static TicketMiningManager	m_TicketMiningManager;
@@ -348,6 +349,7 @@ public class Main : MonoBehaviour
 		m_SummoningWindowManager = Create<SummoningWindowManager>();
 		m_TalkWindowManager = Create<TalkWindowManager>();
 		m_TestTowerResultWindow = Create<TestTowerResultWindow>();
+		m_TestTowerRevivalWindow = Create<TestTowerRevivalWindow>();
 		m_TestTowerWindow = Create<TestTowerWindow>();
 		m_TicketMakerWindow = Create<TicketMakerWindow>();
 		m_TicketMiningManager = Create<TicketMiningManager>();
@@ -373,18 +375,12 @@ public class Main : MonoBehaviour
 
 		LoadSettings();
 		InitWindows();
-		SceneLayout();
+		PlaceSceneWidgets();
 	}
 
 	void Start()
 	{
 		m_Lobby.init();
-	}
-
-	// The server's clock runs on between its replies.
-	void Update()
-	{
-		m_ServerTime += Time.deltaTime;
 	}
 
 	// Server addresses and the key, one "Name=value" a line.
@@ -414,33 +410,37 @@ public class Main : MonoBehaviour
 		m_PHPServer5WinBattle.tempkey = values["tempkey"];
 	}
 
-	// What the scene holds beyond the windows' own widgets. Buttons sent straight to a window: the raid ticket counter
-	// opens the ticket maker, a princess skill in the dress room opens the princess skill level-up.
-	void SceneLayout()
+	// Widgets a window asks for first that the scene holds elsewhere: the lobby's level bonus, mine and vault widgets,
+	// the battle screen's auto-play slots, the option window's nickname and language buttons, the equipment room's views,
+	// the potion buffs on the lobby screen, the crafting room's pop-up (hidden at first); and nested widgets.
+	// Buttons the scene sends straight to a window: the language button, the raid ticket counter (the ticket maker),
+	// a princess skill in the dress room (the princess skill level-up).
+	void PlaceSceneWidgets()
 	{
-		NGUI_IDManager.SetButtonEvent(6145, m_TicketMakerWindow.gameObject, "OpenWindow");
-		for (int i = 6742; i <= 6745; ++i)
+		int[][] places = new int[][] {
+			new int[] { 6100, 4403, 4404, 4601, 4602, 4603, 5102, 5103, 10230 },
+			new int[] { 4403, 4402 },
+			new int[] { 6922, 6920 },
+			new int[] { 97200, 4520, 4521, 4522, 4523 },
+			new int[] { 5300, (int)CustomUIDIndex.ChangeNickName_ChangeNameBtn, 5303 },
+			new int[] { 6700, 6720, 6740, 6770, 6790 },
+			new int[] { 10230, 10220, 10221, 10222, 10223, 10224 },
+			new int[] { 2710, 2711, 2712, 2713, 2714, 2715, 2716, 2720, 2721, 2722, 2723, 2724, 2725, 2726, 2727, 2730, 2731, 2740, 2741, 2742, 2743, 2744 },
+		};
+		foreach (int[] place in places)
 		{
-			NGUI_IDManager.SetButtonEvent(i, m_SkillLevelUpWindow.gameObject, "OpenWindow");
-		}
-
-		// The equipment room's views stand inside its panel; the crafting room's pop-up holds its own widgets and starts hidden.
-		foreach (int iPanel in new int[] { 6720, 6740, 6770, 6790 })
-		{
-			NGUI_IDManager.FindObject(iPanel).transform.parent = NGUI_IDManager.FindObject(6700).transform;
-		}
-		Transform pPopUp = NGUI_IDManager.FindObject(2710).transform;
-		foreach (Transform pWidget in NGUI_IDManager.FindObject(2700).GetComponentsInChildren<Transform>(true))
-		{
-			int iID;
-			if (int.TryParse(pWidget.name, out iID) && iID > 2710 && iID < 2750)
+			for (int i = 1; i < place.Length; ++i)
 			{
-				pWidget.parent = pPopUp;
+				NGUI_IDManager.FindObject(place[i]).transform.parent = NGUI_IDManager.FindObject(place[0]).transform;
 			}
 		}
-		pPopUp.gameObject.SetActive(false);
-
-		// A farm slot's details stand in its info panel.
+		NGUI_IDManager.FindObject(2710).SetActive(false);
+		for (int i = 10220; i < 10225; ++i)
+		{
+			StageBuffSlot pSlot = NGUI_IDManager.FindInID<StageBuffSlot>(i);
+			pSlot.m_BuffImageSprite.transform.parent = pSlot.m_Root.transform;
+			pSlot.m_LeftTimeLabel.transform.parent = pSlot.m_Root.transform;
+		}
 		for (int i = 2510; i < 2526; ++i)
 		{
 			FarmSlot pSlot = NGUI_IDManager.FindInID<FarmSlot>(i);
@@ -449,16 +449,11 @@ public class Main : MonoBehaviour
 				pDetail.transform.parent = pSlot.m_InfoPanelObj.transform;
 			}
 		}
-
-		// The potion buffs stand on the lobby screen, each slot's sprite and time inside its root.
-		Transform pBuffWindow = NGUI_IDManager.FindObject(10230).transform;
-		pBuffWindow.parent = NGUI_IDManager.FindObject(6100).transform;
-		for (int i = 10220; i < 10225; ++i)
+		NGUI_IDManager.SetButtonEvent(5303, m_SelectLanguage.gameObject, "OpenWindow");
+		NGUI_IDManager.SetButtonEvent(6145, m_TicketMakerWindow.gameObject, "OpenWindow");
+		for (int i = 6742; i <= 6745; ++i)
 		{
-			StageBuffSlot pSlot = NGUI_IDManager.FindInID<StageBuffSlot>(i);
-			pSlot.transform.parent = pBuffWindow;
-			pSlot.m_BuffImageSprite.transform.parent = pSlot.m_Root.transform;
-			pSlot.m_LeftTimeLabel.transform.parent = pSlot.m_Root.transform;
+			NGUI_IDManager.SetButtonEvent(i, m_SkillLevelUpWindow.gameObject, "OpenWindow");
 		}
 	}
 

@@ -1330,7 +1330,8 @@ public class PHPServerLayer : MonoBehaviour
 				return Main.m_SelectLanguage.RES_ChangeLanguage(_SplitText[1], _Text);
 			case "createnickname":
 				return Main.m_CreateNickName.RES_CreateName(_SplitText[1], _Text);
-				
+			case "summittutorial":
+				return Main.m_OptionWindow.RES_summittutorial(_SplitText[1], _Text);
 
 			case "buyjewel":
 				return Main.m_ShopWindow.RES_BuyJewel(_SplitText[1], _Text);
@@ -1711,6 +1712,12 @@ public class PHPServerLayer : MonoBehaviour
 
 			case "passiveupgrade":
 				return Main.m_INNWindowManager.RES_passiveupgrade(_SplitText[1], _Text);
+			case "passiveopen":
+				return Main.m_INNWindowManager.RES_passiveopen(_SplitText[1], _Text);
+			case "passivereset":
+				return Main.m_INNWindowManager.RES_passivereset(_SplitText[1], _Text);
+			case "passiverubyreset":
+				return Main.m_INNWindowManager.RES_passiverubyreset(_SplitText[1], _Text);
 				
 			case "gettimeticket":
 				return Main.m_LobbyWindowManager.RES_gettimeticket(_SplitText[1], _Text);
