@@ -411,15 +411,21 @@ public class Main : MonoBehaviour
 	}
 
 	// Widgets a window asks for first that the scene holds elsewhere: the lobby's level bonus, mine and vault widgets,
-	// the battle screen's auto-play slots, the option window's nickname and language buttons; and nested widgets.
+	// the battle screen's auto-play slots, the option window's nickname and language buttons, the equipment room's views,
+	// the potion buffs on the lobby screen, the crafting room's pop-up (hidden at first); and nested widgets.
+	// Buttons the scene sends straight to a window: the language button, the raid ticket counter (the ticket maker),
+	// a princess skill in the dress room (the princess skill level-up).
 	void PlaceSceneWidgets()
 	{
 		int[][] places = new int[][] {
-			new int[] { 6100, 4403, 4404, 4601, 4602, 4603, 5102, 5103 },
+			new int[] { 6100, 4403, 4404, 4601, 4602, 4603, 5102, 5103, 10230 },
 			new int[] { 4403, 4402 },
 			new int[] { 6922, 6920 },
 			new int[] { 97200, 4520, 4521, 4522, 4523 },
 			new int[] { 5300, (int)CustomUIDIndex.ChangeNickName_ChangeNameBtn, 5303 },
+			new int[] { 6700, 6720, 6740, 6770, 6790 },
+			new int[] { 10230, 10220, 10221, 10222, 10223, 10224 },
+			new int[] { 2710, 2711, 2712, 2713, 2714, 2715, 2716, 2720, 2721, 2722, 2723, 2724, 2725, 2726, 2727, 2730, 2731, 2740, 2741, 2742, 2743, 2744 },
 		};
 		foreach (int[] place in places)
 		{
@@ -428,7 +434,27 @@ public class Main : MonoBehaviour
 				NGUI_IDManager.FindObject(place[i]).transform.parent = NGUI_IDManager.FindObject(place[0]).transform;
 			}
 		}
+		NGUI_IDManager.FindObject(2710).SetActive(false);
+		for (int i = 10220; i < 10225; ++i)
+		{
+			StageBuffSlot pSlot = NGUI_IDManager.FindInID<StageBuffSlot>(i);
+			pSlot.m_BuffImageSprite.transform.parent = pSlot.m_Root.transform;
+			pSlot.m_LeftTimeLabel.transform.parent = pSlot.m_Root.transform;
+		}
+		for (int i = 2510; i < 2526; ++i)
+		{
+			FarmSlot pSlot = NGUI_IDManager.FindInID<FarmSlot>(i);
+			foreach (Component pDetail in new Component[] { pSlot.m_ProgressBar, pSlot.m_PlantNameLabel, pSlot.m_PlantLeftTimeLabel, pSlot.m_RewardGoldCntLabel })
+			{
+				pDetail.transform.parent = pSlot.m_InfoPanelObj.transform;
+			}
+		}
 		NGUI_IDManager.SetButtonEvent(5303, m_SelectLanguage.gameObject, "OpenWindow");
+		NGUI_IDManager.SetButtonEvent(6145, m_TicketMakerWindow.gameObject, "OpenWindow");
+		for (int i = 6742; i <= 6745; ++i)
+		{
+			NGUI_IDManager.SetButtonEvent(i, m_SkillLevelUpWindow.gameObject, "OpenWindow");
+		}
 	}
 
 	// Each InitGUI finds its window's widgets. Those a window is the first to ask for, other than the windows' main panels,
@@ -448,7 +474,8 @@ public class Main : MonoBehaviour
 			initGUI.Invoke(window, null);
 			created[window] = new int[] { iFirst, NGUI_IDManager.m_CreatedObjects.Count };
 
-			FieldInfo field = window.GetType().GetField("m_MainPanel", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+			FieldInfo field = window.GetType().GetField("m_MainPanel", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
+				?? window.GetType().GetField("m_MainPanelObj", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
 			object mainPanel = field == null ? null : field.GetValue(window);
 			GameObject panelObj = mainPanel is Component ? ((Component)mainPanel).gameObject : mainPanel as GameObject;
 			if (panelObj != null)
