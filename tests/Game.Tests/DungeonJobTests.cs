@@ -173,7 +173,9 @@ public class DungeonJobTests
 			game.Do("click 13907", "click 14525");
 			Assert.Equal("Enter the Test Tower for 100 rubies?", game.Message());
 
-			game.Do("click 97002", "wait 45");
+			game.Do("click 97002");
+			for (int i = 0; i < 12 && !Main.m_TestTowerRevivalWindow.m_isVisible; ++i)
+				game.Do("wait 5");
 			Assert.True(Main.m_TestTowerRevivalWindow.m_isVisible);
 			Assert.Equal("Floor 42", game.Text("14207"));
 			Assert.Equal("21000", game.Text("14202"));
