@@ -30,11 +30,6 @@ public class DungeonJobTests
 		return game;
 	}
 
-	static Dictionary<string, string> Request(TestGame _Game, string _Select)
-	{
-		lock (_Game.Server.Requests)
-			return _Game.Server.Requests.Last(r => r["select"] == _Select);
-	}
 
 	static void PickFriend(TestGame _Game, int _Slot)
 	{
@@ -54,8 +49,8 @@ public class DungeonJobTests
 			Assert.Equal("Lv.350", game.Text("14515/m_LevelLabel"));
 
 			game.Do("click 97002", "wait 20");
-			Assert.Equal("8003", Request(game, "startdaydungeon")["StageIndex"]);
-			Assert.Equal("0", Request(game, "daydungeonclear")["isClear"]);
+			Assert.Equal("8003", game.Request("startdaydungeon")["StageIndex"]);
+			Assert.Equal("0", game.Request("daydungeonclear")["isClear"]);
 			Assert.True(Main.m_DayDungeonResultWindow.m_isVisible);
 			Assert.True(NGUI_IDManager.FindObject(9002).activeSelf);
 			Assert.False(NGUI_IDManager.FindObject(9001).activeSelf);
@@ -77,9 +72,9 @@ public class DungeonJobTests
 			PickFriend(game, 3);
 			game.Do("click 7703", "click 14525", "wait 60");
 
-			Assert.Equal("10002,10003,10015,", Request(game, "startraid")["UsedFriendList"]);
+			Assert.Equal("10002,10003,10015,", game.Request("startraid")["UsedFriendList"]);
 			Assert.Equal(4, Main.m_BattleManager.m_AllyGroupCnt);
-			Assert.Equal("1", Request(game, "endraid")["isWin"]);
+			Assert.Equal("1", game.Request("endraid")["isWin"]);
 			Assert.True(Main.m_RaidResultWindow.m_isVisible);
 			Assert.True(NGUI_IDManager.FindObject(3101).activeSelf);
 			Assert.Equal("Knight's Blade +0 (Knight)", game.Text("3111/m_ItemCntLabel"));
@@ -113,7 +108,7 @@ public class DungeonJobTests
 	[Fact]
 	public void H5_ResetClearsTheRaidsAndTheUsedFriendsForRubies()
 	{
-		string login = File.ReadAllLines(Path.Combine(AppContext.BaseDirectory, "replies.txt")).First(l => l.StartsWith("login\t1\t"));
+		string login = TestGame.Reply("login");
 		using (TestGame game = OpenArena(login.Replace("`500`120000`", "`1500`120000`"), "resetraid\t1\t`500&"))
 		{
 			game.Do("click 15311", "click 7607");
@@ -144,7 +139,7 @@ public class DungeonJobTests
 			Assert.Equal(300, (long)Main.m_UserData.m_JewelController.GetValue());
 			Assert.True(Main.m_InfinityDungeonResultWindow.m_isVisible);
 			Assert.Equal("3", game.Text("7552"));
-			Assert.Equal(string.Format("{0:N0}", long.Parse(Request(game, "endinfinitydungeon")["AttackPoint"])), game.Text("7553"));
+			Assert.Equal(string.Format("{0:N0}", long.Parse(game.Request("endinfinitydungeon")["AttackPoint"])), game.Text("7553"));
 			Assert.Empty(PlayerLoop.LoggedExceptions);
 		}
 	}
@@ -184,8 +179,8 @@ public class DungeonJobTests
 			Assert.Equal("Not enough rubies.", game.Message());
 
 			game.Do("click 97002", "click 14206");
-			Assert.Equal("0", Request(game, "endtesttower")["PremiumRevival"]);
-			Assert.Equal("41", Request(game, "endtesttower")["AttackPoint"]);
+			Assert.Equal("0", game.Request("endtesttower")["PremiumRevival"]);
+			Assert.Equal("41", game.Request("endtesttower")["AttackPoint"]);
 			Assert.True(Main.m_TestTowerResultWindow.m_isVisible);
 			Assert.Equal("5", game.Text("98002"));
 			Assert.Equal("41", game.Text("98003"));
@@ -202,7 +197,7 @@ public class DungeonJobTests
 			Assert.Equal("Enter the Max DPS battle for 100 rubies?", game.Message());
 
 			game.Do("click 97002", "wait 20");
-			Assert.Equal(Main.m_BattleManager.m_fMaxDPS.ToString(), Request(game, "endmaxdpsbattle")["MaxDPS"]);
+			Assert.Equal(Main.m_BattleManager.m_fMaxDPS.ToString(), game.Request("endmaxdpsbattle")["MaxDPS"]);
 			Assert.True(Main.m_MaxDPSBattleResultWindow.m_isVisible);
 			Assert.Equal("1,452", game.Text("15753"));
 
@@ -214,7 +209,7 @@ public class DungeonJobTests
 
 			game.Do("click 97002", "wait 20");
 			long iAvgDPS = (long)(Main.m_BattleManager.m_fAvgDPS / Main.m_BattleManager.m_iAvgCnt);
-			Assert.Equal(iAvgDPS.ToString(), Request(game, "endavgdpsbattle")["AvgDPS"]);
+			Assert.Equal(iAvgDPS.ToString(), game.Request("endavgdpsbattle")["AvgDPS"]);
 			Assert.True(Main.m_AvgDPSBattleResultWindow.m_isVisible);
 			Assert.Equal("2", game.Text("15852"));
 			Assert.Empty(PlayerLoop.LoggedExceptions);
@@ -234,7 +229,7 @@ public class DungeonJobTests
 
 			game.Do("click 97002", "wait 20");
 			Assert.Contains("reportreduceworldbosshp", game.Selects());
-			long iAttackPoint = long.Parse(Request(game, "endworldboss")["AttackPoint"]);
+			long iAttackPoint = long.Parse(game.Request("endworldboss")["AttackPoint"]);
 			Assert.Equal(180000 - iAttackPoint, (long)Main.m_BattleManager.m_WorldBoss.m_CharStateValue.m_CurHP);
 			Assert.True(Main.m_WorldBossResultWindow.m_isVisible);
 			Assert.Equal("4", game.Text("98012"));
@@ -258,7 +253,7 @@ public class DungeonJobTests
 
 			game.Do("click 97002", "click 11811.ClickBtn", "click 14525", "wait 20");
 			Assert.Contains("reportreducehpguildboss", game.Selects());
-			Dictionary<string, string> pEnd = Request(game, "endguildboss");
+			Dictionary<string, string> pEnd = game.Request("endguildboss");
 			Assert.Equal(246000 - long.Parse(pEnd["AttackPoint"]), long.Parse(pEnd["CurBossHP"]));
 			Assert.Equal("The enemy survived with " + pEnd["CurBossHP"] + " HP left.", game.Message());
 			Assert.True(Main.m_GuildBossResultWindow.m_isVisible);

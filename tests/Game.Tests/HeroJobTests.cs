@@ -12,16 +12,12 @@ public class HeroJobTests
 		PlayerLoop.Reset();
 	}
 
-	static string Reply(string _Select)
-	{
-		return File.ReadAllLines(Path.Combine(AppContext.BaseDirectory, "replies.txt")).First(l => l.StartsWith(_Select + "\t1\t"));
-	}
 
 	// A longer-played Arin: 20000 rubies, every normal stage and elite stages up to 8 cleared, 600000 exp, 85 Dragon Knight pieces,
 	// and more heroes: 1008 Seraph 10-star Lv100, 1009/1010 Dragon Knight 7-star Lv70/Lv1, 1011 Squire and 1012 Hunter 1-star Lv10, 1013 Elementalist 10-star.
 	static string[] Veteran(int _Pieces = 85, string _Gold = "120000")
 	{
-		string[] Fields = Reply("login").Split('\t')[2].TrimEnd('&').Split('`');
+		string[] Fields = TestGame.Reply("login").Split('\t')[2].TrimEnd('&').Split('`');
 		Fields[13] = "699";
 		Fields[14] = "8";
 		Fields[15] = "20000";
@@ -30,7 +26,7 @@ public class HeroJobTests
 		string[] Cards = Fields[28].Split(',');
 		Cards[25] = _Pieces.ToString();
 		Fields[28] = string.Join(",", Cards);
-		string Heroes = Reply("getcharinven");
+		string Heroes = TestGame.Reply("getcharinven");
 		foreach (int[] Hero in new[] { new[] { 1008, 24, 495000, 10 }, new[] { 1009, 25, 241500, 7 }, new[] { 1010, 25, 0, 7 }, new[] { 1011, 1, 4500, 1 }, new[] { 1012, 7, 4500, 1 }, new[] { 1013, 18, 0, 10 } })
 			Heroes += string.Join("`", Hero) + "`-1`-1`-1`-1`0`0`0`0`-1`-1`-1`-2`-2`1`-1`-1`0`0&";
 		return new[] { "login\t1\t" + string.Join("`", Fields) + "&", Heroes };
@@ -44,11 +40,6 @@ public class HeroJobTests
 		return "click " + Player.Address(Slot.gameObject) + ".ClickChar";
 	}
 
-	static Dictionary<string, string> Request(TestGame _Game, string _Select)
-	{
-		lock (_Game.Server.Requests)
-			return _Game.Server.Requests.Last(r => r["select"] == _Select);
-	}
 
 	static List<string> Names(int _ListID)
 	{
@@ -74,10 +65,10 @@ public class HeroJobTests
 			game.Do("click 91052");
 			Assert.Null(Main.m_CharacterManager.GetCharacter(0));
 			Assert.Equal(21, Main.m_CharacterManager.m_CurSelectedDeckIndex);
-			Assert.Equal("1005,1002,1003,1004", Request(game, "changeselectedchar")["ChangeSelectedCharString"]);
+			Assert.Equal("1005,1002,1003,1004", game.Request("changeselectedchar")["ChangeSelectedCharString"]);
 
 			game.Do("click 91051", "click 91001");
-			Assert.Equal("1005,1002,1003,1004", Request(game, "changeselectedchar")["ChangeSelectedCharString"]);
+			Assert.Equal("1005,1002,1003,1004", game.Request("changeselectedchar")["ChangeSelectedCharString"]);
 			Assert.Equal("Squire", game.Text("6170/m_CharNameLabel"));
 			Assert.Empty(PlayerLoop.LoggedExceptions);
 		}
@@ -91,7 +82,7 @@ public class HeroJobTests
 			game.LogIn();
 			game.Do("click 6103");
 			game.Do(Cell(91025, 1006), "toggle 91038/m_LockToggle", "click 91038.ClickLockBtn");
-			Assert.Equal("0", Request(game, "setcharlock")["isLock"]);
+			Assert.Equal("0", game.Request("setcharlock")["isLock"]);
 			Assert.Equal(0, Main.m_CharacterManager.FindInvenChar(1006).m_isLock);
 
 			game.Do("click 91038.ClickGoStoreHouseBtn");
@@ -126,7 +117,7 @@ public class HeroJobTests
 		{
 			game.LogIn();
 			game.Do("click 6170.ClickShowInfo", "click 90005", "click 90002");
-			Assert.Equal("2", Request(game, "setmasterchar")["CharIndex"]);
+			Assert.Equal("2", game.Request("setmasterchar")["CharIndex"]);
 			Assert.Equal("Footman", game.Text("6151/m_CharNameLabel"));
 
 			game.Do("click 6102", "click 15210");
@@ -142,7 +133,7 @@ public class HeroJobTests
 			game.LogIn();
 			game.Do("click 6102", "click 15210");
 			game.Do(Cell(9105, 25, true), "click CharCardWindow.ClickGetCharByPiece");
-			Assert.Equal("7", Request(game, "getcardchar")["CardGrade"]);
+			Assert.Equal("7", game.Request("getcardchar")["CardGrade"]);
 			Assert.Equal(25, (int)Main.m_CharacterManager.FindInvenChar(1007).m_CharIndex);
 			Assert.Equal("5/10", game.Text("90001/m_CharCardCntLabel"));
 
@@ -160,7 +151,7 @@ public class HeroJobTests
 		{
 			game.LogIn();
 			game.Do("click 6103", "click 91038.ClickSkillLevelUp1", "click 91038.ClickSkillLevelUp10");
-			Assert.Equal("75000", Request(game, "skilllevelup")["NeedPrice"]);
+			Assert.Equal("75000", game.Request("skilllevelup")["NeedPrice"]);
 			Assert.Equal("Lv.13", game.Text("91038/m_SkillLevelLabel"));
 			Assert.Equal("43,000", game.Text("6140"));
 			game.Do("click 91038.ClickSkillLevelUp10");
@@ -171,7 +162,7 @@ public class HeroJobTests
 			game.Do("click 97002", "click 91038.ClickPassiveOpen");
 			Assert.Equal(0, Main.m_CharacterManager.FindInvenChar(1001).m_PassiveIndex);
 			game.Do("click 91038.ClickResetPassiveBtn", "click 97002");
-			Assert.Equal("-1", Request(game, "passivereset")["iCharCardIndex"]);
+			Assert.Equal("-1", game.Request("passivereset")["iCharCardIndex"]);
 			Assert.Equal(-1, Main.m_CharacterManager.FindInvenChar(1001).m_PassiveIndex);
 
 			game.Do(Cell(91025, 1002), "click 91038.ClickChangePassiveBtn", "click 97002", "click 91038.ClickPassiveLevelUpBtn", "click 97002");
@@ -190,7 +181,7 @@ public class HeroJobTests
 			game.LogIn();
 			game.Do("click 6103");
 			game.Do(Cell(91025, 1009), "click 91038.ClickResetPassiveBtn", "click 97002");
-			Assert.Equal("10", Request(game, "passivereset")["iNeedPieceCnt"]);
+			Assert.Equal("10", game.Request("passivereset")["iNeedPieceCnt"]);
 			Assert.Equal("75/10", game.Text("91038/m_CharCardCntLabel"));
 		}
 		using (TestGame game = new TestGame(Veteran(5)))
@@ -200,7 +191,7 @@ public class HeroJobTests
 			game.Do(Cell(91025, 1009), "click 91038.ClickResetPassiveBtn");
 			Assert.Equal("조각이 부족합니다. 루비 5000개로 리셋하시겠습니까?", game.Message());
 			game.Do("click 97002");
-			Assert.Equal("25", Request(game, "passiverubyreset")["iCharCardIndex"]);
+			Assert.Equal("25", game.Request("passiverubyreset")["iCharCardIndex"]);
 			Assert.Equal("15,000", game.Text("6141"));
 			Assert.Empty(PlayerLoop.LoggedExceptions);
 		}
@@ -221,7 +212,7 @@ public class HeroJobTests
 			Assert.Equal("Lv. 8 [00FFFF]/ 20[-]", game.Text("95028/m_LevelLabel"));
 
 			game.Do("click 95030");
-			Assert.Equal("1005,1006", Request(game, "enchantchar")["ResourceCharUniqueIndex"]);
+			Assert.Equal("1005,1006", game.Request("enchantchar")["ResourceCharUniqueIndex"]);
 			Assert.Equal("Lv. 8 / 20", game.Text("90001/m_LevelLabel"));
 			Assert.Equal("118,800", game.Text("6140"));
 			Assert.Equal(4, Main.m_CharacterManager.m_CharInven.Count);
@@ -229,7 +220,7 @@ public class HeroJobTests
 			game.Do("click 90002", "click 95001", "click 91038.ClickEnchantBlackFeatherBtn");
 			Assert.Equal(string.Format(ErrorList.GetErrorText(316), 300, 1, 3000), game.Message());
 			game.Do("click 97002", "click 90002", "click 91038.ClickEnchantBlackFeatherBtn");
-			Assert.Equal("1", Request(game, "enchantcharblackfeather")["NeedBlackFeatherCnt"]);
+			Assert.Equal("1", game.Request("enchantcharblackfeather")["NeedBlackFeatherCnt"]);
 			Assert.Equal(ErrorList.GetErrorText(317), game.Message());
 			Assert.Empty(PlayerLoop.LoggedExceptions);
 		}
@@ -250,7 +241,7 @@ public class HeroJobTests
 			game.Do("click 6103");
 			game.Do(Cell(91025, 1008), "click 91038.ClickEnchantLevelBtn");
 			game.Do(Cell(14706, 1005), "click 14734");
-			Assert.Equal("1005", Request(game, "enchantlevelchar")["ResourceCharUniqueIndex"]);
+			Assert.Equal("1005", game.Request("enchantlevelchar")["ResourceCharUniqueIndex"]);
 			Assert.Equal("+1 Seraph", game.Text("90001/m_NameLabel"));
 			Assert.Equal("110,000", game.Text("6140"));
 			Assert.Equal("20,000", game.Text("6141"));
@@ -274,7 +265,7 @@ public class HeroJobTests
 			game.Do(Cell(91025, 1005), "click 91038.ClickUpgradeBtn");
 			Assert.Equal("50", game.Text("3035"));
 			game.Do("click 3036", "click 97002");
-			Assert.Equal("1005", Request(game, "rubyupgradechar")["TargetCharUniqueIndex"]);
+			Assert.Equal("1005", game.Request("rubyupgradechar")["TargetCharUniqueIndex"]);
 			Assert.Equal("Lv. 3 / 20", game.Text("90001/m_LevelLabel"));
 			Assert.Equal("450", game.Text("6141"));
 			Assert.Empty(PlayerLoop.LoggedExceptions);
@@ -288,7 +279,7 @@ public class HeroJobTests
 			game.Do(Cell(3006, 1012));
 			Assert.Equal("4,500", game.Text("3033"));
 			game.Do("click 3034");
-			Assert.Equal("1012", Request(game, "upgradechar")["ResourceCharUniqueIndex"]);
+			Assert.Equal("1012", game.Request("upgradechar")["ResourceCharUniqueIndex"]);
 			Assert.Equal(2, (int)Main.m_CharacterManager.FindInvenChar(1011).m_CurGrade);
 			Assert.Null(Main.m_CharacterManager.FindInvenChar(1012));
 			Assert.Equal("115,500", game.Text("6140"));
@@ -316,7 +307,7 @@ public class HeroJobTests
 			game.Do(Cell(91025, 1008), "click 91038.ClickEnchantOptionBtn");
 			Assert.StartsWith("Healer Attack Speed\nHealer Skill Cooldown\n", game.Text("90085"));
 			game.Do(Cell(90078, 1013), "click 90084");
-			Assert.Equal("1013", Request(game, "enchantoptionchar")["ResourceCharUniqueIndex"]);
+			Assert.Equal("1013", game.Request("enchantoptionchar")["ResourceCharUniqueIndex"]);
 			Assert.StartsWith("68%\nHealer Attack +8%\nHealer Critical +6%", game.Text("90001/m_BuffLabel"));
 			Assert.Equal("110,000", game.Text("6140"));
 
@@ -347,7 +338,7 @@ public class HeroJobTests
 			game.Do(Cell(91025, 1009), "click 91038.ClickDefaultGradeUpBtn");
 			Assert.Equal(new[] { "Dragon Knight" }, Names(90031));
 			game.Do(Cell(90031, 1010), "click 90038");
-			Assert.Equal("1010", Request(game, "chardefaultgradeup")["ResourceCharUniqueIndex"]);
+			Assert.Equal("1010", game.Request("chardefaultgradeup")["ResourceCharUniqueIndex"]);
 			Assert.True(Main.m_CharCardWindow.m_isVisible);
 			Assert.Equal("Dragon Lord", game.Text("90001/m_NameLabel"));
 			Assert.Equal("Lv. 70 / 80", game.Text("90001/m_LevelLabel"));
@@ -373,7 +364,7 @@ public class HeroJobTests
 			Assert.Equal("1000", game.Text("1533"));
 
 			game.Do("click 1534");
-			Assert.Equal("1000", Request(game, "sellchar")["GoldValue"]);
+			Assert.Equal("1000", game.Request("sellchar")["GoldValue"]);
 			Assert.Equal("121,000", game.Text("6140"));
 			Assert.Equal("4 / 50", game.Text("6142"));
 			Assert.Equal(new[] { "Footman", "Scout", "Adept", "Cleric" }, Names(91025));
@@ -399,7 +390,7 @@ public class HeroJobTests
 			Assert.Equal("Two knights hold the line.", game.Text("13702/13702_0/m_MessageLabel"));
 			Assert.Equal("Dragon Knight", game.Text("13702/13702_0/m_CharSlot[0]/m_CharNameLabel"));
 			game.Do("click 13702/13702_1.ClickLikeBtn");
-			Assert.Equal("2", Request(game, "decknoticerecom")["NoticeID"]);
+			Assert.Equal("2", game.Request("decknoticerecom")["NoticeID"]);
 			Assert.Equal("2", game.Text("13702/13702_1/m_LikePointLabel"));
 			game.Do("click 13721");
 			Assert.Equal("Kaya", game.Text("13702/13702_0/m_UserNickNameLabel"));
@@ -408,7 +399,7 @@ public class HeroJobTests
 			Assert.Equal(ErrorList.GetErrorText(20555), game.Message());
 
 			game.Do("click 97002", "click 13807", "click 91038.ClickCharNoticeBtn");
-			Assert.Equal("2", Request(game, "getcharnotice")["CharIndex"]);
+			Assert.Equal("2", game.Request("getcharnotice")["CharIndex"]);
 			Assert.Equal("Level his skill first.", game.Text("13602/13602_0/m_MessageLabel"));
 			game.Do("click 13602/13602_1.ClickLikeBtn");
 			Assert.Equal("3", game.Text("13602/13602_1/m_LikePointLabel"));
@@ -419,11 +410,11 @@ public class HeroJobTests
 		{
 			game.LogIn();
 			game.Do("click 6103", "click 91041", "type 13805 Four for the forest", "click 13806");
-			Assert.Equal("1001,1002,1003,1004", Request(game, "adddecknotice")["CurSelectedChar"]);
+			Assert.Equal("1001,1002,1003,1004", game.Request("adddecknotice")["CurSelectedChar"]);
 			Assert.False(Main.m_DeckMessageWindow.m_isVisible);
 
 			game.Do("click 91038.ClickCharNoticeBtn", "type 13603 Strong pick!");
-			Assert.Equal("Strong pick!", Request(game, "addcharnotice")["Message"]);
+			Assert.Equal("Strong pick!", game.Request("addcharnotice")["Message"]);
 			Assert.Equal("Arin", game.Text("13602/13602_0/m_UserNickNameLabel"));
 			Assert.Empty(PlayerLoop.LoggedExceptions);
 		}

@@ -11,17 +11,10 @@ public class ItemJobTests
 		PlayerLoop.Reset();
 	}
 
-	// The login line of stubs/GameServer/replies.txt with 5000 rubies.
+	// The login with 5000 rubies.
 	static string RichLogin()
 	{
-		string line = File.ReadAllLines(Path.Combine(AppContext.BaseDirectory, "replies.txt")).First(l => l.StartsWith("login\t1\t"));
-		return line.Replace("`500`120000`", "`5000`120000`");
-	}
-
-	static string Last(TestGame _Game, string _Select, string _Field)
-	{
-		lock (_Game.Server.Requests)
-			return _Game.Server.Requests.Last(r => r["select"] == _Select)[_Field];
+		return TestGame.Login("`500`120000`", "`5000`120000`");
 	}
 
 	[Fact]
@@ -34,7 +27,7 @@ public class ItemJobTests
 			Assert.Equal(7, Main.m_CharacterManager.m_CharInven.Count);
 
 			game.Do("click 6101", "click 9612", "click 9604", "wait 1");
-			Assert.Equal("1", Last(game, "startsummon", "SummonGrade"));
+			Assert.Equal("1", game.Request("startsummon")["SummonGrade"]);
 			Assert.Equal("00:10:00", game.Text("9705"));
 			Assert.Equal("301", game.Text("9707"));
 
@@ -54,13 +47,13 @@ public class ItemJobTests
 			game.LogIn();
 			game.Do("click 6111", "click 90002", "click 6101", "click 9612", "click 9608");
 			Assert.Equal("Scout", game.Text("90001/m_NameLabel"));
-			Assert.Equal("-1", Last(game, "instantsummon", "ElementType"));
+			Assert.Equal("-1", game.Request("instantsummon")["ElementType"]);
 
 			game.Do("click 90002", "click 9620");
 			Assert.Equal("Not enough gold.", game.Message());
 
 			game.Do("click 97002", "click 9611", "click 9620");
-			Assert.Equal("3", Last(game, "instantsummonall", "SummonCnt"));
+			Assert.Equal("3", game.Request("instantsummonall")["SummonCnt"]);
 			Assert.Equal("Ranger", game.Text("12506/12599(Clone)#1/m_CharNameLabel"));
 			Assert.Equal("Apprentice", game.Text("12506/12599(Clone)#3/m_CharNameLabel"));
 			Assert.Equal("0", game.Text("9611/m_CntLabel"));
@@ -91,7 +84,7 @@ public class ItemJobTests
 			Assert.Equal("Not enough rubies.", game.Message());
 
 			game.Do("click 97002", "click 1820", "click 1803");
-			Assert.Equal("5", Last(game, "instantsummon", "SummonGrade"));
+			Assert.Equal("5", game.Request("instantsummon")["SummonGrade"]);
 			Assert.Equal("Sniper", game.Text("90001/m_NameLabel"));
 			Assert.Equal(0.13f, Main.m_SpecialSummonWindow.m_7GradeFixGauge.value, 3);
 			Assert.Equal(400, (long)Main.m_UserData.m_JewelController.m_iValue);
@@ -141,7 +134,7 @@ public class ItemJobTests
 			game.Do("click 6103", "click 91038.ClickRuneSettingBtn", "click 10634.ClickUnLockBtn");
 			Assert.Equal("Open this slot for 3000?", game.Message());
 			game.Do("click 97002");
-			Assert.Equal("3", Last(game, "runeslotunlock", "UnlockSlotIndex"));
+			Assert.Equal("3", game.Request("runeslotunlock")["UnlockSlotIndex"]);
 			Assert.Equal(-1, (int)Main.m_CharacterManager.FindInvenChar(1001).m_RuneIndexes[3]);
 			Assert.Equal(2000, (long)Main.m_UserData.m_JewelController.m_iValue);
 		}
@@ -161,12 +154,12 @@ public class ItemJobTests
 			Assert.Equal("You do not have the materials needed.", game.Message());
 
 			game.Do("click 97002", "slide 93014 0.01", "click 93009");
-			Assert.Equal("2", Last(game, "makerunemulti", "MakeCnt"));
+			Assert.Equal("2", game.Request("makerunemulti")["MakeCnt"]);
 			Assert.Equal("Attack Rune II", game.Text("90052/90053(Clone)#1/m_ItemNameLabel"));
 			Assert.Equal("Haste Rune I", game.Text("90052/90053(Clone)#2/m_ItemNameLabel"));
 
 			game.Do("click 97002", "click 90054", "click 93003/93003_1.ClickCommonBtn", "click 10808");
-			Assert.Equal("0", Last(game, "extractrune", "RuneIndex"));
+			Assert.Equal("0", game.Request("extractrune")["RuneIndex"]);
 			Assert.Equal("Extracted 2 rune pieces.", game.Message());
 			Assert.Equal(0, (int)Main.m_GameTableManager.Find_RNT_Table(0).m_CurCnt);
 			Assert.Empty(PlayerLoop.LoggedExceptions);
@@ -192,7 +185,7 @@ public class ItemJobTests
 			Assert.Equal("Success rate 30%", game.Text("12916"));
 
 			game.Do("click 3720", "click 11206/11206_0.ClickExtractBtn", "click 13108");
-			Assert.Equal("0", Last(game, "extractweapon", "SpecialWeaponIndex"));
+			Assert.Equal("0", game.Request("extractweapon")["SpecialWeaponIndex"]);
 			Assert.Equal(37, (long)Main.m_UserData.m_EnchantStoneController.m_iValue);
 			Assert.Equal(new[] { "removespecialweapon", "settingspecialweapon", "enchantweapon", "extractweapon" }, game.Selects().Where(s => s.Contains("weapon")));
 			Assert.Empty(PlayerLoop.LoggedExceptions);
@@ -206,11 +199,11 @@ public class ItemJobTests
 		{
 			game.LogIn();
 			game.Do("click 6112", "click 6711", "click 6773.ClickBtn", "click 6734");
-			Assert.Equal("10", Last(game, "makingitem", "MIXIndex"));
+			Assert.Equal("10", game.Request("makingitem")["MIXIndex"]);
 			Assert.Equal("You made Knight Helm I!", game.Text("3704"));
 
 			game.Do("click 3720", "click 6771.ClickBtn", "click 6734", "click 6805");
-			Assert.Equal("1", Last(game, "makingitem", "MIXIndex"));
+			Assert.Equal("1", game.Request("makingitem")["MIXIndex"]);
 			Assert.Equal("Knight Weapon II", game.Text("6771/m_ItemNameLabel"));
 
 			game.Do("click 3720", "click 6710", "click 6762", "click 6759", "click 3720", "click 6763");
@@ -218,7 +211,7 @@ public class ItemJobTests
 			Assert.Equal("Heals the heroes by 10% for 6 seconds.", game.Text("6742/m_SkillEffectLabel"));
 
 			game.Do("click 97002", "click 6742", "click 6792.ClickLevelUpBtn");
-			Assert.Equal("1", Last(game, "princessskillupgrade", "SkillType"));
+			Assert.Equal("1", game.Request("princessskillupgrade")["SkillType"]);
 			Assert.Equal("Lv.3 Battle Cry", game.Text("6792/m_SkillNameLabel"));
 			Assert.Equal(new[] { "getmitstate", "makingitem", "makingitem", "makingitem", "changeprincesscostum", "princessskillupgrade" },
 				game.Selects().SkipWhile(s => s != "getmitstate").Where(s => s != "summittutorial"));
@@ -235,13 +228,13 @@ public class ItemJobTests
 			game.Do("click 6108");
 			Assert.Equal("Rough Ore", game.Text("3306/3399(Clone)#4/m_ItemNameLabel"));
 			game.Do("click 3306/3399(Clone)#4", "click 3608");
-			Assert.Equal("20", Last(game, "sellmaterial", "sellcnt"));
+			Assert.Equal("20", game.Request("sellmaterial")["sellcnt"]);
 			Assert.Equal("Rough Leather", game.Text("3306/3399(Clone)#4/m_ItemNameLabel"));
 
 			game.Do("click 3311");
 			Assert.Equal("Spirit Orb", game.Text("3306/3399(Clone)#1/m_ItemNameLabel"));
 			game.Do("click 3306/3399(Clone)#1", "click 3508");
-			Assert.Equal("3", Last(game, "refining", "UseKryptoniteCnt"));
+			Assert.Equal("3", game.Request("refining")["UseKryptoniteCnt"]);
 			Assert.Equal("Plain Cloth", game.Text("8706/8799(Clone)#3/m_ItemNameLabel"));
 			Assert.Equal(3, (int)Main.m_GameTableManager.Find_MIT_Table(13).m_CurCnt);
 			Assert.False(NGUI_IDManager.FindInID<UIButton>(3508).isEnabled);
@@ -256,7 +249,7 @@ public class ItemJobTests
 		{
 			game.LogIn();
 			game.Do("click 6108", "click 3311", "click 3306/3399(Clone)#4", "click 10208", "wait 2", "click 3304");
-			Assert.Equal("122", Last(game, "usepotion", "MITIndex"));
+			Assert.Equal("122", game.Request("usepotion")["MITIndex"]);
 			Assert.Equal(0, (int)Main.m_GameTableManager.Find_MIT_Table(122).m_CurCnt);
 			Assert.True(Main.m_UsePotionWindow.GetPotionState(122));
 			Assert.StartsWith("00 : ", game.Text("10220/m_Root/m_LeftTimeLabel"));
@@ -265,7 +258,7 @@ public class ItemJobTests
 			Assert.Equal("Sold 3 Common Stone for 15 gold.", game.Message());
 
 			game.Do("click 97002", "click 9601", "click 6145", "slide 6605 0.1", "click 6608");
-			Assert.Equal("3", Last(game, "goldtoticket", "BuyTicketCnt"));
+			Assert.Equal("3", game.Request("goldtoticket")["BuyTicketCnt"]);
 			Assert.Equal("You got 2 tickets.", game.Message());
 			Assert.Equal(7, (long)Main.m_UserData.m_RaidTicketController.m_iValue);
 			Assert.Empty(PlayerLoop.LoggedExceptions);
@@ -282,7 +275,7 @@ public class ItemJobTests
 			Assert.False(NGUI_IDManager.FindInID<UIButton>(2714).isEnabled);
 
 			game.Do("click 2707/2799(Clone)#82.ClickBtn", "click 2714");
-			Assert.Equal("81", Last(game, "makingitem", "MIXIndex"));
+			Assert.Equal("81", game.Request("makingitem")["MIXIndex"]);
 			Assert.Equal("You made Rose Dress!", game.Text("3704"));
 			Assert.Equal(110000, (long)Main.m_UserData.m_GoldController.m_iValue);
 			Assert.Empty(PlayerLoop.LoggedExceptions);
@@ -299,11 +292,11 @@ public class ItemJobTests
 			Assert.Equal("Not enough rubies.", game.Message());
 
 			game.Do("click 97002", "click 11916", "click 11918");
-			Assert.Equal("1", Last(game, "unlockpet", "PetCategoryIndex"));
+			Assert.Equal("1", game.Request("unlockpet")["PetCategoryIndex"]);
 			Assert.Equal(1, Main.m_PetWindow.GetMaxLevelPet_Category(1).m_Level);
 
 			game.Do("click 97002", "click 11906/11906_0.ClickCommonBtn", "click 12108");
-			Assert.Equal("2", Last(game, "addpetexp", "extractcnt"));
+			Assert.Equal("2", game.Request("addpetexp")["extractcnt"]);
 			Assert.Equal("2/100", game.Text("11912"));
 			Assert.Empty(PlayerLoop.LoggedExceptions);
 		}

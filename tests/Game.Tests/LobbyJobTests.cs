@@ -12,26 +12,11 @@ public class LobbyJobTests
 		PlayerLoop.Reset();
 	}
 
-	// The login line of stubs/GameServer/replies.txt, changed.
-	static string Login(string _From, string _To)
-	{
-		string line = File.ReadAllLines(Path.Combine(AppContext.BaseDirectory, "replies.txt")).First(l => l.StartsWith("login\t1\t"));
-		Assert.Contains(_From, line);
-		return line.Replace(_From, _To);
-	}
-
-	static List<Dictionary<string, string>> Sent(TestGame _Game, string _Select)
-	{
-		lock (_Game.Server.Requests)
-		{
-			return _Game.Server.Requests.Where(r => r["select"] == _Select).ToList();
-		}
-	}
 
 	[Fact]
 	public void A4_TheNicknameChangesForRubies()
 	{
-		using (TestGame game = new TestGame(Login("`0`500`120000`", "`0`10500`120000`")))
+		using (TestGame game = new TestGame(TestGame.Login("`0`500`120000`", "`0`10500`120000`")))
 		{
 			game.LogIn();
 			game.Do("click 6105", "click 96004", "type 96001 Bryn", "click 96002");
@@ -41,7 +26,7 @@ public class LobbyJobTests
 			Assert.Equal(ErrorList.GetErrorText(134), game.Message());
 			Assert.Equal("Kaya", game.Text("6152"));
 			Assert.Equal("500", game.Text("6141"));
-			Assert.Equal("Kaya", Sent(game, "changenickname").Last()["NickName"]);
+			Assert.Equal("Kaya", game.Sent("changenickname").Last()["NickName"]);
 			Assert.Empty(PlayerLoop.LoggedExceptions);
 		}
 	}
@@ -54,7 +39,7 @@ public class LobbyJobTests
 			game.LogIn();
 			game.Do("click 6105", "click 96004", "type 96001 Kaya", "click 96002");
 			Assert.Equal(ErrorList.GetErrorText(123), game.Message());
-			Assert.Empty(Sent(game, "changenickname"));
+			Assert.Empty(game.Sent("changenickname"));
 		}
 	}
 
@@ -85,11 +70,11 @@ public class LobbyJobTests
 			game.LogIn();
 			game.Do("click 6102", "click 15210");
 			Assert.Equal("The collection lists every hero.", game.Text("4701/m_Speech"));
-			Assert.Equal("1", Sent(game, "summittutorial").Single()["TutorialState"].Split(',')[(int)TutorialType.COLLECTION]);
+			Assert.Equal("1", game.Sent("summittutorial").Single()["TutorialState"].Split(',')[(int)TutorialType.COLLECTION]);
 
 			game.Do("tap", "click 15201", "click 6102", "click 15210");
 			Assert.False(Main.m_TalkWindowManager.m_isVisible);
-			Assert.Single(Sent(game, "summittutorial"));
+			Assert.Single(game.Sent("summittutorial"));
 			Assert.Empty(PlayerLoop.LoggedExceptions);
 		}
 	}
@@ -102,7 +87,7 @@ public class LobbyJobTests
 			game.LogIn();
 			game.Do("click 6105", "click 5303", "click 8101", "click 8104");
 			Assert.Equal(0, Main.m_UserData.m_SelectedLanguageIndex);
-			Assert.Equal("0", Sent(game, "changelanguage").Single()["SelectedLanguageIndex"]);
+			Assert.Equal("0", game.Sent("changelanguage").Single()["SelectedLanguageIndex"]);
 		}
 	}
 
@@ -117,13 +102,13 @@ public class LobbyJobTests
 			Assert.Equal("Adept", game.Text("6172/m_CharNameLabel"));
 			Assert.Equal("White Dress", game.Text("6155/m_NameLabel"));
 			Assert.Equal("Fox", game.Text("6193/m_NameLabel"));
-			Assert.Single(Sent(game, "gettimeticket"));
+			Assert.Single(game.Sent("gettimeticket"));
 			Assert.Equal("6", game.Text("6145"));
 			Assert.StartsWith("0", game.Text("6196"));
 
 			game.Do("toggle 6161", "click 6109");
-			Assert.Equal("0", Sent(game, "changegiftboxtoggle").Single()["GiftBoxToggle"]);
-			Assert.Single(Sent(game, "getservertime"));
+			Assert.Equal("0", game.Sent("changegiftboxtoggle").Single()["GiftBoxToggle"]);
+			Assert.Single(game.Sent("getservertime"));
 			Assert.Equal(1796900600d, Main.m_ServerTime);
 			Assert.Empty(PlayerLoop.LoggedExceptions);
 		}
@@ -174,7 +159,7 @@ public class LobbyJobTests
 
 			game.Do("click 97002", "click 4410.ClickGetBtn", "click 4410.ClickGetBtn");
 			Assert.Equal(ErrorList.GetErrorText(113), game.Message());
-			Assert.Single(Sent(game, "getlevelbonus"));
+			Assert.Single(game.Sent("getlevelbonus"));
 		}
 	}
 
@@ -192,7 +177,7 @@ public class LobbyJobTests
 			Assert.Equal(ErrorList.GetErrorText(20390), game.Message());
 
 			game.Do("click 97002", "click 94002/94003(Clone)#1.ClickGetRewardBtn");
-			Assert.Equal("0", Sent(game, "getquestreward").Single()["DayQuestIndex"]);
+			Assert.Equal("0", game.Sent("getquestreward").Single()["DayQuestIndex"]);
 			Assert.Equal("125,000", game.Text("6140"));
 			Assert.Equal(ErrorList.GetErrorText(20393), game.Text("94002/94003(Clone)#3/m_QuestStateLabel"));
 			Assert.Empty(PlayerLoop.LoggedExceptions);
@@ -215,7 +200,7 @@ public class LobbyJobTests
 			game.Do("click 15201", "click 6107");
 			Assert.Equal("Receive (1)", game.Text("9998979/m_RewardBtnLabel"));
 			game.Do("click 9998979.ClickRewardBtn");
-			Assert.Equal("0", Sent(game, "getachievementreward").Single()["ACVIndex"]);
+			Assert.Equal("0", game.Sent("getachievementreward").Single()["ACVIndex"]);
 			Assert.Equal("121,000", game.Text("6140"));
 			Assert.Equal(1, Main.m_GameTableManager.Find_ACV_Table(0).m_CurGetRewardCnt);
 			Assert.Empty(PlayerLoop.LoggedExceptions);
@@ -233,7 +218,7 @@ public class LobbyJobTests
 			Assert.Equal("4", game.Text("3208"));
 
 			game.Do("click 3207");
-			Assert.Equal("504,505", Sent(game, "getmailboxreward").Last()["MailUniqueIndexArray"]);
+			Assert.Equal("504,505", game.Sent("getmailboxreward").Last()["MailUniqueIndexArray"]);
 			Assert.Equal("125,000", game.Text("6140"));
 
 			game.Do("click 3206/3206_0.ClickGetRewardBtn");
@@ -252,7 +237,7 @@ public class LobbyJobTests
 		{
 			game.LogIn();
 			game.Do("click 6114", "click 3207");
-			Assert.Empty(Sent(game, "getmailboxreward"));
+			Assert.Empty(game.Sent("getmailboxreward"));
 			Assert.Empty(PlayerLoop.LoggedExceptions);
 		}
 	}
@@ -283,12 +268,12 @@ public class LobbyJobTests
 	[Fact]
 	public void B7_AnEmptyVaultIsNotAskedFor()
 	{
-		using (TestGame game = new TestGame(Login("`1`7200`", "`1`600`")))
+		using (TestGame game = new TestGame(TestGame.Login("`1`7200`", "`1`600`")))
 		{
 			game.LogIn();
 			game.Do("click 4603");
 			Assert.Equal("수거할 크립토 나이트가 없습니다.", game.Message());
-			Assert.Empty(Sent(game, "getminingkriptonite"));
+			Assert.Empty(game.Sent("getminingkriptonite"));
 		}
 	}
 
@@ -300,7 +285,7 @@ public class LobbyJobTests
 			game.LogIn();
 			game.Do("click 6159", "type 90088 free-rubies", "click 90089");
 			Assert.Equal(ErrorList.GetErrorText((int)RESPONSECODE.WRONG_EVENT_CODE), game.Message());
-			Assert.Empty(Sent(game, "geteventruby"));
+			Assert.Empty(game.Sent("geteventruby"));
 
 			game.Do("click 97002", "type 90088 fingercat", "click 90089");
 			Assert.Equal(ErrorList.GetErrorText((int)RESPONSECODE.CONGRATULATION), game.Message());
@@ -317,12 +302,12 @@ public class LobbyJobTests
 		{
 			game.Do("click 1043", "type 8261 newbie", "click 8262", "click 1021", "tap", "tap", "tap", "type 8201 Kaya", "click 8203");
 			game.Do("click 4523", "toggle 4530/m_AutoToggle", "slide 4505/m_UseTimingSlider 0.5", "click 4510");
-			Assert.Equal("0,0,0;1,0,0,0;0,0,0,1;0,0,0,1;0,0,0,1;0,0,0,1;0,0,0,0.5;0,0,0,1;0,0,0,1;0,0,0,1;", Sent(game, "changeautostate").Single()["AutoState"]);
+			Assert.Equal("0,0,0;1,0,0,0;0,0,0,1;0,0,0,1;0,0,0,1;0,0,0,1;0,0,0,0.5;0,0,0,1;0,0,0,1;0,0,0,1;", game.Sent("changeautostate").Single()["AutoState"]);
 			Assert.False(NGUI_IDManager.FindObject(4500).activeSelf);
 
 			game.Do("click 4523", "toggle 4531/m_AutoToggle", "click 4511", "click 4523", "click 4510");
 			Assert.False(Main.m_AutoWindow.m_StageAutoRepeatSlot[1].m_AutoToggle.value);
-			Assert.Single(Sent(game, "changeautostate"));
+			Assert.Single(game.Sent("changeautostate"));
 			Assert.Empty(PlayerLoop.LoggedExceptions);
 		}
 	}

@@ -12,13 +12,6 @@ public class SocialJobTests
 	}
 
 	// The login line of stubs/GameServer/replies.txt, changed.
-	static string Login(string _From, string _To)
-	{
-		string line = File.ReadAllLines(Path.Combine(AppContext.BaseDirectory, "replies.txt")).First(l => l.StartsWith("login\t1\t"));
-		Assert.Contains(_From, line);
-		return line.Replace(_From, _To);
-	}
-
 	[Fact]
 	public void F1_ShopSellsForRubiesAndGoldButNotForUnpaidMoney()
 	{
@@ -275,7 +268,7 @@ public class SocialJobTests
 	[Fact]
 	public void G3_ANewClanIsMadeWhenTheGoldIsThere()
 	{
-		using (TestGame game = new TestGame(Login("`500`120000`", "`500`620000`"), "createclan\t1\t7`120000&",
+		using (TestGame game = new TestGame(TestGame.Login("`500`120000`", "`500`620000`"), "createclan\t1\t7`120000&",
 			"myclaninfo[ClanIndex=7]\t1\t7`Night Owls`0`2026-12-11`1`0`1`10001`Arin`0`-1`0`0`-1``-1``0`0&"))
 		{
 			game.LogIn();

@@ -7,14 +7,6 @@ using Xunit;
 
 public class StartTests
 {
-	// The login line of stubs/GameServer/replies.txt, changed.
-	static string Login(string from, string to)
-	{
-		string line = File.ReadAllLines(Path.Combine(AppContext.BaseDirectory, "replies.txt")).First(l => l.StartsWith("login\t1\t"));
-		Assert.Contains(from, line);
-		return line.Replace(from, to);
-	}
-
 	static void PlayUntilLobby(TestGame _Game)
 	{
 		for (int i = 0; i < 60 && Main.m_Lobby.GetState() != LOBBYSTATE.LOBBY; ++i)
@@ -45,7 +37,7 @@ public class StartTests
 	[Fact]
 	public void A1_MaintenanceEndsInTheExitMessage()
 	{
-		using (TestGame game = new TestGame(Login("`0`7.7`", "`1`7.7`")))
+		using (TestGame game = new TestGame(TestGame.Login("`0`7.7`", "`1`7.7`")))
 		{
 			game.Do("click 1042", "click 1021");
 			Assert.Equal("The server is under maintenance.", game.Text("97001"));

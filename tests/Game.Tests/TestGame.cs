@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using UnityEngine;
@@ -62,6 +63,34 @@ public sealed class TestGame : IDisposable
 	public string Text(string address)
 	{
 		return Player.Find(address).GetComponent<UILabel>().text;
+	}
+
+	/// <summary>The line of stubs/GameServer/replies.txt that answers a select with result 1.</summary>
+	public static string Reply(string _Select)
+	{
+		return File.ReadAllLines(Path.Combine(AppContext.BaseDirectory, "replies.txt")).First(l => l.StartsWith(_Select + "\t1\t"));
+	}
+
+	/// <summary>The login line of replies.txt with a part of it changed.</summary>
+	public static string Login(string _From, string _To)
+	{
+		string line = Reply("login");
+		if (!line.Contains(_From))
+			throw new ArgumentException(_From + " is not in the login line");
+		return line.Replace(_From, _To);
+	}
+
+	/// <summary>The requests of a select the server received, in order.</summary>
+	public List<Dictionary<string, string>> Sent(string _Select)
+	{
+		lock (Server.Requests)
+			return Server.Requests.Where(r => r["select"] == _Select).ToList();
+	}
+
+	/// <summary>The last request of a select the server received.</summary>
+	public Dictionary<string, string> Request(string _Select)
+	{
+		return Sent(_Select).Last();
 	}
 
 	/// <summary>The selects the server received, in order.</summary>

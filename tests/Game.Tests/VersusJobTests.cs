@@ -15,11 +15,6 @@ public class VersusJobTests
 		return game;
 	}
 
-	static Dictionary<string, string> Request(TestGame _Game, string _Select)
-	{
-		lock (_Game.Server.Requests)
-			return _Game.Server.Requests.Last(r => r["select"] == _Select);
-	}
 
 	// Lets the battle run until its result window opens.
 	static void Fight(TestGame _Game, System.Func<bool> _ResultShown)
@@ -54,12 +49,12 @@ public class VersusJobTests
 			Assert.True(Active(3901));
 			Assert.Equal("30", game.Text("3906"));
 			Assert.Equal(430, Main.m_UserData.m_JewelController.GetValue());
-			Assert.Equal("1", Request(game, "endpvp")["isWin"]);
-			Assert.Equal("0", Request(game, "endpvp")["iLevelIndex"]);
+			Assert.Equal("1", game.Request("endpvp")["isWin"]);
+			Assert.Equal("0", game.Request("endpvp")["iLevelIndex"]);
 
 			game.Do("click 3909", "click 94008.ClickMessageEdit", "type 3831 Come at me.", "click 3832");
 			Assert.Equal(ErrorList.GetErrorText(146), game.Message());
-			Assert.Equal("Come at me.", Request(game, "changepvpmessage")["Message"]);
+			Assert.Equal("Come at me.", game.Request("changepvpmessage")["Message"]);
 			Assert.True(Main.m_PvPWindow.m_isVisible);
 			Assert.Empty(PlayerLoop.LoggedExceptions);
 		}
@@ -83,8 +78,8 @@ public class VersusJobTests
 
 			game.Do("click 97002", "click 7120.ClickBattleBtn", "click 14525");
 			Fight(game, () => Main.m_LogbridgeResultWindow.m_isVisible);
-			Assert.Equal("20001", Request(game, "getlogbridgeenemycharinfo")["EnemyUserID"]);
-			Assert.Equal("1", Request(game, "endlogbridge")["isWin"]);
+			Assert.Equal("20001", game.Request("getlogbridgeenemycharinfo")["EnemyUserID"]);
+			Assert.Equal("1", game.Request("endlogbridge")["isWin"]);
 
 			game.Do("click 7509");
 			Assert.Equal("6 / 7", game.Text("7104"));
@@ -136,7 +131,7 @@ public class VersusJobTests
 
 			game.Do("click 97002", "click 9520.ClickBtn", "click 6414", "click 14525");
 			Fight(game, () => Main.m_AzitResultWindow.m_isVisible);
-			string leftHP = Request(game, "endazit")["CurBossHP"];
+			string leftHP = game.Request("endazit")["CurBossHP"];
 			Assert.Equal(string.Format(ErrorList.GetErrorText(178), leftHP), game.Message());
 			Assert.Equal(string.Format("{0:N0} / 100,000", long.Parse(leftHP)), game.Text("6522"));
 			Assert.Contains("reportreducehp", game.Selects());
@@ -159,9 +154,9 @@ public class VersusJobTests
 
 			game.Do("click 97002", "click 12314", "click 14525");
 			Fight(game, () => Main.m_PrivateAzitResultWindow.m_isVisible);
-			string leftHP = Request(game, "endprivateazit")["CurBossHP"];
+			string leftHP = game.Request("endprivateazit")["CurBossHP"];
 			Assert.Equal(string.Format("{0:N0} / 100,000", long.Parse(leftHP)), game.Text("12422"));
-			Assert.Equal("1", Request(game, "startprivateazit")["AttackAzitIndex"]);
+			Assert.Equal("1", game.Request("startprivateazit")["AttackAzitIndex"]);
 			Assert.Equal(112500, Main.m_UserData.m_GoldController.GetValue());
 			Assert.Empty(PlayerLoop.LoggedExceptions);
 		}
@@ -184,8 +179,8 @@ public class VersusJobTests
 
 			game.Do("click 97002", "click 11414", "click 14525");
 			Fight(game, () => Main.m_ServerBattleResultWindow.m_isVisible);
-			Assert.Equal("0", Request(game, "endazit")["ServerIndex"]);
-			Assert.Equal(Request(game, "endazit")["AttackPoint"], Request(game, "endserverbattle")["AttackPoint"]);
+			Assert.Equal("0", game.Request("endazit")["ServerIndex"]);
+			Assert.Equal(game.Request("endazit")["AttackPoint"], game.Request("endserverbattle")["AttackPoint"]);
 			Assert.Empty(PlayerLoop.LoggedExceptions);
 		}
 	}
@@ -208,7 +203,7 @@ public class VersusJobTests
 
 			game.Do("click 97002", "click 92011", "click 14525");
 			Fight(game, () => Main.m_Server5WinBattleResultWindow.m_isVisible);
-			Assert.Equal("777", Request(game, "endazit")["UserIndex"]);
+			Assert.Equal("777", game.Request("endazit")["UserIndex"]);
 			Assert.Empty(PlayerLoop.LoggedExceptions);
 		}
 	}
@@ -228,7 +223,7 @@ public class VersusJobTests
 			Fight(game, () => Main.m_RubyDungeonResultWindow.m_isVisible);
 			Assert.True(Active(15502));
 			Assert.Equal(137, Main.m_UserData.m_MedalController.GetValue());
-			Assert.Equal("0", Request(game, "rubydungeonclear")["isClear"]);
+			Assert.Equal("0", game.Request("rubydungeonclear")["isClear"]);
 			Assert.Empty(PlayerLoop.LoggedExceptions);
 		}
 	}
@@ -278,12 +273,12 @@ public class VersusJobTests
 			Assert.Equal("1 / 5", game.Text("4303/4399(Clone)/m_CurMaxCntLabel"));
 
 			game.Do("click 4304", "click 4305", "click 4305", "click 4307", "click 4312");
-			Assert.Equal("1,3,2,5", Request(game, "trypasswordchest")["ClientPassword"]);
+			Assert.Equal("1,3,2,5", game.Request("trypasswordchest")["ClientPassword"]);
 			Assert.Equal(string.Format(ErrorList.GetErrorText(191), 20), game.Message());
 			Assert.Equal(ErrorList.GetErrorText(294), game.Text("4313"));
 
 			game.Do("click 97002", "click 4314", "click 6118", "click 4214", "click 4308");
-			Assert.Equal("2", Request(game, "startpasswordchest")["MaxTryCnt"]);
+			Assert.Equal("2", game.Request("startpasswordchest")["MaxTryCnt"]);
 			Assert.Equal(2, Main.m_UserData.m_PasswordChestController.GetValue());
 
 			game.Do("click 4312");
