@@ -414,7 +414,7 @@ public class Main : MonoBehaviour
 	// the battle screen's auto-play slots, the option window's nickname and language buttons, the equipment room's views,
 	// the potion buffs on the lobby screen, the crafting room's pop-up (hidden at first); and nested widgets.
 	// Buttons the scene sends straight to a window: the language button, the raid ticket counter (the ticket maker),
-	// a princess skill in the dress room (the princess skill level-up).
+	// a princess skill in the dress room (the princess skill level-up), the hero card's claim by pieces.
 	void PlaceSceneWidgets()
 	{
 		int[][] places = new int[][] {
@@ -426,6 +426,7 @@ public class Main : MonoBehaviour
 			new int[] { 6700, 6720, 6740, 6770, 6790 },
 			new int[] { 10230, 10220, 10221, 10222, 10223, 10224 },
 			new int[] { 2710, 2711, 2712, 2713, 2714, 2715, 2716, 2720, 2721, 2722, 2723, 2724, 2725, 2726, 2727, 2730, 2731, 2740, 2741, 2742, 2743, 2744 },
+			new int[] { 90000, 90092 },
 		};
 		foreach (int[] place in places)
 		{
@@ -451,6 +452,7 @@ public class Main : MonoBehaviour
 		}
 		NGUI_IDManager.SetButtonEvent(5303, m_SelectLanguage.gameObject, "OpenWindow");
 		NGUI_IDManager.SetButtonEvent(6145, m_TicketMakerWindow.gameObject, "OpenWindow");
+		NGUI_IDManager.SetButtonEvent(90092, m_CharCardWindow.gameObject, "ClickGetCharByPiece");
 		for (int i = 6742; i <= 6745; ++i)
 		{
 			NGUI_IDManager.SetButtonEvent(i, m_SkillLevelUpWindow.gameObject, "OpenWindow");
