@@ -13,25 +13,6 @@ public class HeroJobTests
 	}
 
 
-	// A longer-played Arin: 20000 rubies, every normal stage and elite stages up to 8 cleared, 600000 exp, 85 Dragon Knight pieces,
-	// and more heroes: 1008 Seraph 10-star Lv100, 1009/1010 Dragon Knight 7-star Lv70/Lv1, 1011 Squire and 1012 Hunter 1-star Lv10, 1013 Elementalist 10-star.
-	static string[] Veteran(int _Pieces = 85, string _Gold = "120000")
-	{
-		string[] Fields = TestGame.Reply("login").Split('\t')[2].TrimEnd('&').Split('`');
-		Fields[13] = "699";
-		Fields[14] = "8";
-		Fields[15] = "20000";
-		Fields[16] = _Gold;
-		Fields[45] = "600000";
-		string[] Cards = Fields[28].Split(',');
-		Cards[25] = _Pieces.ToString();
-		Fields[28] = string.Join(",", Cards);
-		string Heroes = TestGame.Reply("getcharinven");
-		foreach (int[] Hero in new[] { new[] { 1008, 24, 495000, 10 }, new[] { 1009, 25, 241500, 7 }, new[] { 1010, 25, 0, 7 }, new[] { 1011, 1, 4500, 1 }, new[] { 1012, 7, 4500, 1 }, new[] { 1013, 18, 0, 10 } })
-			Heroes += string.Join("`", Hero) + "`-1`-1`-1`-1`0`0`0`0`-1`-1`-1`-2`-2`1`-1`-1`0`0&";
-		return new[] { "login\t1\t" + string.Join("`", Fields) + "&", Heroes };
-	}
-
 	// The press of the hero's cell in the list under that id (by unique index; a collection list by hero index).
 	static string Cell(int _ListID, int _UniqueIndex, bool _ByCharIndex = false)
 	{
@@ -100,9 +81,9 @@ public class HeroJobTests
 			Assert.DoesNotContain("expandinn", game.Selects());
 			Assert.Empty(PlayerLoop.LoggedExceptions);
 		}
-		using (TestGame game = new TestGame(Veteran()))
+		using (TestGame game = new TestGame())
 		{
-			game.LogIn();
+			game.LogInVeteran();
 			game.Do("click 6103", "click 91037", "click 97002");
 			Assert.Equal(ErrorList.GetErrorText(253), game.Message());
 			Assert.Equal("19,500", game.Text("6141"));
@@ -121,18 +102,18 @@ public class HeroJobTests
 			Assert.Equal("Footman", game.Text("6151/m_CharNameLabel"));
 
 			game.Do("click 6102", "click 15210");
-			game.Do(Cell(9105, 25, true), "click CharCardWindow.ClickGetCharByPiece");
+			game.Do(Cell(9105, 25, true), "click 90092");
 			Assert.Equal("조각이 부족합니다.!", game.Message());
 			game.Do("click 97002", "click 90006");
 			Assert.Equal("일반 던전을 올 클리어 하셔야 입장 가능합니다.", game.Message());
 			Assert.DoesNotContain("getcardchar", game.Selects());
 			Assert.Empty(PlayerLoop.LoggedExceptions);
 		}
-		using (TestGame game = new TestGame(Veteran()))
+		using (TestGame game = new TestGame())
 		{
-			game.LogIn();
+			game.LogInVeteran();
 			game.Do("click 6102", "click 15210");
-			game.Do(Cell(9105, 25, true), "click CharCardWindow.ClickGetCharByPiece");
+			game.Do(Cell(9105, 25, true), "click 90092");
 			Assert.Equal("7", game.Request("getcardchar")["CardGrade"]);
 			Assert.Equal(25, (int)Main.m_CharacterManager.FindInvenChar(1007).m_CharIndex);
 			Assert.Equal("5/10", game.Text("90001/m_CharCardCntLabel"));
@@ -176,18 +157,19 @@ public class HeroJobTests
 	[Fact]
 	public void C3_SevenStarPassiveResetTakesPiecesOrRubies()
 	{
-		using (TestGame game = new TestGame(Veteran()))
+		using (TestGame game = new TestGame())
 		{
-			game.LogIn();
+			game.LogInVeteran();
 			game.Do("click 6103");
 			game.Do(Cell(91025, 1009), "click 91038.ClickResetPassiveBtn", "click 97002");
 			Assert.Equal("10", game.Request("passivereset")["iNeedPieceCnt"]);
 			Assert.Equal("75/10", game.Text("91038/m_CharCardCntLabel"));
 		}
-		using (TestGame game = new TestGame(Veteran(5)))
+		using (TestGame game = new TestGame())
 		{
-			game.LogIn();
-			game.Do("click 6103");
+			game.LogInVeteran();
+			game.Do("click 6102", "click 15210");
+			game.Do(Cell(9105, 25, true), "click 90092", "click 90002", "click 6103");
 			game.Do(Cell(91025, 1009), "click 91038.ClickResetPassiveBtn");
 			Assert.Equal("조각이 부족합니다. 루비 5000개로 리셋하시겠습니까?", game.Message());
 			game.Do("click 97002");
@@ -235,15 +217,15 @@ public class HeroJobTests
 			game.Do("click 6103", "click 91038.ClickEnchantLevelBtn");
 			Assert.Equal(ErrorList.GetErrorText(377), game.Message());
 		}
-		using (TestGame game = new TestGame(Veteran()))
+		using (TestGame game = new TestGame())
 		{
-			game.LogIn();
+			game.LogInVeteran();
 			game.Do("click 6103");
 			game.Do(Cell(91025, 1008), "click 91038.ClickEnchantLevelBtn");
 			game.Do(Cell(14706, 1005), "click 14734");
 			Assert.Equal("1005", game.Request("enchantlevelchar")["ResourceCharUniqueIndex"]);
 			Assert.Equal("+1 Seraph", game.Text("90001/m_NameLabel"));
-			Assert.Equal("110,000", game.Text("6140"));
+			Assert.Equal("590,000", game.Text("6140"));
 			Assert.Equal("20,000", game.Text("6141"));
 
 			game.Do("click 90002", "click 14737");
@@ -270,9 +252,9 @@ public class HeroJobTests
 			Assert.Equal("450", game.Text("6141"));
 			Assert.Empty(PlayerLoop.LoggedExceptions);
 		}
-		using (TestGame game = new TestGame(Veteran()))
+		using (TestGame game = new TestGame())
 		{
-			game.LogIn();
+			game.LogInVeteran();
 			game.Do("click 6103");
 			game.Do(Cell(91025, 1011), "click 91038.ClickUpgradeBtn");
 			Assert.Equal(new[] { "Hunter" }, Names(3006));
@@ -282,7 +264,7 @@ public class HeroJobTests
 			Assert.Equal("1012", game.Request("upgradechar")["ResourceCharUniqueIndex"]);
 			Assert.Equal(2, (int)Main.m_CharacterManager.FindInvenChar(1011).m_CurGrade);
 			Assert.Null(Main.m_CharacterManager.FindInvenChar(1012));
-			Assert.Equal("115,500", game.Text("6140"));
+			Assert.Equal("595,500", game.Text("6140"));
 
 			game.Do("click 90002");
 			game.Do(Cell(91025, 1008), "click 91038.ClickUpgradeBtn");
@@ -300,16 +282,16 @@ public class HeroJobTests
 			game.Do("click 6103", "click 91038.ClickEnchantOptionBtn");
 			Assert.Equal(ErrorList.GetErrorText(105), game.Message());
 		}
-		using (TestGame game = new TestGame(Veteran()))
+		using (TestGame game = new TestGame())
 		{
-			game.LogIn();
+			game.LogInVeteran();
 			game.Do("click 6103");
 			game.Do(Cell(91025, 1008), "click 91038.ClickEnchantOptionBtn");
 			Assert.StartsWith("Healer Attack Speed\nHealer Skill Cooldown\n", game.Text("90085"));
 			game.Do(Cell(90078, 1013), "click 90084");
 			Assert.Equal("1013", game.Request("enchantoptionchar")["ResourceCharUniqueIndex"]);
 			Assert.StartsWith("68%\nHealer Attack +8%\nHealer Critical +6%", game.Text("90001/m_BuffLabel"));
-			Assert.Equal("110,000", game.Text("6140"));
+			Assert.Equal("590,000", game.Text("6140"));
 
 			game.Do("click 90002", "click 91038.ClickEnchantOptionBtn", "click 90086");
 			Assert.Equal(ErrorList.GetErrorText(30002), game.Message());
@@ -323,17 +305,17 @@ public class HeroJobTests
 	[Fact]
 	public void C8_SevenStarBecomesEightStarAndShowsTheNewHero()
 	{
-		using (TestGame game = new TestGame(Veteran(85, "90000")))
+		using (TestGame game = new TestGame(TestGame.Reply("login[GoogleID=veteran]").Replace("`20000`600000`", "`20000`90000`")))
 		{
-			game.LogIn();
+			game.LogInVeteran();
 			game.Do("click 6103");
 			game.Do(Cell(91025, 1009), "click 91038.ClickDefaultGradeUpBtn");
 			game.Do(Cell(90031, 1010));
 			Assert.False(NGUI_IDManager.FindInID<UIButton>(90038).isEnabled);
 		}
-		using (TestGame game = new TestGame(Veteran()))
+		using (TestGame game = new TestGame())
 		{
-			game.LogIn();
+			game.LogInVeteran();
 			game.Do("click 6103");
 			game.Do(Cell(91025, 1009), "click 91038.ClickDefaultGradeUpBtn");
 			Assert.Equal(new[] { "Dragon Knight" }, Names(90031));
@@ -344,7 +326,7 @@ public class HeroJobTests
 			Assert.Equal("Lv. 70 / 80", game.Text("90001/m_LevelLabel"));
 			Assert.Equal(1, Main.m_GameTableManager.Find_CHT_Table(26).m_InAlbum);
 			Assert.Null(Main.m_CharacterManager.FindInvenChar(1010));
-			Assert.Equal("20,000", game.Text("6140"));
+			Assert.Equal("500,000", game.Text("6140"));
 			Assert.Empty(PlayerLoop.LoggedExceptions);
 		}
 	}
@@ -370,9 +352,9 @@ public class HeroJobTests
 			Assert.Equal(new[] { "Footman", "Scout", "Adept", "Cleric" }, Names(91025));
 			Assert.Empty(PlayerLoop.LoggedExceptions);
 		}
-		using (TestGame game = new TestGame(Veteran()))
+		using (TestGame game = new TestGame())
 		{
-			game.LogIn();
+			game.LogInVeteran();
 			game.Do("click 6103", "click 91034");
 			game.Do(Cell(1506, 1010));
 			Assert.Equal(ErrorList.GetErrorText(136), game.Message());
@@ -406,16 +388,16 @@ public class HeroJobTests
 			Assert.DoesNotContain("adddecknotice", game.Selects());
 			Assert.Empty(PlayerLoop.LoggedExceptions);
 		}
-		using (TestGame game = new TestGame(Veteran()))
+		using (TestGame game = new TestGame())
 		{
-			game.LogIn();
+			game.LogInVeteran();
 			game.Do("click 6103", "click 91041", "type 13805 Four for the forest", "click 13806");
 			Assert.Equal("1001,1002,1003,1004", game.Request("adddecknotice")["CurSelectedChar"]);
 			Assert.False(Main.m_DeckMessageWindow.m_isVisible);
 
 			game.Do("click 91038.ClickCharNoticeBtn", "type 13603 Strong pick!");
 			Assert.Equal("Strong pick!", game.Request("addcharnotice")["Message"]);
-			Assert.Equal("Arin", game.Text("13602/13602_0/m_UserNickNameLabel"));
+			Assert.Equal("Vera", game.Text("13602/13602_0/m_UserNickNameLabel"));
 			Assert.Empty(PlayerLoop.LoggedExceptions);
 		}
 	}

@@ -11,12 +11,6 @@ public class ItemJobTests
 		PlayerLoop.Reset();
 	}
 
-	// The login with 5000 rubies.
-	static string RichLogin()
-	{
-		return TestGame.Login("`500`120000`", "`5000`120000`");
-	}
-
 	[Fact]
 	public void D1_TimedSummonShowsItsTimeAndSkipBringsTheHero()
 	{
@@ -128,15 +122,15 @@ public class ItemJobTests
 			game.Do("click 6103", "click 91038.ClickRuneSettingBtn", "click 10634.ClickUnLockBtn");
 			Assert.Equal("Not enough rubies.", game.Message());
 		}
-		using (TestGame game = new TestGame(RichLogin()))
+		using (TestGame game = new TestGame())
 		{
-			game.LogIn();
-			game.Do("click 6103", "click 91038.ClickRuneSettingBtn", "click 10634.ClickUnLockBtn");
+			game.LogInVeteran();
+			game.Do("click 6103", "click 91025/91025_4.ClickChar", "click 91038.ClickRuneSettingBtn", "click 10634.ClickUnLockBtn");
 			Assert.Equal("Open this slot for 3000?", game.Message());
 			game.Do("click 97002");
 			Assert.Equal("3", game.Request("runeslotunlock")["UnlockSlotIndex"]);
 			Assert.Equal(-1, (int)Main.m_CharacterManager.FindInvenChar(1001).m_RuneIndexes[3]);
-			Assert.Equal(2000, (long)Main.m_UserData.m_JewelController.m_iValue);
+			Assert.Equal(17000, (long)Main.m_UserData.m_JewelController.m_iValue);
 		}
 	}
 
@@ -300,9 +294,9 @@ public class ItemJobTests
 			Assert.Equal("2/100", game.Text("11912"));
 			Assert.Empty(PlayerLoop.LoggedExceptions);
 		}
-		using (TestGame game = new TestGame(RichLogin()))
+		using (TestGame game = new TestGame())
 		{
-			game.LogIn();
+			game.LogInVeteran();
 			game.Do("click 6192", "click 11922");
 			Assert.Equal("+2 Fox", game.Text("11921"));
 		}

@@ -47,6 +47,14 @@ public sealed class TestGame : IDisposable
 			Do("click 4101");
 	}
 
+	/// <summary>Logs in with the typed account id veteran (Vera, the longer-played account) on server 1, as LogIn does.</summary>
+	public void LogInVeteran()
+	{
+		Do("click 1043", "type 8261 veteran", "click 8262", "click 1021");
+		if (Main.m_DayRawardWindow.m_isVisible)
+			Do("click 4101");
+	}
+
 	/// <summary>The text of the message box showing, or null when none is.</summary>
 	public string Message()
 	{
