@@ -1,6 +1,7 @@
 // Stand-in for the game's PHP server: an HTTP server on 127.0.0.1 that decrypts the request's `data`
 // field as the client's AES256 encrypts it, and answers from replies.txt — data, not logic: for each
 // select a result and a payload, `{Name}` standing for the request field Name — encrypted the same way.
+// The request's address path (as /serverbattle) is to the replies one more field, `path`.
 // A select with no reply answers `error?0&` and a text naming it. Each request is logged to standard output.
 using System;
 using System.Collections.Generic;
@@ -126,6 +127,7 @@ public class GameServer
 				log.Append(' ').Append(field.Key).Append('=').Append(field.Value);
 		}
 		Console.Out.WriteLine(log.ToString());
+		fields["path"] = request.Url.AbsolutePath;
 
 		foreach (Reply reply in m_Replies)
 		{

@@ -27,7 +27,7 @@ public class Player
 	}
 
 	/// <summary>Loads the scene: its one object holds Main. Runs frames until the game waits for input.
-	/// A server address given here takes the place of the settings' (all servers at one address).</summary>
+	/// A server address given here takes the place of the settings' (the game servers at one address, the battle servers at their paths under it).</summary>
 	public void Boot(string serverUrl = null)
 	{
 		new GameObject("Main").AddComponent<global::Main>();
@@ -35,7 +35,8 @@ public class Player
 		{
 			global::Main.m_PHPServerLayer.Server1 = global::Main.m_PHPServerLayer.Server2 = global::Main.m_PHPServerLayer.Server3 = serverUrl;
 			global::Main.m_PHPServerLayer.Server4 = global::Main.m_PHPServerLayer.Server5 = global::Main.m_PHPServerLayer.url = serverUrl;
-			global::Main.m_PHPServerBattle.Server1 = global::Main.m_PHPServer5WinBattle.Server1 = serverUrl;
+			global::Main.m_PHPServerBattle.Server1 = serverUrl.TrimEnd('/') + new Uri(global::Main.m_PHPServerBattle.Server1).AbsolutePath;
+			global::Main.m_PHPServer5WinBattle.Server1 = serverUrl.TrimEnd('/') + new Uri(global::Main.m_PHPServer5WinBattle.Server1).AbsolutePath;
 		}
 		PlayerLoop.RunUntilIdle();
 	}

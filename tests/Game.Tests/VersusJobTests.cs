@@ -170,8 +170,12 @@ public class VersusJobTests
 			game.Do("click 11520.ClickServerRewardBtn");
 			Assert.Equal(560, Main.m_UserData.m_JewelController.GetValue());
 
+			game.Do("click 11522.ClickBtn");
+			Assert.Equal("(Server 2) Storm Riders", game.Text("11410"));
+
 			game.Do("click 11520.ClickBtn", "click 11414", "click 14525");
 			Assert.Equal(ErrorList.GetErrorText(318), game.Message());
+			Assert.Equal("(Server 1) Dawn Guard", game.Text("11410"));
 
 			game.Do("click 97002", "click 11521.ClickBtn", "click 11416");
 			Assert.Equal(ErrorList.GetErrorText(207), game.Message());
@@ -179,8 +183,11 @@ public class VersusJobTests
 
 			game.Do("click 97002", "click 11414", "click 14525");
 			Fight(game, () => Main.m_ServerBattleResultWindow.m_isVisible);
-			Assert.Equal("0", game.Request("endazit")["ServerIndex"]);
+			Assert.Equal("/serverbattle", game.Request("endazit")["path"]);
 			Assert.Equal(game.Request("endazit")["AttackPoint"], game.Request("endserverbattle")["AttackPoint"]);
+			Assert.Equal(ErrorList.GetErrorText(177), game.Message());
+			Assert.Equal("0 / 600,000", game.Text("11622"));
+			Assert.Equal("1", game.Request("getserverbattlereward")["AttackAzitIndex"]);
 			Assert.Empty(PlayerLoop.LoggedExceptions);
 		}
 	}
@@ -194,8 +201,12 @@ public class VersusJobTests
 			game.Do("click 12603");
 			Assert.Equal(550, Main.m_UserData.m_JewelController.GetValue());
 
+			game.Do("click 12612.ClickBtn");
+			Assert.Equal("0", game.Text("92009"));
+
 			game.Do("click 12611.ClickBtn", "click 92011", "click 14525");
 			Assert.Equal(ErrorList.GetErrorText(20568), game.Message());
+			Assert.Equal("(Server 2) Vex", game.Text("92007"));
 
 			game.Do("click 97002", "click 12613.ClickBtn", "click 92013");
 			Assert.Equal(ErrorList.GetErrorText(207), game.Message());
@@ -203,7 +214,10 @@ public class VersusJobTests
 
 			game.Do("click 97002", "click 92011", "click 14525");
 			Fight(game, () => Main.m_Server5WinBattleResultWindow.m_isVisible);
-			Assert.Equal("777", game.Request("endazit")["UserIndex"]);
+			Assert.Equal("/server5winbattle", game.Request("endazit")["path"]);
+			Assert.Equal(ErrorList.GetErrorText(177), game.Message());
+			Assert.Equal("0 / 600,000", game.Text("12722"));
+			Assert.Equal("2", game.Request("getserver5winbattlereward")["AttackAzitIndex"]);
 			Assert.Empty(PlayerLoop.LoggedExceptions);
 		}
 	}

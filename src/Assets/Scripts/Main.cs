@@ -404,9 +404,9 @@ public class Main : MonoBehaviour
 		m_PHPServerLayer.Server5 = values["Server5"];
 		m_PHPServerLayer.tempkey = values["tempkey"];
 		m_PHPServerLayer.url = m_PHPServerLayer.Server1;
-		m_PHPServerBattle.Server1 = values["Server1"];
+		m_PHPServerBattle.Server1 = values["ServerBattle"];
 		m_PHPServerBattle.tempkey = values["tempkey"];
-		m_PHPServer5WinBattle.Server1 = values["Server1"];
+		m_PHPServer5WinBattle.Server1 = values["Server5WinBattle"];
 		m_PHPServer5WinBattle.tempkey = values["tempkey"];
 	}
 
