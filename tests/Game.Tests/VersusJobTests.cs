@@ -243,24 +243,20 @@ public class VersusJobTests
 	}
 
 	[Fact]
-	public void H17_RubyDungeonClearShowsTheWin()
+	public void H17_RubyDungeonIsWonWithTheVeteransHeroes()
 	{
-		using (TestGame game = OpenArena("15319"))
+		using (TestGame game = new TestGame())
 		{
-			game.Do("click 90049", "click 14525");
-			Heron boss = null;
-			for (int i = 0; i < 30 && boss == null; ++i)
-			{
-				game.Do("wait 1");
-				boss = Main.m_BattleManager.m_UnitList.Find(h => !h.m_isAlly);
-			}
-			boss.m_CharStateValue.m_CurHP = 0;
-			boss.UpdateHPBarHeight();
+			game.Do("click 1043", "type 8261 veteran", "click 8262", "click 1021", "click 4101", "click 6109", "click 9210", "click 15319", "click 90049",
+				"click 14511.ClickChar", "click 14506/14506_0.ClickChar", "click 14512.ClickChar", "click 14506/14506_1.ClickChar",
+				"click 14513.ClickChar", "click 14506/14506_10.ClickChar", "click 14525");
 			Fight(game, () => Main.m_RubyDungeonResultWindow.m_isVisible);
 
+			Assert.Equal("1", game.Request("rubydungeonclear")["isClear"]);
 			Assert.True(Active(15501));
 			Assert.Equal("30", game.Text("15503"));
-			Assert.Equal(530, Main.m_UserData.m_JewelController.GetValue());
+			Assert.Equal(20030, Main.m_UserData.m_JewelController.GetValue());
+			Assert.Empty(PlayerLoop.LoggedExceptions);
 		}
 	}
 
