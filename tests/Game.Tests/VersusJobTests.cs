@@ -282,7 +282,12 @@ public class VersusJobTests
 			Assert.True(Main.m_PWChestPlayWindow.m_isVisible);
 			Assert.Equal("1 / 5", game.Text("4303/4399(Clone)/m_CurMaxCntLabel"));
 
-			game.Do("click 4304", "click 4305", "click 4305", "click 4307", "click 4312");
+			game.Do("click 4304", "click 4305", "click 4312");
+			Assert.Equal("1,2,2,4", game.Request("trypasswordchest")["ClientPassword"]);
+			Assert.Null(game.Message());
+			Assert.Equal("2 / 5", game.Text("4303/4399(Clone)#2/m_CurMaxCntLabel"));
+
+			game.Do("click 4305", "click 4307", "click 4312");
 			Assert.Equal("1,3,2,5", game.Request("trypasswordchest")["ClientPassword"]);
 			Assert.Equal(string.Format(ErrorList.GetErrorText(191), 20), game.Message());
 			Assert.Equal(ErrorList.GetErrorText(294), game.Text("4313"));
