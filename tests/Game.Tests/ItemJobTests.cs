@@ -259,8 +259,9 @@ public class ItemJobTests
 
 			game.Do("click 97002", "click 9601", "click 6145", "slide 6605 0.1", "click 6608");
 			Assert.Equal("3", game.Request("goldtoticket")["BuyTicketCnt"]);
-			Assert.Equal("You got 2 tickets.", game.Message());
-			Assert.Equal(7, (long)Main.m_UserData.m_RaidTicketController.m_iValue);
+			Assert.Equal("You got 3 tickets.", game.Message());
+			Assert.Equal(9, (long)Main.m_UserData.m_RaidTicketController.m_iValue);
+			Assert.Equal(105000, (long)Main.m_UserData.m_GoldController.m_iValue);
 			Assert.Empty(PlayerLoop.LoggedExceptions);
 		}
 	}
