@@ -170,8 +170,12 @@ public class VersusJobTests
 			game.Do("click 11520.ClickServerRewardBtn");
 			Assert.Equal(560, Main.m_UserData.m_JewelController.GetValue());
 
+			game.Do("click 11522.ClickBtn");
+			Assert.Equal("(Server 2) Storm Riders", game.Text("11410"));
+
 			game.Do("click 11520.ClickBtn", "click 11414", "click 14525");
 			Assert.Equal(ErrorList.GetErrorText(318), game.Message());
+			Assert.Equal("(Server 1) Dawn Guard", game.Text("11410"));
 
 			game.Do("click 97002", "click 11521.ClickBtn", "click 11416");
 			Assert.Equal(ErrorList.GetErrorText(207), game.Message());
@@ -179,8 +183,11 @@ public class VersusJobTests
 
 			game.Do("click 97002", "click 11414", "click 14525");
 			Fight(game, () => Main.m_ServerBattleResultWindow.m_isVisible);
-			Assert.Equal("0", game.Request("endazit")["ServerIndex"]);
+			Assert.Equal("/serverbattle", game.Request("endazit")["path"]);
 			Assert.Equal(game.Request("endazit")["AttackPoint"], game.Request("endserverbattle")["AttackPoint"]);
+			Assert.Equal(ErrorList.GetErrorText(177), game.Message());
+			Assert.Equal("0 / 600,000", game.Text("11622"));
+			Assert.Equal("1", game.Request("getserverbattlereward")["AttackAzitIndex"]);
 			Assert.Empty(PlayerLoop.LoggedExceptions);
 		}
 	}
@@ -194,8 +201,12 @@ public class VersusJobTests
 			game.Do("click 12603");
 			Assert.Equal(550, Main.m_UserData.m_JewelController.GetValue());
 
+			game.Do("click 12612.ClickBtn");
+			Assert.Equal("0", game.Text("92009"));
+
 			game.Do("click 12611.ClickBtn", "click 92011", "click 14525");
 			Assert.Equal(ErrorList.GetErrorText(20568), game.Message());
+			Assert.Equal("(Server 2) Vex", game.Text("92007"));
 
 			game.Do("click 97002", "click 12613.ClickBtn", "click 92013");
 			Assert.Equal(ErrorList.GetErrorText(207), game.Message());
@@ -203,7 +214,10 @@ public class VersusJobTests
 
 			game.Do("click 97002", "click 92011", "click 14525");
 			Fight(game, () => Main.m_Server5WinBattleResultWindow.m_isVisible);
-			Assert.Equal("777", game.Request("endazit")["UserIndex"]);
+			Assert.Equal("/server5winbattle", game.Request("endazit")["path"]);
+			Assert.Equal(ErrorList.GetErrorText(177), game.Message());
+			Assert.Equal("0 / 600,000", game.Text("12722"));
+			Assert.Equal("2", game.Request("getserver5winbattlereward")["AttackAzitIndex"]);
 			Assert.Empty(PlayerLoop.LoggedExceptions);
 		}
 	}
@@ -229,24 +243,21 @@ public class VersusJobTests
 	}
 
 	[Fact]
-	public void H17_RubyDungeonClearShowsTheWin()
+	public void H17_RubyDungeonIsWonWithTheVeteransHeroes()
 	{
-		using (TestGame game = OpenArena("15319"))
+		using (TestGame game = new TestGame())
 		{
-			game.Do("click 90049", "click 14525");
-			Heron boss = null;
-			for (int i = 0; i < 30 && boss == null; ++i)
-			{
-				game.Do("wait 1");
-				boss = Main.m_BattleManager.m_UnitList.Find(h => !h.m_isAlly);
-			}
-			boss.m_CharStateValue.m_CurHP = 0;
-			boss.UpdateHPBarHeight();
+			game.LogInVeteran();
+			game.Do("click 6109", "click 9210", "click 15319", "click 90049",
+				"click 14511.ClickChar", "click 14506/14506_0.ClickChar", "click 14512.ClickChar", "click 14506/14506_1.ClickChar",
+				"click 14513.ClickChar", "click 14506/14506_10.ClickChar", "click 14525");
 			Fight(game, () => Main.m_RubyDungeonResultWindow.m_isVisible);
 
+			Assert.Equal("1", game.Request("rubydungeonclear")["isClear"]);
 			Assert.True(Active(15501));
 			Assert.Equal("30", game.Text("15503"));
-			Assert.Equal(530, Main.m_UserData.m_JewelController.GetValue());
+			Assert.Equal(20030, Main.m_UserData.m_JewelController.GetValue());
+			Assert.Empty(PlayerLoop.LoggedExceptions);
 		}
 	}
 
@@ -272,7 +283,12 @@ public class VersusJobTests
 			Assert.True(Main.m_PWChestPlayWindow.m_isVisible);
 			Assert.Equal("1 / 5", game.Text("4303/4399(Clone)/m_CurMaxCntLabel"));
 
-			game.Do("click 4304", "click 4305", "click 4305", "click 4307", "click 4312");
+			game.Do("click 4304", "click 4305", "click 4312");
+			Assert.Equal("1,2,2,4", game.Request("trypasswordchest")["ClientPassword"]);
+			Assert.Null(game.Message());
+			Assert.Equal("2 / 5", game.Text("4303/4399(Clone)#2/m_CurMaxCntLabel"));
+
+			game.Do("click 4305", "click 4307", "click 4312");
 			Assert.Equal("1,3,2,5", game.Request("trypasswordchest")["ClientPassword"]);
 			Assert.Equal(string.Format(ErrorList.GetErrorText(191), 20), game.Message());
 			Assert.Equal(ErrorList.GetErrorText(294), game.Text("4313"));
