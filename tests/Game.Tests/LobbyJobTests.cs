@@ -115,6 +115,28 @@ public class LobbyJobTests
 	}
 
 	[Fact]
+	public void B1_TheDeckHeroesAndThePrincessTalkInTheLobby()
+	{
+		using (TestGame game = new TestGame())
+		{
+			game.LogIn();
+			game.Do("wait 40");
+			// Each speaker says a line of its own in the talk table: Footman..Cleric (army types 0-3), the princess (4).
+			string[] pLines = File.ReadAllLines(Path.Combine(AppContext.BaseDirectory, "Resources", "Table", "CharTalkTable.txt"));
+			string[] pSpeakers = { "6170", "6171", "6172", "6173", "6155" };
+			List<string> pSaid = new List<string>();
+			for (int i = 0; i < pSpeakers.Length; ++i)
+			{
+				string text = game.Text(pSpeakers[i] + "/TalkLabel");
+				if (text != string.Empty)
+					pSaid.Add(Assert.Single(pLines, l => l.EndsWith("\t" + i + "\t" + text)));
+			}
+			Assert.NotEmpty(pSaid);
+			Assert.Empty(PlayerLoop.LoggedExceptions);
+		}
+	}
+
+	[Fact]
 	public void B2_TheDayRewardWindowOpensOnceAfterLogin()
 	{
 		using (TestGame game = new TestGame())

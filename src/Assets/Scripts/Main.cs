@@ -31,6 +31,7 @@ public class Main : MonoBehaviour
 	public static CharEnchantWindow	m_CharEnchantWindow;
 	public static CharListWindow	m_CharListWindow;
 	public static CharNoticeWindow	m_CharNoticeWindow;
+	public static CharTalkManager	m_CharTalkManager;
 	public static CharUpGradeWindow	m_CharUpGradeWindow;
 	public static CharacterManager	m_CharacterManager;
 	public static ChatWindow	m_ChatWindow;
@@ -216,6 +217,7 @@ public class Main : MonoBehaviour
 		m_CharEnchantWindow = Create<CharEnchantWindow>();
 		m_CharListWindow = Create<CharListWindow>();
 		m_CharNoticeWindow = Create<CharNoticeWindow>();
+		m_CharTalkManager = Create<CharTalkManager>();
 		m_CharUpGradeWindow = Create<CharUpGradeWindow>();
 		m_CharacterManager = Create<CharacterManager>();
 		m_ChatWindow = Create<ChatWindow>();

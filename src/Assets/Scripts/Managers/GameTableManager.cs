@@ -106,6 +106,28 @@ public class GameTableManager : MonoBehaviour
 		m_WEP = LoadTable<WeaponEnchantPercentTable>("WeaponEnchantPercentTable", "m_iIndex");
 	}
 
+	// A row of CharTalkTable: a lobby talk line said by an army type (ArmyType Knight..Healer) or the princess (4).
+	public class CharTalkLine
+	{
+		public int m_Index;
+		public int m_CharTypeIndex;
+		public string[] m_Message = new string[4];
+	}
+
+	// The lobby talks of CharTalkManager, one line each, in the language set when the game starts.
+	public void Load_CTT_Table(List<CharTalkTable> _pCTT)
+	{
+		foreach (CharTalkLine pLine in LoadTable<CharTalkLine>("CharTalkTable", "m_Index"))
+		{
+			CharTalk pTalk = new CharTalk();
+			pTalk.m_CharTypeIndex = pLine.m_CharTypeIndex;
+			pTalk.m_Message = pLine.m_Message[Main.m_UserData.m_SelectedLanguageIndex];
+			CharTalkTable pCTT = new CharTalkTable();
+			pCTT.Talk.Add(pTalk);
+			_pCTT.Add(pCTT);
+		}
+	}
+
 	T[] LoadTable<T>(string _Name, string _IndexField) where T : class, new()
 	{
 		TextAsset pText = (TextAsset)Resources.Load("Table/" + _Name);

@@ -19,6 +19,7 @@ public class CharTalkManager : MonoBehaviour
 	{
 		if(m_InitGUI == true) return ;
 		m_InitGUI = true;
+		Main.m_GameTableManager.Load_CTT_Table(m_pCTT);
 
 	}
 
