@@ -240,15 +240,20 @@ public class SocialJobTests
 	}
 
 	[Fact]
-	public void G3_LeaverFindsAndAppliesToAClanButCannotPayForANewOne()
+	public void G3_LeaverSeesOnlyTheCreateFormFindsAndAppliesToAClanButCannotPayForANewOne()
 	{
 		using (TestGame game = new TestGame())
 		{
 			game.LogIn();
-			game.Do("click 6119", "click 5542", "click 97002");
+			game.Do("click 6119");
+			Assert.Throws<ArgumentException>(() => game.Do("click 5541"));
+			Assert.Throws<ArgumentException>(() => game.Text("5540"));
+			game.Do("click 5542", "click 97002");
 			Assert.Equal("You have left the clan.", game.Message());
 			Assert.Equal(-1, Main.m_UserData.m_UserInfo.m_MyClanIndex);
 			Assert.Equal("500,000", game.Text("5540"));
+			Assert.Throws<ArgumentException>(() => game.Text("5501"));
+			Assert.Throws<ArgumentException>(() => game.Do("click 5548"));
 
 			// Old Oaks' master was last seen over a day ago: it is not listed.
 			game.Do("click 97002", "click 5412");

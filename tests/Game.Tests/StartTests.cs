@@ -35,6 +35,21 @@ public class StartTests
 	}
 
 	[Fact]
+	public void A1_TheServerButtonsShowOnlyAfterALoginChoice()
+	{
+		using (TestGame game = new TestGame())
+		{
+			Assert.Throws<ArgumentException>(() => game.Do("click 1021"));
+			Assert.Empty(game.Selects());
+			game.Do("click 1042");
+			Assert.Throws<ArgumentException>(() => game.Do("click 1043"));
+			game.Do("click 1021");
+			Assert.Equal(OpenUDID.GetUDID(), game.Request("login")["GoogleID"]);
+			Assert.Empty(PlayerLoop.LoggedExceptions);
+		}
+	}
+
+	[Fact]
 	public void A1_MaintenanceEndsInTheExitMessage()
 	{
 		using (TestGame game = new TestGame(TestGame.Login("`0`7.7`", "`1`7.7`")))

@@ -414,7 +414,8 @@ public class Main : MonoBehaviour
 
 	// Widgets a window asks for first that the scene holds elsewhere: the lobby's level bonus, mine and vault widgets,
 	// the battle screen's auto-play slots, the option window's nickname and language buttons, the equipment room's views,
-	// the potion buffs on the lobby screen, the crafting room's pop-up (hidden at first); and nested widgets.
+	// the potion buffs on the lobby screen, the crafting room's pop-up (hidden at first); and nested widgets (the login's choice and
+	// server buttons under their roots, the clan window's info and create-clan groups).
 	// Buttons the scene sends straight to a window: the language button, the raid ticket counter (the ticket maker),
 	// a princess skill in the dress room (the princess skill level-up).
 	void PlaceSceneWidgets()
@@ -423,6 +424,11 @@ public class Main : MonoBehaviour
 			new int[] { 6100, 4403, 4404, 4601, 4602, 4603, 5102, 5103, 10230 },
 			new int[] { 4403, 4402 },
 			new int[] { 6922, 6920 },
+			new int[] { 1040, 1041, 1042, 1043, 1045 },
+			new int[] { 1004, 1020, 1021, 1022, 1023, 1024, 1025 },
+			new int[] { 5520, 5501, 5502, 5503, 5504, 5505, 5506, 5530, 5531, 5542, 5543, 5544, 5545, 5546, 5547, 5548, 5549, 5550 },
+			new int[] { 5530, 5510, 5511, 5512 },
+			new int[] { 5521, 5540, 5541 },
 			new int[] { 97200, 4520, 4521, 4522, 4523 },
 			new int[] { 5300, (int)CustomUIDIndex.ChangeNickName_ChangeNameBtn, 5303 },
 			new int[] { 6700, 6720, 6740, 6770, 6790 },
