@@ -271,17 +271,20 @@ public class SocialJobTests
 	}
 
 	[Fact]
-	public void G3_ANewClanIsMadeWhenTheGoldIsThere()
+	public void G3_TheVeteranLeavesItsClanAndFoundsANewOne()
 	{
-		using (TestGame game = new TestGame(TestGame.Login("`500`120000`", "`500`620000`"), "createclan\t1\t7`120000&",
-			"myclaninfo[ClanIndex=7]\t1\t7`Night Owls`0`2026-12-11`1`0`1`10001`Arin`0`-1`0`0`-1``-1``0`0&"))
+		using (TestGame game = new TestGame())
 		{
-			game.LogIn();
-			game.Do("click 6119", "click 5542", "click 97002", "click 97002", "click 5541", "type 6301 Night Owls", "click 6302");
+			game.Do("click 1043", "type 8261 veteran", "click 8262", "click 1021", "click 4101", "click 6119", "click 5542", "click 97002", "click 97002");
+			game.Do("click 5541", "type 6301 Night Owls", "click 6302");
 			Assert.Equal("Your clan has been created.", game.Message());
-			Assert.Equal(7, Main.m_UserData.m_UserInfo.m_MyClanIndex);
+			Assert.Equal("Night Owls", game.Request("createclan")["ClanName"]);
+			Assert.Equal(5, Main.m_UserData.m_UserInfo.m_MyClanIndex);
 			Assert.Equal("Night Owls", game.Text("5501"));
-			Assert.Equal(120000, Main.m_UserData.m_GoldController.GetValue());
+			Assert.Equal("Vera", game.Text("5503"));
+			Assert.Equal("100,000", game.Text("6140"));
+			Assert.Throws<ArgumentException>(() => game.Text("5540"));
+			Assert.Empty(PlayerLoop.LoggedExceptions);
 		}
 	}
 
