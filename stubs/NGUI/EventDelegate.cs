@@ -24,7 +24,7 @@ public class EventDelegate
 
 	public MonoBehaviour target
 	{
-		get { return m_Target; }
+		get { return m_Callback != null ? m_Callback.Target as MonoBehaviour : m_Target; }
 	}
 
 	public string methodName

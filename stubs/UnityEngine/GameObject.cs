@@ -1,7 +1,8 @@
 // Stand-in for Unity's GameObject: components, activation, SendMessage, and the two rules that
 // replace the scene and the prefabs (GetComponent attaches what is missing; a newly attached
 // component's empty public GameObject/Component fields, and the empty elements of the arrays it
-// allocates for them, get child objects of their own).
+// allocates for them, get child objects of their own; the joins a prefab makes inside itself are
+// the scene's to give, through prefabJoins).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -101,6 +102,8 @@ namespace UnityEngine
 			c.m_GameObject = this;
 			m_Components.Add(c);
 			FillEmptyFields(c);
+			if (prefabJoins != null)
+				prefabJoins(c);
 			if (activeInHierarchy)
 				c.OnBecameActive();
 			return c;
@@ -212,6 +215,29 @@ namespace UnityEngine
 		// Rule 2: the scene or prefab would have linked each public GameObject/Component field.
 		[ThreadStatic] static List<Type> s_Owners;
 
+		/// <summary>Not Unity's: called with each component once attached, to join what its prefab joined (a button to its method).</summary>
+		public static Action<Component> prefabJoins;
+
+		// The field (and array element) rule 2 made this object for.
+		Component m_LinkOwner;
+		FieldInfo m_LinkField;
+		int m_LinkIndex = -1;
+
+		/// <summary>Not Unity's: a child rule 2 made for a field that no longer holds it (the code pointed the field at
+		/// another widget); the scene never held it.</summary>
+		public bool isLeftover
+		{
+			get
+			{
+				if (m_LinkField == null)
+					return false;
+				object value = m_LinkField.GetValue(m_LinkOwner);
+				if (m_LinkIndex >= 0)
+					value = value is Array array && m_LinkIndex < array.Length ? array.GetValue(m_LinkIndex) : null;
+				return !(ReferenceEquals(value, this) || value is Component held && ReferenceEquals(held.m_GameObject, this));
+			}
+		}
+
 		void FillEmptyFields(Component c)
 		{
 			if (!(c is Behaviour))
@@ -227,13 +253,13 @@ namespace UnityEngine
 						continue;
 					object value = f.GetValue(c);
 					if (value == null && IsLinkable(f.FieldType))
-						f.SetValue(c, MakeLinked(f.FieldType, f.Name));
+						f.SetValue(c, MakeLinked(f.FieldType, f.Name, c, f, -1));
 					else if (value is Array array && IsLinkable(f.FieldType.GetElementType()))
 					{
 						for (int i = 0; i < array.Length; i++)
 						{
 							if (array.GetValue(i) == null)
-								array.SetValue(MakeLinked(f.FieldType.GetElementType(), f.Name + "[" + i + "]"), i);
+								array.SetValue(MakeLinked(f.FieldType.GetElementType(), f.Name + "[" + i + "]", c, f, i), i);
 						}
 					}
 				}
@@ -250,9 +276,12 @@ namespace UnityEngine
 				&& !s_Owners.Exists(o => type.IsAssignableFrom(o));
 		}
 
-		object MakeLinked(Type type, string name)
+		object MakeLinked(Type type, string name, Component owner, FieldInfo field, int index)
 		{
 			GameObject child = new GameObject(name);
+			child.m_LinkOwner = owner;
+			child.m_LinkField = field;
+			child.m_LinkIndex = index;
 			child.layer = layer;
 			child.transform.SetParent(m_Transform, false);
 			if (type == typeof(GameObject))

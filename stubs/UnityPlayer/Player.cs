@@ -1,6 +1,6 @@
 // Stand-in for the Unity player, the host's part only: makes the scene's one object (with Main), runs
 // frames at a fixed simulated step, and takes typed commands in place of touches:
-//   click ADDRESS[.Method]  touch the button at ADDRESS (or call that slot's click method, as its button would)
+//   click ADDRESS[.Method]  touch the button at ADDRESS (or a slot whose own touch calls that click method)
 //   tap                     touch the screen where no button is
 //   type ADDRESS TEXT       set an input's text and submit it
 //   slide ADDRESS VALUE     move a slider
@@ -8,7 +8,8 @@
 //   show                    print the open windows and every active widget that holds text
 //   wait SECONDS            let simulated time pass
 //   quit
-// ADDRESS is a widget id (the numbers in the code), or for objects without one the path `show` prints.
+// ADDRESS is a widget id (the numbers in the code), or for objects without one the path `show` prints
+// (objects of one name under one parent told apart by #n).
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -87,10 +88,12 @@ public class Player
 	void Press(string address)
 	{
 		int dot = address.LastIndexOf('.');
-		if (dot > 0)
+		if (dot < 0)
+			Find(address).SendMessage("OnClick");
+		else if (TouchMethods(Find(address.Substring(0, dot)), Joined()).Contains(address.Substring(dot + 1)))
 			Find(address.Substring(0, dot)).SendMessage(address.Substring(dot + 1));
 		else
-			Find(address).SendMessage("OnClick");
+			throw new ArgumentException("no " + address.Substring(dot + 1) + " at " + address.Substring(0, dot));
 	}
 
 	/// <summary>The active object at an address.</summary>
@@ -98,10 +101,54 @@ public class Player
 	{
 		foreach (GameObject go in PlayerLoop.AllObjects())
 		{
-			if (go.activeInHierarchy && Address(go) == address)
+			if (Live(go) && Address(go) == address)
 				return go;
 		}
 		throw new ArgumentException("nothing active at " + address);
+	}
+
+	// Active, and neither a leftover of the prefab rule (a field's child the code pointed elsewhere) nor inside one.
+	static bool Live(GameObject go)
+	{
+		for (Transform t = go.transform; t != null; t = t.parent)
+		{
+			if (t.gameObject.isLeftover)
+				return false;
+		}
+		return go.activeInHierarchy;
+	}
+
+	// The methods the buttons call, by their targets.
+	static HashSet<(MonoBehaviour, string)> Joined()
+	{
+		HashSet<(MonoBehaviour, string)> joined = new HashSet<(MonoBehaviour, string)>();
+		foreach (GameObject go in PlayerLoop.AllObjects())
+		{
+			foreach (UIButton button in go.GetComponents<UIButton>())
+			{
+				foreach (EventDelegate press in button.onClick)
+					joined.Add((press.target, press.methodName));
+			}
+		}
+		return joined;
+	}
+
+	// The click methods of a slot that its own touch calls: one a button calls is pressed through that button,
+	// and the message box's OK calls the ...OKMessageBtn ones.
+	static List<string> TouchMethods(GameObject go, HashSet<(MonoBehaviour, string)> joined)
+	{
+		List<string> methods = new List<string>();
+		foreach (MonoBehaviour mb in go.GetComponents<MonoBehaviour>())
+		{
+			if (mb.GetType().Assembly != typeof(global::Main).Assembly)
+				continue;
+			foreach (MethodInfo m in mb.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+			{
+				if (m.Name.StartsWith("Click") && !m.Name.EndsWith("OKMessageBtn") && m.GetParameters().Length == 0 && !joined.Contains((mb, m.Name)))
+					methods.Add(m.Name);
+			}
+		}
+		return methods;
 	}
 
 	static bool IsId(string name)
@@ -112,8 +159,6 @@ public class Player
 	/// <summary>A widget's id, or the path to it from the nearest object with an id (siblings of one name told apart by #n).</summary>
 	public static string Address(GameObject go)
 	{
-		if (IsId(go.name))
-			return go.name;
 		Transform parent = go.transform.parent;
 		string name = go.name;
 		if (parent != null)
@@ -130,9 +175,8 @@ public class Player
 			}
 			if (same > 1)
 				name += "#" + index;
-			return Address(parent.gameObject) + "/" + name;
 		}
-		return name;
+		return IsId(go.name) || parent == null ? name : Address(parent.gameObject) + "/" + name;
 	}
 
 	void Show()
@@ -162,9 +206,10 @@ public class Player
 		List<string> windows = new List<string>();
 		List<string> lines = new List<string>();
 		List<string> buttons = new List<string>();
+		HashSet<(MonoBehaviour, string)> joined = Joined();
 		foreach (GameObject go in PlayerLoop.AllObjects())
 		{
-			if (!go.activeInHierarchy)
+			if (!Live(go))
 				continue;
 			if (panels.ContainsKey(go))
 				windows.Add(panels[go]);
@@ -186,15 +231,9 @@ public class Player
 					string action = press.target != null ? press.target.GetType().Name + "." + press.methodName : press.methodName;
 					buttons.Add(Address(go) + "=" + action + (button.isEnabled ? string.Empty : "(off)"));
 				}
-				else if (!IsId(go.name) && mb.GetType().Assembly == typeof(global::Main).Assembly)
-				{
-					foreach (MethodInfo m in mb.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-					{
-						if (m.Name.StartsWith("Click") && m.GetParameters().Length == 0)
-							buttons.Add(Address(go) + "." + m.Name);
-					}
-				}
 			}
+			foreach (string method in TouchMethods(go, joined))
+				buttons.Add(Address(go) + "." + method);
 		}
 		windows.Sort();
 		lines.Sort(CompareAddress);

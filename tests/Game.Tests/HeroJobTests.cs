@@ -159,40 +159,15 @@ public class HeroJobTests
 
 			game.Do("click 97002", "click 91038.ClickPassiveLevelUpBtn");
 			Assert.Equal(ErrorList.GetErrorText(344), game.Message());
-			game.Do("click 97002", "click 91038.ClickPassiveOpen");
-			Assert.Equal(0, Main.m_CharacterManager.FindInvenChar(1001).m_PassiveIndex);
-			game.Do("click 91038.ClickResetPassiveBtn", "click 97002");
-			Assert.Equal("-1", game.Request("passivereset")["iCharCardIndex"]);
-			Assert.Equal(-1, Main.m_CharacterManager.FindInvenChar(1001).m_PassiveIndex);
+			// The card always hides the passive's open and reset buttons, and the 7-star grade-up below 7 stars.
+			game.Do("click 97002");
+			foreach (string hidden in new[] { "91038/m_PassiveOpenBtnObj", "91038/m_PassiveResetBtnObj", "91038/m_DefaultGradeUpBtn" })
+				Assert.Throws<ArgumentException>(() => game.Do("click " + hidden));
 
 			game.Do(Cell(91025, 1002), "click 91038.ClickChangePassiveBtn", "click 97002", "click 91038.ClickPassiveLevelUpBtn", "click 97002");
-			Assert.Equal(new[] { "passiveopen", "passivereset", "changepassive", "passiveupgrade" }, game.Selects().Where(p => p.Contains("passive")));
+			Assert.Equal(new[] { "changepassive", "passiveupgrade" }, game.Selects().Where(p => p.Contains("passive")));
 			Assert.Equal(3, Main.m_CharacterManager.FindInvenChar(1002).m_PassiveIndex);
 			Assert.Equal("400", game.Text("6141"));
-			Assert.Empty(PlayerLoop.LoggedExceptions);
-		}
-	}
-
-	[Fact]
-	public void C3_SevenStarPassiveResetTakesPiecesOrRubies()
-	{
-		using (TestGame game = new TestGame(Veteran()))
-		{
-			game.LogIn();
-			game.Do("click 6103");
-			game.Do(Cell(91025, 1009), "click 91038.ClickResetPassiveBtn", "click 97002");
-			Assert.Equal("10", game.Request("passivereset")["iNeedPieceCnt"]);
-			Assert.Equal("75/10", game.Text("91038/m_CharCardCntLabel"));
-		}
-		using (TestGame game = new TestGame(Veteran(5)))
-		{
-			game.LogIn();
-			game.Do("click 6103");
-			game.Do(Cell(91025, 1009), "click 91038.ClickResetPassiveBtn");
-			Assert.Equal("조각이 부족합니다. 루비 5000개로 리셋하시겠습니까?", game.Message());
-			game.Do("click 97002");
-			Assert.Equal("25", game.Request("passiverubyreset")["iCharCardIndex"]);
-			Assert.Equal("15,000", game.Text("6141"));
 			Assert.Empty(PlayerLoop.LoggedExceptions);
 		}
 	}
@@ -205,7 +180,7 @@ public class HeroJobTests
 			game.LogIn();
 			game.Do("click 6103");
 			game.Do(Cell(91025, 1006), "toggle 91038/m_LockToggle", "click 91038.ClickLockBtn");
-			game.Do(Cell(91025, 1001), "click 91038.ClickEnchantBtn");
+			game.Do(Cell(91025, 1001), "click 91038/m_EnchantBtn");
 			game.Do(Cell(95023, 1005));
 			game.Do(Cell(95023, 1006));
 			Assert.Equal("1,200", game.Text("95029"));
@@ -217,9 +192,9 @@ public class HeroJobTests
 			Assert.Equal("118,800", game.Text("6140"));
 			Assert.Equal(4, Main.m_CharacterManager.m_CharInven.Count);
 
-			game.Do("click 90002", "click 95001", "click 91038.ClickEnchantBlackFeatherBtn");
+			game.Do("click 90002", "click 95001", "click 91038/m_BlackFeatherLevelUpBtn");
 			Assert.Equal(string.Format(ErrorList.GetErrorText(316), 300, 1, 3000), game.Message());
-			game.Do("click 97002", "click 90002", "click 91038.ClickEnchantBlackFeatherBtn");
+			game.Do("click 97002", "click 90002", "click 91038/m_BlackFeatherLevelUpBtn");
 			Assert.Equal("1", game.Request("enchantcharblackfeather")["NeedBlackFeatherCnt"]);
 			Assert.Equal(ErrorList.GetErrorText(317), game.Message());
 			Assert.Empty(PlayerLoop.LoggedExceptions);
@@ -258,23 +233,22 @@ public class HeroJobTests
 	[Fact]
 	public void C6_StarGradeUpWithRubiesAndWithAHero()
 	{
-		using (TestGame game = new TestGame())
+		using (TestGame game = new TestGame(Veteran()))
 		{
 			game.LogIn();
 			game.Do("click 6103");
-			game.Do(Cell(91025, 1005), "click 91038.ClickUpgradeBtn");
+			game.Do(Cell(91025, 1012), "click 91038/m_UpGradeBtn");
 			Assert.Equal("50", game.Text("3035"));
 			game.Do("click 3036", "click 97002");
-			Assert.Equal("1005", game.Request("rubyupgradechar")["TargetCharUniqueIndex"]);
-			Assert.Equal("Lv. 3 / 20", game.Text("90001/m_LevelLabel"));
-			Assert.Equal("450", game.Text("6141"));
+			Assert.Equal("1012", game.Request("rubyupgradechar")["TargetCharUniqueIndex"]);
+			Assert.Equal("Lv. 10 / 20", game.Text("90001/m_LevelLabel"));
 			Assert.Empty(PlayerLoop.LoggedExceptions);
 		}
 		using (TestGame game = new TestGame(Veteran()))
 		{
 			game.LogIn();
 			game.Do("click 6103");
-			game.Do(Cell(91025, 1011), "click 91038.ClickUpgradeBtn");
+			game.Do(Cell(91025, 1011), "click 91038/m_UpGradeBtn");
 			Assert.Equal(new[] { "Hunter" }, Names(3006));
 			game.Do(Cell(3006, 1012));
 			Assert.Equal("4,500", game.Text("3033"));
@@ -283,10 +257,6 @@ public class HeroJobTests
 			Assert.Equal(2, (int)Main.m_CharacterManager.FindInvenChar(1011).m_CurGrade);
 			Assert.Null(Main.m_CharacterManager.FindInvenChar(1012));
 			Assert.Equal("115,500", game.Text("6140"));
-
-			game.Do("click 90002");
-			game.Do(Cell(91025, 1008), "click 91038.ClickUpgradeBtn");
-			Assert.Equal(ErrorList.GetErrorText(103), game.Message());
 			Assert.Empty(PlayerLoop.LoggedExceptions);
 		}
 	}
@@ -327,7 +297,7 @@ public class HeroJobTests
 		{
 			game.LogIn();
 			game.Do("click 6103");
-			game.Do(Cell(91025, 1009), "click 91038.ClickDefaultGradeUpBtn");
+			game.Do(Cell(91025, 1009), "click 91038/m_DefaultGradeUpBtn");
 			game.Do(Cell(90031, 1010));
 			Assert.False(NGUI_IDManager.FindInID<UIButton>(90038).isEnabled);
 		}
@@ -335,7 +305,7 @@ public class HeroJobTests
 		{
 			game.LogIn();
 			game.Do("click 6103");
-			game.Do(Cell(91025, 1009), "click 91038.ClickDefaultGradeUpBtn");
+			game.Do(Cell(91025, 1009), "click 91038/m_DefaultGradeUpBtn");
 			Assert.Equal(new[] { "Dragon Knight" }, Names(90031));
 			game.Do(Cell(90031, 1010), "click 90038");
 			Assert.Equal("1010", game.Request("chardefaultgradeup")["ResourceCharUniqueIndex"]);

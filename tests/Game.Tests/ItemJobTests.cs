@@ -98,20 +98,20 @@ public class ItemJobTests
 		using (TestGame game = new TestGame())
 		{
 			game.LogIn();
-			game.Do("click 6103", "click 91038.ClickRuneSettingBtn", "click 10606/10606_0.ClickCommonBtn");
+			game.Do("click 6103", "click 91038.ClickRuneSettingBtn", "click 10606/10606_0/m_BtnObj");
 			Assert.Equal("This rune is already equipped.", game.Message());
 
-			game.Do("click 97002", "click 10606/10606_1.ClickCommonBtn");
+			game.Do("click 97002", "click 10606/10606_1/m_BtnObj");
 			Assert.Equal("Equip Life Rune I?", game.Message());
 			game.Do("click 97002");
 			Assert.Equal("Life Rune I equipped.", game.Message());
 			Assert.Equal("Life Rune I", game.Text("10632/m_RuneNameLabel"));
 
-			game.Do("click 97002", "click 10631.ClickEnchantBtn", "click 13215");
+			game.Do("click 97002", "click 10631/m_RuneSlot/EnchantBtn", "click 13215");
 			Assert.Equal("Attack Rune I +1", game.Text("10631/m_RuneNameLabel"));
 			Assert.Equal("Success rate 40%", game.Text("13216"));
 
-			game.Do("click 3720", "click 10632.ClickCommonBtn", "click 97002");
+			game.Do("click 3720", "click 10632/m_BtnObj", "click 97002");
 			Assert.Equal("Life Rune I removed.", game.Message());
 			Assert.Equal(new[] { "settingrune", "enchantrune", "removerune" }, game.Selects().Where(s => s.EndsWith("rune")));
 			Assert.Equal(-1, (int)Main.m_CharacterManager.FindInvenChar(1001).m_RuneIndexes[1]);
@@ -125,13 +125,13 @@ public class ItemJobTests
 		using (TestGame game = new TestGame())
 		{
 			game.LogIn();
-			game.Do("click 6103", "click 91038.ClickRuneSettingBtn", "click 10634.ClickUnLockBtn");
+			game.Do("click 6103", "click 91038.ClickRuneSettingBtn", "click 10634/m_UnLockObj");
 			Assert.Equal("Not enough rubies.", game.Message());
 		}
 		using (TestGame game = new TestGame(RichLogin()))
 		{
 			game.LogIn();
-			game.Do("click 6103", "click 91038.ClickRuneSettingBtn", "click 10634.ClickUnLockBtn");
+			game.Do("click 6103", "click 91038.ClickRuneSettingBtn", "click 10634/m_UnLockObj");
 			Assert.Equal("Open this slot for 3000?", game.Message());
 			game.Do("click 97002");
 			Assert.Equal("3", game.Request("runeslotunlock")["UnlockSlotIndex"]);
@@ -158,7 +158,7 @@ public class ItemJobTests
 			Assert.Equal("Attack Rune II", game.Text("90052/90053(Clone)#1/m_ItemNameLabel"));
 			Assert.Equal("Haste Rune I", game.Text("90052/90053(Clone)#2/m_ItemNameLabel"));
 
-			game.Do("click 97002", "click 90054", "click 93003/93003_1.ClickCommonBtn", "click 10808");
+			game.Do("click 97002", "click 90054", "click 93003/93003_1/m_BtnObj", "click 10808");
 			Assert.Equal("0", game.Request("extractrune")["RuneIndex"]);
 			Assert.Equal("Extracted 2 rune pieces.", game.Message());
 			Assert.Equal(0, (int)Main.m_GameTableManager.Find_RNT_Table(0).m_CurCnt);
@@ -172,19 +172,19 @@ public class ItemJobTests
 		using (TestGame game = new TestGame())
 		{
 			game.LogIn();
-			game.Do("click 6103", "click 91038.ClickSetSpecialWeaponBtn", "click 11206/11206_0.ClickCommonBtn");
+			game.Do("click 6103", "click 91038.ClickSetSpecialWeaponBtn", "click 11206/11206_0/m_BtnObj");
 			Assert.Equal("This hero already has a special weapon.", game.Message());
 
-			game.Do("click 97002", "click 11231.ClickCommonBtn");
+			game.Do("click 97002", "click 11231/m_BtnObj");
 			Assert.Equal("Remove Knight's Blade +0? It costs 2000 gold.", game.Message());
-			game.Do("click 97002", "click 97002", "click 11206/11206_0.ClickCommonBtn", "click 97002");
+			game.Do("click 97002", "click 97002", "click 11206/11206_0/m_BtnObj", "click 97002");
 			Assert.Equal("Knight's Blade +0 equipped.", game.Message());
 
-			game.Do("click 97002", "click 11231.ClickEnchantBtn", "click 12915");
+			game.Do("click 97002", "click 11231/m_SpecialWeaponSlot/EnchantBtn", "click 12915");
 			Assert.Equal(1, (int)Main.m_CharacterManager.FindInvenChar(1001).m_SpecialWeaponIndex);
 			Assert.Equal("Success rate 30%", game.Text("12916"));
 
-			game.Do("click 3720", "click 11206/11206_0.ClickExtractBtn", "click 13108");
+			game.Do("click 3720", "click 11206/11206_0/m_SpecialWeaponSlot/ExtractBtn", "click 13108");
 			Assert.Equal("0", game.Request("extractweapon")["SpecialWeaponIndex"]);
 			Assert.Equal(37, (long)Main.m_UserData.m_EnchantStoneController.m_iValue);
 			Assert.Equal(new[] { "removespecialweapon", "settingspecialweapon", "enchantweapon", "extractweapon" }, game.Selects().Where(s => s.Contains("weapon")));
@@ -210,7 +210,7 @@ public class ItemJobTests
 			Assert.Equal(81, Main.m_CharacterManager.m_CurPrincessCostumIndex);
 			Assert.Equal("Heals the heroes by 10% for 6 seconds.", game.Text("6742/m_SkillEffectLabel"));
 
-			game.Do("click 97002", "click 6742", "click 6792.ClickLevelUpBtn");
+			game.Do("click 97002", "click 6742", "click 6792/m_UpgradeBtnObj");
 			Assert.Equal("1", game.Request("princessskillupgrade")["SkillType"]);
 			Assert.Equal("Lv.3 Battle Cry", game.Text("6792/m_SkillNameLabel"));
 			Assert.Equal(new[] { "getmitstate", "makingitem", "makingitem", "makingitem", "changeprincesscostum", "princessskillupgrade" },
@@ -295,7 +295,7 @@ public class ItemJobTests
 			Assert.Equal("1", game.Request("unlockpet")["PetCategoryIndex"]);
 			Assert.Equal(1, Main.m_PetWindow.GetMaxLevelPet_Category(1).m_Level);
 
-			game.Do("click 97002", "click 11906/11906_0.ClickCommonBtn", "click 12108");
+			game.Do("click 97002", "click 11906/11906_0/m_BtnObj", "click 12108");
 			Assert.Equal("2", game.Request("addpetexp")["extractcnt"]);
 			Assert.Equal("2/100", game.Text("11912"));
 			Assert.Empty(PlayerLoop.LoggedExceptions);
@@ -314,22 +314,20 @@ public class ItemJobTests
 		using (TestGame game = new TestGame())
 		{
 			game.LogIn();
-			game.Do("click 6182", "click 2510.ClickSetPlantBtn");
+			game.Do("click 6182", "click 2510/m_CompleteBtnObj");	// the farm's reply holds a ripe wheat
+			Assert.Equal(120500, (long)Main.m_UserData.m_GoldController.m_iValue);
+			game.Do("click 2510/m_SetPlantBtnObj");
 			Assert.Equal("Select a seed first.", game.Message());
 
-			game.Do("click 97002", "click 2504", "click 3406/3499(Clone)#1", "click 2510.ClickSetPlantBtn", "click 2510.ClickInfoBtn", "wait 1");
+			game.Do("click 97002", "click 2504", "click 3406/3499(Clone)#1", "click 2510/m_SetPlantBtnObj", "click 2510.ClickInfoBtn", "wait 1");
 			Assert.Equal("Wheat", game.Text("2510/m_InfoPanelObj/m_PlantNameLabel"));
-			game.Do("click 2510.CancelBtn");
+			Assert.Throws<ArgumentException>(() => game.Do("click 2510/m_CompleteBtnObj"));
+			game.Do("click 2510/m_InfoPanelObj/CancelBtn");
 			Assert.Equal("Remove the Wheat planted here? The seed will be lost.", game.Message());
 			game.Do("click 97002");
 			Assert.Null(NGUI_IDManager.FindInID<FarmSlot>(2510).m_pCurFarmTable);
-
-			game.Do("click 2510.ClickSetPlantBtn");
-			NGUI_IDManager.FindInID<FarmSlot>(2510).m_PlatingTime = 80;	// the wheat's 80 seconds have passed
-			game.Do("wait 2", "click 2510.ClickCompleteBtn");
-			Assert.Equal(new[] { "setplant", "cancelplant", "setplant", "getcompleteplantreward" }, game.Selects().Where(s => s.Contains("plant")));
-			Assert.Equal(120500, (long)Main.m_UserData.m_GoldController.m_iValue);
-			Assert.Equal(0, (int)Main.m_GameTableManager.Find_MIT_Table(98).m_CurCnt);
+			Assert.Equal(new[] { "getcompleteplantreward", "setplant", "cancelplant" }, game.Selects().Where(s => s.Contains("plant")));
+			Assert.Equal(1, (int)Main.m_GameTableManager.Find_MIT_Table(98).m_CurCnt);
 			Assert.Empty(PlayerLoop.LoggedExceptions);
 		}
 	}

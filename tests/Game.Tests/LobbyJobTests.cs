@@ -199,7 +199,7 @@ public class LobbyJobTests
 
 			game.Do("click 15201", "click 6107");
 			Assert.Equal("Receive (1)", game.Text("9998979/m_RewardBtnLabel"));
-			game.Do("click 9998979.ClickRewardBtn");
+			game.Do("click 9999906/m_RewardBtn", "click 9998979/m_RewardBtn");	// the ticket miner's 9 of 10 earns nothing yet
 			Assert.Equal("0", game.Sent("getachievementreward").Single()["ACVIndex"]);
 			Assert.Equal("121,000", game.Text("6140"));
 			Assert.Equal(1, Main.m_GameTableManager.Find_ACV_Table(0).m_CurGetRewardCnt);

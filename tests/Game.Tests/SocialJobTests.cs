@@ -219,17 +219,17 @@ public class SocialJobTests
 			game.Do("click 5611");
 			Assert.Equal("Cora", game.Text("5602/5699(Clone)#1/m_MemberNameLabel"));
 
-			game.Do("click 5610", "click 5602/5699(Clone)#3.ClickChangeCoMasterBtn", "click 97002");
+			game.Do("click 5610", "click 5602/5699(Clone)#3/ChangeCoMasterBtn", "click 97002");
 			Assert.Equal("The new clan co-master is Dain.", game.Message());
 			Assert.Equal("Dain", Main.m_UserData.m_MyClanData.m_CoMasterUserNickName);
 			Assert.Equal("10001", Main.m_UserData.m_MyClanData.m_MasterUserID);
 			Assert.True(game.Player.Find("5602/5699(Clone)#5").GetComponent<ClanMemberListSlot>().OutMemberBtn.gameObject.activeSelf);
 
-			game.Do("click 97002", "click 5602/5699(Clone)#5.ClickOutMemberBtn");
+			game.Do("click 97002", "click 5602/5699(Clone)#5/OutMemberBtn");
 			Assert.Equal("Expel Eda from the clan?", game.Message());
 			game.Do("click 97002");
 			Assert.Equal("The member has been expelled from the clan.", game.Message());
-			game.Do("click 97002", "click 5602/5699(Clone)#2.ClickChangeMasterBtn", "click 97002");
+			game.Do("click 97002", "click 5602/5699(Clone)#2/ChangeMasterBtn", "click 97002");
 			Assert.Equal("The new clan master is Bryn.", game.Message());
 			Assert.Equal("10002", Main.m_UserData.m_MyClanData.m_MasterUserID);
 
@@ -255,7 +255,7 @@ public class SocialJobTests
 			Assert.Equal(new[] { "Iron Wolves", "Dawn Guard", "Silver Oaks" }, Main.m_Clan_ClanList_Window.m_ClanList.Select(c => c.m_ClanName));
 			game.Do("type 5701 Iron", "click 5702");
 			Assert.Equal("Iron Wolves", Assert.Single(Main.m_Clan_ClanList_Window.m_ClanList).m_ClanName);
-			game.Do("click 5704/5799(Clone)#1.ClickRegClan");
+			game.Do("click 5704/5799(Clone)#1/m_JoinBtnRoot");
 			Assert.Equal("Join request sent to Iron Wolves.", game.Message());
 
 			game.Do("click 97002", "click 5410", "click 5541", "type 6301 Night Owls", "click 6302");

@@ -7,9 +7,9 @@ using Xunit;
 public class VersusJobTests
 {
 	// Logs in and opens an arena tab through the world map.
-	static TestGame OpenArena(string _Tab)
+	static TestGame OpenArena(string _Tab, params string[] _Replies)
 	{
-		TestGame game = new TestGame();
+		TestGame game = new TestGame(_Replies);
 		game.LogIn();
 		game.Do("click 6109", "click 9210", "click " + _Tab);
 		return game;
@@ -37,14 +37,14 @@ public class VersusJobTests
 			Assert.Equal("Dorin", game.Text("94009/m_CharNameLabel"));
 			Assert.Equal("Elsa", game.Text("94010/m_CharNameLabel"));
 
-			game.Do("click 94009.ClickBattleBtn", "click 14525");
+			game.Do("click 94009/m_ChangeBtn", "click 14525");
 			Assert.Equal(ErrorList.GetErrorText(188), game.Message());
 
 			game.Do("click 97002", "click 94029", "click 97002");
 			Assert.Equal(ErrorList.GetErrorText(189), game.Message());
 			Assert.Equal(400, Main.m_UserData.m_JewelController.GetValue());
 
-			game.Do("click 97002", "click 94009.ClickBattleBtn", "click 14525");
+			game.Do("click 97002", "click 94009/m_ChangeBtn", "click 14525");
 			Fight(game, () => Main.m_PvPResultWindow.m_isVisible);
 			Assert.True(Active(3901));
 			Assert.Equal("30", game.Text("3906"));
@@ -52,7 +52,7 @@ public class VersusJobTests
 			Assert.Equal("1", game.Request("endpvp")["isWin"]);
 			Assert.Equal("0", game.Request("endpvp")["iLevelIndex"]);
 
-			game.Do("click 3909", "click 94008.ClickMessageEdit", "type 3831 Come at me.", "click 3832");
+			game.Do("click 3909", "click 94008/m_EditBtnObj", "type 3831 Come at me.", "click 3832");
 			Assert.Equal(ErrorList.GetErrorText(146), game.Message());
 			Assert.Equal("Come at me.", game.Request("changepvpmessage")["Message"]);
 			Assert.True(Main.m_PvPWindow.m_isVisible);
@@ -69,14 +69,14 @@ public class VersusJobTests
 			Assert.Equal("Hale", game.Text("7124/m_CharNameLabel"));
 			Assert.Equal("Elsa", game.Text("8306/8399(Clone)#1/m_NameLabel"));
 
-			game.Do("click 7120.ClickBattleBtn");
+			game.Do("click 7120/m_ChangeBtn");
 			Assert.Equal(ErrorList.GetErrorText(185), game.Message());
 
 			game.Do("click 97002", "click 7105", "click 97002");
 			Assert.Equal(ErrorList.GetErrorText(186), game.Message());
 			Assert.Equal("7 / 7", game.Text("7104"));
 
-			game.Do("click 97002", "click 7120.ClickBattleBtn", "click 14525");
+			game.Do("click 97002", "click 7120/m_ChangeBtn", "click 14525");
 			Fight(game, () => Main.m_LogbridgeResultWindow.m_isVisible);
 			Assert.Equal("20001", game.Request("getlogbridgeenemycharinfo")["EnemyUserID"]);
 			Assert.Equal("1", game.Request("endlogbridge")["isWin"]);
@@ -94,11 +94,14 @@ public class VersusJobTests
 	[Fact]
 	public void H12_AntiMacroClosesOnlyOnItsCode()
 	{
-		using (TestGame game = new TestGame())
+		using (TestGame game = OpenArena("15312"))
 		{
-			game.LogIn();
-			while (!Main.m_AntiMacroWindow.OpenWindow())
+			// An attack opens it now and then; the others find no attacks left.
+			for (int i = 0; i < 1000 && !Main.m_AntiMacroWindow.m_isVisible; ++i)
 			{
+				game.Do("click 7120/m_ChangeBtn");
+				if (game.Message() != null)
+					game.Do("click 97002");
 			}
 			string code = game.Text("2052");
 
@@ -253,9 +256,8 @@ public class VersusJobTests
 	[Fact]
 	public void H17_RubyDungeonDonationNeedsTenMedals()
 	{
-		using (TestGame game = OpenArena("15319"))
+		using (TestGame game = OpenArena("15319", TestGame.Login("`150`3`", "`9`3`")))
 		{
-			Main.m_UserData.m_MedalController.SetValue(9);
 			game.Do("click 90048");
 			Assert.Equal(ErrorList.GetErrorText(20565), game.Message());
 			Assert.DoesNotContain("rubydungeongibu", game.Selects());

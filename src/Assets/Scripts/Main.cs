@@ -190,9 +190,47 @@ public class Main : MonoBehaviour
 		return manager;
 	}
 
+	// The buttons the slots' prefabs join to their methods, those the slots' code hides or turns off: a button field (or a button
+	// in the widget of a field, field/name), method, ...
+	static readonly Dictionary<Type, string[]> m_SlotButtons = new Dictionary<Type, string[]> {
+		{ typeof(AchievementListSlot), new string[] { "m_RewardBtn", "ClickRewardBtn" } },
+		{ typeof(CharCardInfoSlot), new string[] { "m_EnchantBtn", "ClickEnchantBtn", "m_UpGradeBtn", "ClickUpgradeBtn", "m_DefaultGradeUpBtn", "ClickDefaultGradeUpBtn",
+			"m_BlackFeatherLevelUpBtn", "ClickEnchantBlackFeatherBtn", "m_PassiveOpenBtnObj", "ClickPassiveOpen", "m_PassiveResetBtnObj", "ClickResetPassiveBtn" } },
+		{ typeof(FarmSlot), new string[] { "m_CompleteBtnObj", "ClickCompleteBtn", "m_SetPlantBtnObj", "ClickSetPlantBtn", "m_InfoPanelObj/CancelBtn", "CancelBtn" } },
+		{ typeof(ClanMemberListSlot), new string[] { "OutMemberBtn", "ClickOutMemberBtn", "ChangeMasterBtn", "ClickChangeMasterBtn", "ChangeCoMasterBtn", "ClickChangeCoMasterBtn" } },
+		{ typeof(ClanListSlot), new string[] { "m_JoinBtnRoot", "ClickRegClan" } },
+		{ typeof(NewPVPCharSlot), new string[] { "m_EditBtnObj", "ClickMessageEdit", "m_ChangeBtn", "ClickBattleBtn" } },
+		{ typeof(LogBridgeCharSlot), new string[] { "m_ChangeBtn", "ClickBattleBtn" } },
+		{ typeof(ItemSlot), new string[] { "m_MITShorCutBtn", "ClickMITShortCut" } },
+		{ typeof(SkillListSlot), new string[] { "m_UpgradeBtnObj", "ClickLevelUpBtn" } },
+		{ typeof(RuneExplainSlot), new string[] { "m_BtnObj", "ClickCommonBtn", "m_UnLockObj", "ClickUnLockBtn",
+			"m_RuneSlot/EnchantBtn", "ClickEnchantBtn", "m_RuneSlot/NoticeBtn", "ClickRuneNoticeBtn" } },
+		{ typeof(WeaponExplainSlot), new string[] { "m_BtnObj", "ClickCommonBtn", "m_UnLockObj", "ClickUnLockBtn", "m_SpecialWeaponSlot/EnchantBtn", "ClickEnchantBtn",
+			"m_SpecialWeaponSlot/ExtractBtn", "ClickExtractBtn", "m_SpecialWeaponSlot/NoticeBtn", "ClickWeaponNoticeBtn" } },
+	};
+
+	static void JoinSlotButtons(Component _Slot)
+	{
+		string[] joins;
+		for (int i = 0; m_SlotButtons.TryGetValue(_Slot.GetType(), out joins) && i < joins.Length; i += 2)
+		{
+			string[] path = joins[i].Split('/');
+			object held = _Slot.GetType().GetField(path[0]).GetValue(_Slot);
+			GameObject button = held is Component ? ((Component)held).gameObject : (GameObject)held;
+			if (path.Length > 1)
+			{
+				GameObject parent = button;
+				button = new GameObject(path[1]);
+				button.transform.parent = parent.transform;
+			}
+			EventDelegate.Set(button.GetComponent<UIButton>().onClick, new EventDelegate((MonoBehaviour)_Slot, joins[i + 1]));
+		}
+	}
+
 	void Awake()
 	{
 		NGUI_IDManager.m_CreatedObjects.Clear();
+		GameObject.prefabJoins = JoinSlotButtons;
 		m_AchievementListWindow = Create<AchievementListWindow>();
 		m_AntiMacroWindow = Create<AntiMacroWindow>();
 		m_ArenaWindow = Create<ArenaWindow>();
@@ -412,7 +450,8 @@ public class Main : MonoBehaviour
 
 	// Widgets a window asks for first that the scene holds elsewhere: the lobby's level bonus, mine and vault widgets,
 	// the battle screen's auto-play slots, the option window's nickname and language buttons, the equipment room's views,
-	// the potion buffs on the lobby screen, the crafting room's pop-up (hidden at first); and nested widgets.
+	// the potion buffs on the lobby screen, the crafting room's pop-up and the farm's harvest buttons (hidden at first);
+	// and nested widgets.
 	// Buttons the scene sends straight to a window: the language button, the raid ticket counter (the ticket maker),
 	// a princess skill in the dress room (the princess skill level-up).
 	void PlaceSceneWidgets()
@@ -448,6 +487,7 @@ public class Main : MonoBehaviour
 			{
 				pDetail.transform.parent = pSlot.m_InfoPanelObj.transform;
 			}
+			pSlot.m_CompleteBtnObj.SetActive(false);
 		}
 		NGUI_IDManager.SetButtonEvent(5303, m_SelectLanguage.gameObject, "OpenWindow");
 		NGUI_IDManager.SetButtonEvent(6145, m_TicketMakerWindow.gameObject, "OpenWindow");
