@@ -90,11 +90,15 @@ public class Player
 	{
 		int dot = address.LastIndexOf('.');
 		if (dot < 0)
+		{
 			Find(address).SendMessage("OnClick");
-		else if (TouchMethods(Find(address.Substring(0, dot)), Joined()).Contains(address.Substring(dot + 1)))
-			Find(address.Substring(0, dot)).SendMessage(address.Substring(dot + 1));
-		else
-			throw new ArgumentException("no " + address.Substring(dot + 1) + " at " + address.Substring(0, dot));
+			return;
+		}
+		GameObject slot = Find(address.Substring(0, dot));
+		string method = address.Substring(dot + 1);
+		if (!TouchMethods(slot, Joined()).Contains(method))
+			throw new ArgumentException("no " + method + " at " + address.Substring(0, dot));
+		slot.SendMessage(method);
 	}
 
 	/// <summary>The active object at an address.</summary>

@@ -213,7 +213,11 @@ public class Main : MonoBehaviour
 	static void JoinSlotButtons(Component _Slot)
 	{
 		string[] joins;
-		for (int i = 0; m_SlotButtons.TryGetValue(_Slot.GetType(), out joins) && i < joins.Length; i += 2)
+		if (!m_SlotButtons.TryGetValue(_Slot.GetType(), out joins))
+		{
+			return;
+		}
+		for (int i = 0; i < joins.Length; i += 2)
 		{
 			string[] path = joins[i].Split('/');
 			object held = _Slot.GetType().GetField(path[0]).GetValue(_Slot);
