@@ -61,17 +61,20 @@ public class HeroJobTests
 		using (TestGame game = new TestGame())
 		{
 			game.LogIn();
-			game.Do("click 6103");
-			game.Do(Cell(91025, 1006), "toggle 91038/m_LockToggle", "click 91038.ClickLockBtn");
+			// With nothing stored the storehouse's card shows no hero, and none of its buttons.
+			game.Do("click 6103", "click 91039");
+			Assert.DoesNotContain("  11309", game.Show());
+			game.Do("click 11302");
+			game.Do(Cell(91025, 1006), "click 91038/m_Root/m_ButtonRoot/m_LockToggle");
 			Assert.Equal("0", game.Request("setcharlock")["isLock"]);
 			Assert.Equal(0, Main.m_CharacterManager.FindInvenChar(1006).m_isLock);
 
-			game.Do("click 91038.ClickGoStoreHouseBtn");
-			game.Do(Cell(91025, 1005), "click 91038.ClickGoStoreHouseBtn");
+			game.Do("click 91038/m_Root/m_ButtonRoot/GoStoreHouseBtn");
+			game.Do(Cell(91025, 1005), "click 91038/m_Root/m_ButtonRoot/GoStoreHouseBtn");
 			Assert.Equal(new[] { "Footman", "Scout", "Adept", "Cleric" }, Names(91025));
 			game.Do("click 91039");
 			Assert.Equal(new[] { "Squire", "Hunter" }, Names(11306));
-			game.Do("click 11309.ClickGoInnBtn", "click 11302");
+			game.Do("click 11309/m_Root/m_ButtonRoot/GoInnBtn", "click 11302");
 			Assert.Equal(new[] { "2", "2", "1" }, game.Server.Requests.Where(r => r["select"] == "setcharstore").Select(r => r["isLock"]));
 			Assert.Equal(new[] { "Footman", "Scout", "Adept", "Cleric", "Squire" }, Names(91025));
 			Assert.Equal(1, Main.m_CharacterManager.FindInvenChar(1005).m_isLock);
@@ -116,7 +119,7 @@ public class HeroJobTests
 			game.Do(Cell(9105, 25, true), "click 90092");
 			Assert.Equal("7", game.Request("getcardchar")["CardGrade"]);
 			Assert.Equal(25, (int)Main.m_CharacterManager.FindInvenChar(1007).m_CharIndex);
-			Assert.Equal("5/10", game.Text("90001/m_CharCardCntLabel"));
+			Assert.Equal("5/10", game.Text("90001/m_Root/m_CharCardCntLabel"));
 
 			game.Do("click 90006");
 			Assert.True(Main.m_DeckWindowManager.m_isVisible);
@@ -131,21 +134,21 @@ public class HeroJobTests
 		using (TestGame game = new TestGame())
 		{
 			game.LogIn();
-			game.Do("click 6103", "click 91038.ClickSkillLevelUp1", "click 91038.ClickSkillLevelUp10");
+			game.Do("click 6103", "click 91038/m_Root/m_ButtonRoot/m_SkillLevelUpSlot_1/m_Btn", "click 91038/m_Root/m_ButtonRoot/m_SkillLevelUpSlot_10/m_Btn");
 			Assert.Equal("75000", game.Request("skilllevelup")["NeedPrice"]);
-			Assert.Equal("Lv.13", game.Text("91038/m_SkillLevelLabel"));
+			Assert.Equal("Lv.13", game.Text("91038/m_Root/m_SkillLevelLabel"));
 			Assert.Equal("43,000", game.Text("6140"));
-			game.Do("click 91038.ClickSkillLevelUp10");
+			game.Do("click 91038/m_Root/m_ButtonRoot/m_SkillLevelUpSlot_10/m_Btn");
 			Assert.Equal(ErrorList.GetErrorText(125), game.Message());
 
-			game.Do("click 97002", "click 91038.ClickPassiveLevelUpBtn");
+			game.Do("click 97002", "click 91038/m_Root/m_ButtonRoot/PassiveLevelUpBtn");
 			Assert.Equal(ErrorList.GetErrorText(344), game.Message());
 			// The card always hides the passive's open and reset buttons, and the 7-star grade-up below 7 stars.
 			game.Do("click 97002");
-			foreach (string hidden in new[] { "91038/m_PassiveOpenBtnObj", "91038/m_PassiveResetBtnObj", "91038/m_DefaultGradeUpBtn" })
+			foreach (string hidden in new[] { "91038/m_Root/m_ButtonRoot/m_PassiveOpenBtnObj", "91038/m_Root/m_ButtonRoot/m_PassiveResetBtnObj", "91038/m_Root/m_ButtonRoot/m_DefaultGradeUpBtn" })
 				Assert.Throws<ArgumentException>(() => game.Do("click " + hidden));
 
-			game.Do(Cell(91025, 1002), "click 91038.ClickChangePassiveBtn", "click 97002", "click 91038.ClickPassiveLevelUpBtn", "click 97002");
+			game.Do(Cell(91025, 1002), "click 91038/m_Root/m_ButtonRoot/ChangePassiveBtn", "click 97002", "click 91038/m_Root/m_ButtonRoot/PassiveLevelUpBtn", "click 97002");
 			Assert.Equal(new[] { "changepassive", "passiveupgrade" }, game.Selects().Where(p => p.Contains("passive")));
 			Assert.Equal(3, Main.m_CharacterManager.FindInvenChar(1002).m_PassiveIndex);
 			Assert.Equal("400", game.Text("6141"));
@@ -159,9 +162,12 @@ public class HeroJobTests
 		using (TestGame game = new TestGame())
 		{
 			game.LogIn();
-			game.Do("click 6103");
-			game.Do(Cell(91025, 1006), "toggle 91038/m_LockToggle", "click 91038.ClickLockBtn");
-			game.Do(Cell(91025, 1001), "click 91038/m_EnchantBtn");
+			// With nothing stored the storehouse's card shows no hero, and none of its buttons.
+			game.Do("click 6103", "click 91039");
+			Assert.DoesNotContain("  11309", game.Show());
+			game.Do("click 11302");
+			game.Do(Cell(91025, 1006), "click 91038/m_Root/m_ButtonRoot/m_LockToggle");
+			game.Do(Cell(91025, 1001), "click 91038/m_Root/m_ButtonRoot/m_EnchantBtn");
 			game.Do(Cell(95023, 1005));
 			game.Do(Cell(95023, 1006));
 			Assert.Equal("1,200", game.Text("95029"));
@@ -169,13 +175,13 @@ public class HeroJobTests
 
 			game.Do("click 95030");
 			Assert.Equal("1005,1006", game.Request("enchantchar")["ResourceCharUniqueIndex"]);
-			Assert.Equal("Lv. 8 / 20", game.Text("90001/m_LevelLabel"));
+			Assert.Equal("Lv. 8 / 20", game.Text("90001/m_Root/m_LevelLabel"));
 			Assert.Equal("118,800", game.Text("6140"));
 			Assert.Equal(4, Main.m_CharacterManager.m_CharInven.Count);
 
-			game.Do("click 90002", "click 95001", "click 91038/m_BlackFeatherLevelUpBtn");
+			game.Do("click 90002", "click 95001", "click 91038/m_Root/m_ButtonRoot/m_BlackFeatherLevelUpBtn");
 			Assert.Equal(string.Format(ErrorList.GetErrorText(316), 300, 1, 3000), game.Message());
-			game.Do("click 97002", "click 90002", "click 91038/m_BlackFeatherLevelUpBtn");
+			game.Do("click 97002", "click 90002", "click 91038/m_Root/m_ButtonRoot/m_BlackFeatherLevelUpBtn");
 			Assert.Equal("1", game.Request("enchantcharblackfeather")["NeedBlackFeatherCnt"]);
 			Assert.Equal(ErrorList.GetErrorText(317), game.Message());
 			Assert.Empty(PlayerLoop.LoggedExceptions);
@@ -188,17 +194,17 @@ public class HeroJobTests
 		using (TestGame game = new TestGame())
 		{
 			game.LogIn();
-			game.Do("click 6103", "click 91038.ClickEnchantLevelBtn");
+			game.Do("click 6103", "click 91038/m_Root/m_ButtonRoot/EnchantLevelBtn");
 			Assert.Equal(ErrorList.GetErrorText(377), game.Message());
 		}
 		using (TestGame game = new TestGame())
 		{
 			game.LogInVeteran();
 			game.Do("click 6103");
-			game.Do(Cell(91025, 1008), "click 91038.ClickEnchantLevelBtn");
+			game.Do(Cell(91025, 1008), "click 91038/m_Root/m_ButtonRoot/EnchantLevelBtn");
 			game.Do(Cell(14706, 1005), "click 14734");
 			Assert.Equal("1005", game.Request("enchantlevelchar")["ResourceCharUniqueIndex"]);
-			Assert.Equal("+1 Seraph", game.Text("90001/m_NameLabel"));
+			Assert.Equal("+1 Seraph", game.Text("90001/m_Root/m_NameLabel"));
 			Assert.Equal("590,000", game.Text("6140"));
 			Assert.Equal("20,000", game.Text("6141"));
 
@@ -218,11 +224,11 @@ public class HeroJobTests
 		{
 			game.LogInVeteran();
 			game.Do("click 6103");
-			game.Do(Cell(91025, 1012), "click 91038/m_UpGradeBtn");
+			game.Do(Cell(91025, 1012), "click 91038/m_Root/m_ButtonRoot/m_UpGradeBtn");
 			Assert.Equal("50", game.Text("3035"));
 			game.Do("click 3036", "click 97002");
 			Assert.Equal("1012", game.Request("rubyupgradechar")["TargetCharUniqueIndex"]);
-			Assert.Equal("Lv. 10 / 20", game.Text("90001/m_LevelLabel"));
+			Assert.Equal("Lv. 10 / 20", game.Text("90001/m_Root/m_LevelLabel"));
 			Assert.Equal("19,950", game.Text("6141"));
 			Assert.Empty(PlayerLoop.LoggedExceptions);
 		}
@@ -230,7 +236,7 @@ public class HeroJobTests
 		{
 			game.LogInVeteran();
 			game.Do("click 6103");
-			game.Do(Cell(91025, 1011), "click 91038/m_UpGradeBtn");
+			game.Do(Cell(91025, 1011), "click 91038/m_Root/m_ButtonRoot/m_UpGradeBtn");
 			Assert.Equal(new[] { "Hunter" }, Names(3006));
 			game.Do(Cell(3006, 1012));
 			Assert.Equal("4,500", game.Text("3033"));
@@ -249,21 +255,21 @@ public class HeroJobTests
 		using (TestGame game = new TestGame())
 		{
 			game.LogIn();
-			game.Do("click 6103", "click 91038.ClickEnchantOptionBtn");
+			game.Do("click 6103", "click 91038/m_Root/m_ButtonRoot/m_EnchantOptionBtn");
 			Assert.Equal(ErrorList.GetErrorText(105), game.Message());
 		}
 		using (TestGame game = new TestGame())
 		{
 			game.LogInVeteran();
 			game.Do("click 6103");
-			game.Do(Cell(91025, 1008), "click 91038.ClickEnchantOptionBtn");
+			game.Do(Cell(91025, 1008), "click 91038/m_Root/m_ButtonRoot/m_EnchantOptionBtn");
 			Assert.StartsWith("Healer Attack Speed\nHealer Skill Cooldown\n", game.Text("90085"));
 			game.Do(Cell(90078, 1013), "click 90084");
 			Assert.Equal("1013", game.Request("enchantoptionchar")["ResourceCharUniqueIndex"]);
-			Assert.StartsWith("68%\nHealer Attack +8%\nHealer Critical +6%", game.Text("90001/m_BuffLabel"));
+			Assert.StartsWith("68%\nHealer Attack +8%\nHealer Critical +6%", game.Text("90001/m_Root/m_BuffLabel"));
 			Assert.Equal("590,000", game.Text("6140"));
 
-			game.Do("click 90002", "click 91038.ClickEnchantOptionBtn", "click 90086");
+			game.Do("click 90002", "click 91038/m_Root/m_ButtonRoot/m_EnchantOptionBtn", "click 90086");
 			Assert.Equal(ErrorList.GetErrorText(30002), game.Message());
 			game.Do("click 97002");
 			Assert.Equal("19,950", game.Text("6141"));
@@ -279,7 +285,7 @@ public class HeroJobTests
 		{
 			game.LogInVeteran();
 			game.Do("click 6103");
-			game.Do(Cell(91025, 1009), "click 91038/m_DefaultGradeUpBtn");
+			game.Do(Cell(91025, 1009), "click 91038/m_Root/m_ButtonRoot/m_DefaultGradeUpBtn");
 			game.Do(Cell(90031, 1010));
 			Assert.False(NGUI_IDManager.FindInID<UIButton>(90038).isEnabled);
 		}
@@ -287,13 +293,13 @@ public class HeroJobTests
 		{
 			game.LogInVeteran();
 			game.Do("click 6103");
-			game.Do(Cell(91025, 1009), "click 91038/m_DefaultGradeUpBtn");
+			game.Do(Cell(91025, 1009), "click 91038/m_Root/m_ButtonRoot/m_DefaultGradeUpBtn");
 			Assert.Equal(new[] { "Dragon Knight" }, Names(90031));
 			game.Do(Cell(90031, 1010), "click 90038");
 			Assert.Equal("1010", game.Request("chardefaultgradeup")["ResourceCharUniqueIndex"]);
 			Assert.True(Main.m_CharCardWindow.m_isVisible);
-			Assert.Equal("Dragon Lord", game.Text("90001/m_NameLabel"));
-			Assert.Equal("Lv. 70 / 80", game.Text("90001/m_LevelLabel"));
+			Assert.Equal("Dragon Lord", game.Text("90001/m_Root/m_NameLabel"));
+			Assert.Equal("Lv. 70 / 80", game.Text("90001/m_Root/m_LevelLabel"));
 			Assert.Equal(1, Main.m_GameTableManager.Find_CHT_Table(26).m_InAlbum);
 			Assert.Null(Main.m_CharacterManager.FindInvenChar(1010));
 			Assert.Equal("500,000", game.Text("6140"));
@@ -308,7 +314,7 @@ public class HeroJobTests
 		{
 			game.LogIn();
 			game.Do("click 6103");
-			game.Do(Cell(91025, 1006), "toggle 91038/m_LockToggle", "click 91038.ClickLockBtn", "click 91034");
+			game.Do(Cell(91025, 1006), "click 91038/m_Root/m_ButtonRoot/m_LockToggle", "click 91034");
 			Assert.Equal(new[] { "Squire", "Hunter" }, Names(1506));
 			Assert.False(NGUI_IDManager.FindInID<UIButton>(1534).isEnabled);
 			game.Do(Cell(1506, 1005));
@@ -350,7 +356,7 @@ public class HeroJobTests
 			game.Do("click 13704", "click 91041", "type 13805 Four for the forest", "click 13806");
 			Assert.Equal(ErrorList.GetErrorText(20555), game.Message());
 
-			game.Do("click 97002", "click 13807", "click 91038.ClickCharNoticeBtn");
+			game.Do("click 97002", "click 13807", "click 91038/m_Root/CharNoticeBtn");
 			Assert.Equal("2", game.Request("getcharnotice")["CharIndex"]);
 			Assert.Equal("Level his skill first.", game.Text("13602/13602_0/m_MessageLabel"));
 			game.Do("click 13602/13602_1.ClickLikeBtn");
@@ -365,7 +371,7 @@ public class HeroJobTests
 			Assert.Equal("1001,1002,1003,1004", game.Request("adddecknotice")["CurSelectedChar"]);
 			Assert.False(Main.m_DeckMessageWindow.m_isVisible);
 
-			game.Do("click 91038.ClickCharNoticeBtn", "type 13603 Strong pick!");
+			game.Do("click 91038/m_Root/CharNoticeBtn", "type 13603 Strong pick!");
 			Assert.Equal("Strong pick!", game.Request("addcharnotice")["Message"]);
 			Assert.Equal("Vera", game.Text("13602/13602_0/m_UserNickNameLabel"));
 			Assert.Empty(PlayerLoop.LoggedExceptions);

@@ -27,7 +27,7 @@ public class ItemJobTests
 
 			game.Do("click 9706");
 			Assert.Equal(new[] { "skipsummon", "summon" }, game.Selects().Skip(game.Selects().Count - 2));
-			Assert.Equal("Guardian", game.Text("90001/m_NameLabel"));
+			Assert.Equal("Guardian", game.Text("90001/m_Root/m_NameLabel"));
 			Assert.Equal(8, Main.m_CharacterManager.m_CharInven.Count);
 			Assert.Empty(PlayerLoop.LoggedExceptions);
 		}
@@ -40,7 +40,7 @@ public class ItemJobTests
 		{
 			game.LogIn();
 			game.Do("click 6111", "click 90002", "click 6101", "click 9612", "click 9608");
-			Assert.Equal("Scout", game.Text("90001/m_NameLabel"));
+			Assert.Equal("Scout", game.Text("90001/m_Root/m_NameLabel"));
 			Assert.Equal("-1", game.Request("instantsummon")["ElementType"]);
 
 			game.Do("click 90002", "click 9620");
@@ -79,7 +79,7 @@ public class ItemJobTests
 
 			game.Do("click 97002", "click 1820", "click 1803");
 			Assert.Equal("5", game.Request("instantsummon")["SummonGrade"]);
-			Assert.Equal("Sniper", game.Text("90001/m_NameLabel"));
+			Assert.Equal("Sniper", game.Text("90001/m_Root/m_NameLabel"));
 			Assert.Equal(0.13f, Main.m_SpecialSummonWindow.m_7GradeFixGauge.value, 3);
 			Assert.Equal(400, (long)Main.m_UserData.m_JewelController.m_iValue);
 			Assert.Empty(PlayerLoop.LoggedExceptions);
@@ -92,7 +92,7 @@ public class ItemJobTests
 		using (TestGame game = new TestGame())
 		{
 			game.LogIn();
-			game.Do("click 6103", "click 91038.ClickRuneSettingBtn", "click 10606/10606_0/m_BtnObj");
+			game.Do("click 6103", "click 91038/m_Root/m_ButtonRoot/RuneSettingBtn", "click 10606/10606_0/m_BtnObj");
 			Assert.Equal("This rune is already equipped.", game.Message());
 
 			game.Do("click 97002", "click 10606/10606_1/m_BtnObj");
@@ -100,6 +100,8 @@ public class ItemJobTests
 			game.Do("click 97002");
 			Assert.Equal("Life Rune I equipped.", game.Message());
 			Assert.Equal("Life Rune I", game.Text("10632/m_RuneNameLabel"));
+
+			Assert.DoesNotContain("m_UnLockBtn_PriceLabel: 500", game.Show());	// slot 0 is open
 
 			game.Do("click 97002", "click 10631/m_RuneSlot/EnchantBtn", "click 13215");
 			Assert.Equal("Attack Rune I +1", game.Text("10631/m_RuneNameLabel"));
@@ -119,13 +121,13 @@ public class ItemJobTests
 		using (TestGame game = new TestGame())
 		{
 			game.LogIn();
-			game.Do("click 6103", "click 91038.ClickRuneSettingBtn", "click 10634/m_UnLockObj");
+			game.Do("click 6103", "click 91038/m_Root/m_ButtonRoot/RuneSettingBtn", "click 10634/m_UnLockObj");
 			Assert.Equal("Not enough rubies.", game.Message());
 		}
 		using (TestGame game = new TestGame())
 		{
 			game.LogInVeteran();
-			game.Do("click 6103", "click 91025/91025_4.ClickChar", "click 91038.ClickRuneSettingBtn", "click 10634/m_UnLockObj");
+			game.Do("click 6103", "click 91025/91025_4.ClickChar", "click 91038/m_Root/m_ButtonRoot/RuneSettingBtn", "click 10634/m_UnLockObj");
 			Assert.Equal("Open this slot for 3000?", game.Message());
 			game.Do("click 97002");
 			Assert.Equal("3", game.Request("runeslotunlock")["UnlockSlotIndex"]);
@@ -166,7 +168,7 @@ public class ItemJobTests
 		using (TestGame game = new TestGame())
 		{
 			game.LogIn();
-			game.Do("click 6103", "click 91038.ClickSetSpecialWeaponBtn", "click 11206/11206_0/m_BtnObj");
+			game.Do("click 6103", "click 91038/m_Root/m_ButtonRoot/SetSpecialWeaponBtn", "click 11206/11206_0/m_BtnObj");
 			Assert.Equal("This hero already has a special weapon.", game.Message());
 
 			game.Do("click 97002", "click 11231/m_BtnObj");
@@ -309,8 +311,11 @@ public class ItemJobTests
 		using (TestGame game = new TestGame())
 		{
 			game.LogIn();
-			game.Do("click 6182", "click 2510/m_CompleteBtnObj");	// the farm's reply holds a ripe wheat
+			game.Do("click 6182", "wait 3");	// the farm's reply holds a ripe wheat, counted on the lobby until harvested
+			Assert.Equal("1", game.Text("2506"));
+			game.Do("click 2510/m_CompleteBtnObj", "wait 3");
 			Assert.Equal(120500, (long)Main.m_UserData.m_GoldController.m_iValue);
+			Assert.False(game.Shows("2506"));
 			game.Do("click 2510/m_SetPlantBtnObj");
 			Assert.Equal("Select a seed first.", game.Message());
 

@@ -120,16 +120,24 @@ public class LobbyJobTests
 		using (TestGame game = new TestGame())
 		{
 			game.LogIn();
-			game.Do("wait 40");
-			// Each speaker says a line of its own in the talk table: Footman..Cleric (army types 0-3), the princess (4).
+			// Each speaker says a line of its own in the talk table: Footman..Cleric (army types 0-3), the princess (4);
+			// its balloon, and the line with it, goes away 2 s later.
 			string[] pLines = File.ReadAllLines(Path.Combine(AppContext.BaseDirectory, "Resources", "Table", "CharTalkTable.txt"));
 			string[] pSpeakers = { "6170", "6171", "6172", "6173", "6155" };
 			List<string> pSaid = new List<string>();
-			for (int i = 0; i < pSpeakers.Length; ++i)
+			for (int t = 0; t < 40 && pSaid.Count == 0; ++t)
 			{
-				string text = game.Text(pSpeakers[i] + "/TalkLabel");
-				if (text != string.Empty)
-					pSaid.Add(Assert.Single(pLines, l => l.EndsWith("\t" + i + "\t" + text)));
+				game.Do("wait 1");
+				for (int i = 0; i < pSpeakers.Length; ++i)
+				{
+					string sAddress = pSpeakers[i] + "/TalkObj/TalkLabel";
+					if (game.Shows(sAddress))
+					{
+						pSaid.Add(Assert.Single(pLines, l => l.EndsWith("\t" + i + "\t" + game.Text(sAddress))));
+						game.Do("wait 3");
+						Assert.False(game.Shows(sAddress));
+					}
+				}
 			}
 			Assert.NotEmpty(pSaid);
 			Assert.Empty(PlayerLoop.LoggedExceptions);

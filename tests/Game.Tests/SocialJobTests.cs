@@ -216,20 +216,30 @@ public class SocialJobTests
 			// Members by clan points, then by siege points.
 			game.Do("click 97002", "click 5411");
 			Assert.Equal(new[] { "Arin", "Bryn", "Dain", "Cora", "Eda" }, Enumerable.Range(1, 5).Select(i => game.Text("5602/5699(Clone)#" + i + "/m_MemberNameLabel")));
+			Assert.True(game.Shows("5602/5699(Clone)#1/m_InfoRoot/m_ClanJoinDayLabel"));
+			Assert.False(game.Shows("5602/5699(Clone)#1/m_AzitBattleInfoRoot/m_AzitBattlePointLabel"));
 			game.Do("click 5611");
 			Assert.Equal("Cora", game.Text("5602/5699(Clone)#1/m_MemberNameLabel"));
+			Assert.Equal("3,100", game.Text("5602/5699(Clone)#1/m_AzitBattleInfoRoot/m_AzitBattlePointLabel"));
+			Assert.False(game.Shows("5602/5699(Clone)#1/m_InfoRoot/m_ClanJoinDayLabel"));
+			Assert.False(game.Shows("5602/5699(Clone)#1/m_ServerBattleInfoRoot/m_ServerBattlePointLabel"));
 
-			game.Do("click 5610", "click 5602/5699(Clone)#3/ChangeCoMasterBtn", "click 97002");
+			// The expel, master and co-master buttons sit in the row's menu, in place of the member's heroes.
+			game.Do("click 5610");
+			Assert.Throws<ArgumentException>(() => game.Do("click 5602/5699(Clone)#3/m_MenuBtnRoot/ChangeCoMasterBtn"));
+			game.Do("click 5602/5699(Clone)#3.ClickMenuBtn");
+			Assert.False(game.Shows("5602/5699(Clone)#3/m_CharRoot/m_FriendMasterCharSlot[0]/m_CharNameLabel"));
+			game.Do("click 5602/5699(Clone)#3/m_MenuBtnRoot/ChangeCoMasterBtn", "click 97002");
 			Assert.Equal("The new clan co-master is Dain.", game.Message());
 			Assert.Equal("Dain", Main.m_UserData.m_MyClanData.m_CoMasterUserNickName);
 			Assert.Equal("10001", Main.m_UserData.m_MyClanData.m_MasterUserID);
 			Assert.True(game.Player.Find("5602/5699(Clone)#5").GetComponent<ClanMemberListSlot>().OutMemberBtn.gameObject.activeSelf);
 
-			game.Do("click 97002", "click 5602/5699(Clone)#5/OutMemberBtn");
+			game.Do("click 97002", "click 5602/5699(Clone)#5.ClickMenuBtn", "click 5602/5699(Clone)#5/m_MenuBtnRoot/OutMemberBtn");
 			Assert.Equal("Expel Eda from the clan?", game.Message());
 			game.Do("click 97002");
 			Assert.Equal("The member has been expelled from the clan.", game.Message());
-			game.Do("click 97002", "click 5602/5699(Clone)#2/ChangeMasterBtn", "click 97002");
+			game.Do("click 97002", "click 5602/5699(Clone)#2.ClickMenuBtn", "click 5602/5699(Clone)#2/m_MenuBtnRoot/ChangeMasterBtn", "click 97002");
 			Assert.Equal("The new clan master is Bryn.", game.Message());
 			Assert.Equal("10002", Main.m_UserData.m_MyClanData.m_MasterUserID);
 

@@ -14,6 +14,7 @@ public sealed class TestGame : IDisposable
 {
 	public readonly GameServer Server;
 	public readonly Player Player;
+	readonly StringWriter m_Out = new StringWriter();
 	readonly string m_Dir = Path.Combine(Path.GetTempPath(), "game-" + Guid.NewGuid().ToString("N"));
 
 	public TestGame(params string[] replies) : this(replies, null)
@@ -35,7 +36,7 @@ public sealed class TestGame : IDisposable
 		string dir = AppContext.BaseDirectory;
 		Server = new GameServer(port, serverKey ?? GameServer.ReadKey(Path.Combine(dir, "Settings.txt")), own, Path.Combine(dir, "replies.txt"));
 		Server.Start();
-		Player = new Player(TextWriter.Null);
+		Player = new Player(m_Out);
 		Player.Boot("http://127.0.0.1:" + port + "/");
 	}
 
@@ -71,6 +72,27 @@ public sealed class TestGame : IDisposable
 	public string Text(string address)
 	{
 		return Player.Find(address).GetComponent<UILabel>().text;
+	}
+
+	/// <summary>What `show` prints: the open windows, the visible texts and the buttons.</summary>
+	public string Show()
+	{
+		m_Out.GetStringBuilder().Clear();
+		Do("show");
+		return m_Out.ToString();
+	}
+
+	/// <summary>Whether the widget at an address is visible with some text.</summary>
+	public bool Shows(string address)
+	{
+		try
+		{
+			return Text(address) != string.Empty;
+		}
+		catch (ArgumentException)
+		{
+			return false;
+		}
 	}
 
 	/// <summary>The line of stubs/GameServer/replies.txt that answers a select with result 1.</summary>

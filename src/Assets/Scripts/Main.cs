@@ -196,7 +196,11 @@ public class Main : MonoBehaviour
 	static readonly Dictionary<Type, string[]> m_SlotButtons = new Dictionary<Type, string[]> {
 		{ typeof(AchievementListSlot), new string[] { "m_RewardBtn", "ClickRewardBtn" } },
 		{ typeof(CharCardInfoSlot), new string[] { "m_EnchantBtn", "ClickEnchantBtn", "m_UpGradeBtn", "ClickUpgradeBtn", "m_DefaultGradeUpBtn", "ClickDefaultGradeUpBtn",
-			"m_BlackFeatherLevelUpBtn", "ClickEnchantBlackFeatherBtn", "m_PassiveOpenBtnObj", "ClickPassiveOpen", "m_PassiveResetBtnObj", "ClickResetPassiveBtn" } },
+			"m_BlackFeatherLevelUpBtn", "ClickEnchantBlackFeatherBtn", "m_PassiveOpenBtnObj", "ClickPassiveOpen", "m_PassiveResetBtnObj", "ClickResetPassiveBtn",
+			"m_EnchantOptionBtn", "ClickEnchantOptionBtn", "m_LockToggle", "ClickLockBtn", "m_SkillLevelUpSlot_10/m_Btn", "ClickSkillLevelUp10", "m_SkillLevelUpSlot_1/m_Btn", "ClickSkillLevelUp1",
+			"m_ButtonRoot/ChangePassiveBtn", "ClickChangePassiveBtn", "m_ButtonRoot/PassiveLevelUpBtn", "ClickPassiveLevelUpBtn", "m_ButtonRoot/EnchantLevelBtn", "ClickEnchantLevelBtn",
+			"m_ButtonRoot/RuneSettingBtn", "ClickRuneSettingBtn", "m_ButtonRoot/SetSpecialWeaponBtn", "ClickSetSpecialWeaponBtn", "m_ButtonRoot/GoStoreHouseBtn", "ClickGoStoreHouseBtn",
+			"m_ButtonRoot/GoInnBtn", "ClickGoInnBtn", "m_Root/CharNoticeBtn", "ClickCharNoticeBtn" } },
 		{ typeof(FarmSlot), new string[] { "m_CompleteBtnObj", "ClickCompleteBtn", "m_SetPlantBtnObj", "ClickSetPlantBtn", "m_InfoPanelObj/CancelBtn", "CancelBtn" } },
 		{ typeof(ClanMemberListSlot), new string[] { "OutMemberBtn", "ClickOutMemberBtn", "ChangeMasterBtn", "ClickChangeMasterBtn", "ChangeCoMasterBtn", "ClickChangeCoMasterBtn" } },
 		{ typeof(ClanListSlot), new string[] { "m_JoinBtnRoot", "ClickRegClan" } },
@@ -221,8 +225,13 @@ public class Main : MonoBehaviour
 		{
 			string[] path = joins[i].Split('/');
 			object held = _Slot.GetType().GetField(path[0]).GetValue(_Slot);
+			FieldInfo inner = path.Length > 1 ? held.GetType().GetField(path[1]) : null;
+			if (inner != null)
+			{
+				held = inner.GetValue(held);
+			}
 			GameObject button = held is Component ? ((Component)held).gameObject : (GameObject)held;
-			if (path.Length > 1)
+			if (path.Length > 1 && inner == null)
 			{
 				GameObject parent = button;
 				button = new GameObject(path[1]);
@@ -232,10 +241,69 @@ public class Main : MonoBehaviour
 		}
 	}
 
+	// Widgets a slot's prefab held inside a root that the slot shows and hides: the root, then what it holds ("*": the slot's other widgets).
+	static readonly Dictionary<Type, string[][]> m_SlotRoots = new Dictionary<Type, string[][]> {
+		{ typeof(LobbyCharSlot), new string[][] { new string[] { "TalkObj", "TalkBalloonSprite", "TalkLabel" } } },
+		{ typeof(LobbyPrincessCostumInfo), new string[][] { new string[] { "TalkObj", "TalkBalloonSprite", "TalkLabel" } } },
+		{ typeof(CharCardInfoSlot), new string[][] { new string[] { "m_Root", "*" }, new string[] { "m_ButtonRoot", "m_EnchantBtn", "m_UpGradeBtn", "m_EnchantOptionBtn",
+			"m_DefaultGradeUpBtn", "m_BlackFeatherLevelUpBtn", "m_PassiveOpenBtnObj", "m_PassiveResetBtnObj", "m_LockToggle", "m_SkillLevelUpSlot_10", "m_SkillLevelUpSlot_1" } } },
+		{ typeof(RuneExplainSlot), new string[][] { new string[] { "m_UnLockObj", "m_UnLockBtn_Label", "m_UnLockBtn_PriceTypeSprite", "m_UnLockBtn_PriceLabel", "m_UnlockBtnText" },
+			new string[] { "m_BtnObj", "m_RuneBtnLabel", "m_RuneBtnLabel2" } } },
+		{ typeof(ClanMemberListSlot), new string[][] { new string[] { "m_MenuBtnRoot", "OutMemberBtn", "ChangeMasterBtn", "ChangeCoMasterBtn" }, new string[] { "m_CharRoot", "m_FriendMasterCharSlot" },
+			new string[] { "ChangeCoMasterBtn", "m_CoMasterBtnLabel" }, new string[] { "m_InfoRoot", "m_ClanJoinDayLabel", "m_BattleRatingLabel", "m_LastConnectDayLabel" },
+			new string[] { "m_AzitBattleInfoRoot", "m_AzitBattlePointLabel", "m_AzitBattleWeekEndterCntLabel", "m_AzitBattleEnterCntLabel" },
+			new string[] { "m_ServerBattleInfoRoot", "m_ServerBattlePointLabel", "m_ServerBattleWeekEndterCntLabel", "m_ServerBattleEnterCntLabel" },
+			new string[] { "m_GuildBossBattleInfoRoot", "m_GuildBosPointLabel", "m_GuildBosWeekEndterCntLabel", "m_GuildBosEnterCntLabel" },
+			new string[] { "m_RubyDungeonRoot", "m_RubyDungeonGibuPointLabel", "m_RubyDungeonGetRubyCntLabel" } } },
+	};
+
+	static void PlaceSlotWidgets(Component _Slot)
+	{
+		string[][] places;
+		if (!m_SlotRoots.TryGetValue(_Slot.GetType(), out places))
+		{
+			return;
+		}
+		foreach (string[] place in places)
+		{
+			Transform root = SlotWidgets(_Slot, place[0])[0];
+			List<Transform> held = new List<Transform>();
+			for (int i = 1; i < place.Length; ++i)
+			{
+				if (place[i] != "*")
+				{
+					held.AddRange(SlotWidgets(_Slot, place[i]));
+					continue;
+				}
+				for (int c = 0; c < _Slot.transform.childCount; ++c)
+				{
+					held.Add(_Slot.transform.GetChild(c));
+				}
+				held.Remove(root);
+			}
+			foreach (Transform widget in held)
+			{
+				widget.parent = root;
+			}
+		}
+	}
+
+	// The widget a slot's field holds, or each one its array holds.
+	static List<Transform> SlotWidgets(Component _Slot, string _Field)
+	{
+		object held = _Slot.GetType().GetField(_Field).GetValue(_Slot);
+		List<Transform> widgets = new List<Transform>();
+		foreach (object one in held as Array ?? new object[] { held })
+		{
+			widgets.Add(one is Component ? ((Component)one).transform : ((GameObject)one).transform);
+		}
+		return widgets;
+	}
+
 	void Awake()
 	{
 		NGUI_IDManager.m_CreatedObjects.Clear();
-		GameObject.prefabJoins = JoinSlotButtons;
+		GameObject.prefabJoins = _Slot => { JoinSlotButtons(_Slot); PlaceSlotWidgets(_Slot); };
 		m_AchievementListWindow = Create<AchievementListWindow>();
 		m_AntiMacroWindow = Create<AntiMacroWindow>();
 		m_ArenaWindow = Create<ArenaWindow>();
@@ -457,7 +525,7 @@ public class Main : MonoBehaviour
 	// Widgets a window asks for first that the scene holds elsewhere: the lobby's level bonus, mine and vault widgets,
 	// the battle screen's auto-play slots, the option window's nickname and language buttons, the equipment room's views,
 	// the potion buffs on the lobby screen, the crafting room's pop-up and the farm's harvest buttons (hidden at first);
-	// and nested widgets (the login's choice and server buttons under their roots, the clan window's info and create-clan groups).
+	// and nested widgets (the login's choice and server buttons under their roots, the clan window's info and create-clan groups, the farm's lobby count).
 	// Buttons the scene sends straight to a window: the language button, the raid ticket counter (the ticket maker),
 	// a princess skill in the dress room (the princess skill level-up), the hero card's claim by pieces.
 	void PlaceSceneWidgets()
@@ -477,6 +545,7 @@ public class Main : MonoBehaviour
 			new int[] { 10230, 10220, 10221, 10222, 10223, 10224 },
 			new int[] { 2710, 2711, 2712, 2713, 2714, 2715, 2716, 2720, 2721, 2722, 2723, 2724, 2725, 2726, 2727, 2730, 2731, 2740, 2741, 2742, 2743, 2744 },
 			new int[] { 90000, 90092 },
+			new int[] { 2505, 2506 },
 		};
 		foreach (int[] place in places)
 		{
