@@ -168,6 +168,17 @@ public class LobbyJobTests
 			Assert.Equal("1", game.Text("4402"));
 			Assert.Empty(PlayerLoop.LoggedExceptions);
 		}
+		using (TestGame game = new TestGame())
+		{
+			game.LogInVeteran();
+			game.Do("click 4404", "click 4422.ClickGetBtn");
+			Assert.Equal("21,300", game.Text("6141"));
+
+			game.Do("click 4424.ClickGetBtn");
+			Assert.Equal("Ranger", game.Text("90001/m_NameLabel"));
+			Assert.NotNull(Main.m_CharacterManager.FindInvenChar(1034));
+			Assert.Empty(PlayerLoop.LoggedExceptions);
+		}
 	}
 
 	[Fact]
@@ -176,12 +187,18 @@ public class LobbyJobTests
 		using (TestGame game = new TestGame())
 		{
 			game.LogIn();
-			game.Do("click 4404", "click 4411.ClickGetBtn");
-			Assert.Equal(ErrorList.GetErrorText(114), game.Message());
+			game.Do("click 4404");
+			for (int i = 4411; i <= 4424; ++i)
+			{
+				game.Do("click " + i + ".ClickGetBtn");
+				Assert.Equal(ErrorList.GetErrorText(114), game.Message());
+				game.Do("click 97002");
+			}
 
-			game.Do("click 97002", "click 4410.ClickGetBtn", "click 4410.ClickGetBtn");
+			game.Do("click 4410.ClickGetBtn", "click 4410.ClickGetBtn");
 			Assert.Equal(ErrorList.GetErrorText(113), game.Message());
 			Assert.Single(game.Sent("getlevelbonus"));
+			Assert.Empty(PlayerLoop.LoggedExceptions);
 		}
 	}
 

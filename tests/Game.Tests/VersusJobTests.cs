@@ -221,6 +221,13 @@ public class VersusJobTests
 			Assert.Equal(ErrorList.GetErrorText(177), game.Message());
 			Assert.Equal("0 / 600,000", game.Text("12722"));
 			Assert.Equal("2", game.Request("getserver5winbattlereward")["AttackAzitIndex"]);
+
+			game.Do("click 97002", "click 12711", "click 12625.ClickBtn");
+			Assert.Equal("1", game.Text("92009"));
+			game.Do("click 92011", "click 14525");
+			Fight(game, () => Main.m_Server5WinBattleResultWindow.m_isVisible);
+			Assert.Equal("14", game.Request("startazit")["AttackAzitIndex"]);
+			Assert.Equal("14", game.Request("getserver5winbattlereward")["AttackAzitIndex"]);
 			Assert.Empty(PlayerLoop.LoggedExceptions);
 		}
 	}
