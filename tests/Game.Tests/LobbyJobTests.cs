@@ -183,7 +183,7 @@ public class LobbyJobTests
 			Assert.Equal("21,300", game.Text("6141"));
 
 			game.Do("click 4424.ClickGetBtn");
-			Assert.Equal("Ranger", game.Text("90001/m_NameLabel"));
+			Assert.Equal("Ranger", game.Text("90001/m_Root/m_NameLabel"));
 			Assert.NotNull(Main.m_CharacterManager.FindInvenChar(1034));
 			Assert.Empty(PlayerLoop.LoggedExceptions);
 		}
