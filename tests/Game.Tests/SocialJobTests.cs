@@ -98,12 +98,12 @@ public class SocialJobTests
 			Assert.Equal("Cora", game.Text("2206/2206_2/m_FriendNameLabel"));
 			Assert.Equal("5 / 30", game.Text("2211"));
 
-			game.Do("click 2206/2206_2.ClickAbandonBtn");
+			game.Do("click 2206/2206_2/m_FriendOutObjRoot");
 			Assert.Equal("Remove Cora from your friends?", game.Message());
 			game.Do("click 97002");
 			Assert.Equal("4 / 30", game.Text("2211"));
 
-			game.Do("click 2206/2206_0.ClickMessageEdit", "type 2221 Looking for a raid team", "click 2222", "click 97002");
+			game.Do("click 2206/2206_0/m_MessageEditObjRoot", "type 2221 Looking for a raid team", "click 2222", "click 97002");
 			Assert.Equal("Looking for a raid team", game.Text("2206/2206_0/m_MessageLabel"));
 
 			game.Do("click 2206/2206_1.ClickMessageBtn", "type 5632 Thanks!", "type 5633 50", "click 5634");

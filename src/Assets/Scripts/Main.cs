@@ -202,6 +202,7 @@ public class Main : MonoBehaviour
 			"m_ButtonRoot/RuneSettingBtn", "ClickRuneSettingBtn", "m_ButtonRoot/SetSpecialWeaponBtn", "ClickSetSpecialWeaponBtn", "m_ButtonRoot/GoStoreHouseBtn", "ClickGoStoreHouseBtn",
 			"m_ButtonRoot/GoInnBtn", "ClickGoInnBtn", "m_Root/CharNoticeBtn", "ClickCharNoticeBtn" } },
 		{ typeof(FarmSlot), new string[] { "m_CompleteBtnObj", "ClickCompleteBtn", "m_SetPlantBtnObj", "ClickSetPlantBtn", "m_InfoPanelObj/CancelBtn", "CancelBtn" } },
+		{ typeof(FriendListSlot), new string[] { "m_FriendOutObjRoot", "ClickAbandonBtn", "m_MessageEditObjRoot", "ClickMessageEdit" } },
 		{ typeof(ClanMemberListSlot), new string[] { "OutMemberBtn", "ClickOutMemberBtn", "ChangeMasterBtn", "ClickChangeMasterBtn", "ChangeCoMasterBtn", "ClickChangeCoMasterBtn" } },
 		{ typeof(ClanListSlot), new string[] { "m_JoinBtnRoot", "ClickRegClan" } },
 		{ typeof(NewPVPCharSlot), new string[] { "m_EditBtnObj", "ClickMessageEdit", "m_ChangeBtn", "ClickBattleBtn" } },
@@ -525,7 +526,10 @@ public class Main : MonoBehaviour
 	// Widgets a window asks for first that the scene holds elsewhere: the lobby's level bonus, mine and vault widgets,
 	// the battle screen's auto-play slots, the option window's nickname and language buttons, the equipment room's views,
 	// the potion buffs on the lobby screen, the crafting room's pop-up and the farm's harvest buttons (hidden at first);
-	// and nested widgets (the login's choice and server buttons under their roots, the clan window's info and create-clan groups, the farm's lobby count).
+	// and nested widgets (the login's choice and server buttons under their roots, the clan window's info and create-clan groups, the farm's lobby count, the card game, the results' win and loss names,
+	// the battle screen's intro, boss HP and timer, the elite boss slot, the map's difficulty, elite reward and dungeon buttons, the deck's
+	// ticket, reset and start labels, the dress room's wear and materials, the album's princess skills, the rubies won, the raid's weapon
+	// and the ranking's first tab).
 	// Buttons the scene sends straight to a window: the language button, the raid ticket counter (the ticket maker),
 	// a princess skill in the dress room (the princess skill level-up), the hero card's claim by pieces.
 	void PlaceSceneWidgets()
@@ -546,6 +550,29 @@ public class Main : MonoBehaviour
 			new int[] { 2710, 2711, 2712, 2713, 2714, 2715, 2716, 2720, 2721, 2722, 2723, 2724, 2725, 2726, 2727, 2730, 2731, 2740, 2741, 2742, 2743, 2744 },
 			new int[] { 90000, 90092 },
 			new int[] { 2505, 2506 },
+			new int[] { 2080, 2081 },
+			new int[] { 2001, 2015 },
+			new int[] { 2002, 2098 },
+			new int[] { 9001, 9015 },
+			new int[] { 9002, 9098 },
+			new int[] { 97201, 97202 },
+			new int[] { 97206, 97207, 97208 },
+			new int[] { 97209, 97210 },
+			new int[] { 9307, 9306 },
+			new int[] { 9299, 1580, 1581, 1582, 1583, 1584 },
+			new int[] { 9296, 9295 },
+			new int[] { 9298, 9210 },
+			new int[] { 14578, 14504 },
+			new int[] { 14529, 14532 },
+			new int[] { 14525, 14531 },
+			new int[] { 6765, 6763, 6766 },
+			new int[] { 6758, 6750, 6751, 6752, 6753, 6754, 6755, 6756, 6757, 6759, 6769 },
+			new int[] { 9925, 9926, 9927, 9928, 9929, 9930, 9933 },
+			new int[] { 9930, 9932 },
+			new int[] { 9933, 9934 },
+			new int[] { 15508, 15503 },
+			new int[] { 3110, 3111 },
+			new int[] { 4830, 4850, 4851, 4852, 4853, 4854, 4855, 4856, 4857, 4858, 4859, 4860, 4861, 4862, 4863, 4864, 4865 },
 		};
 		foreach (int[] place in places)
 		{
