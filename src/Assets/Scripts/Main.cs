@@ -597,6 +597,9 @@ public class Main : MonoBehaviour
 			}
 			pSlot.m_CompleteBtnObj.SetActive(false);
 		}
+		// The deck's links to the picked PvP and log bridge opponents are empty in the scene until a slot is picked.
+		m_DeckWindowManager.m_pNewPVPCharSlot = null;
+		m_DeckWindowManager.m_pLogBridgeCharSlot = null;
 		NGUI_IDManager.SetButtonEvent(5303, m_SelectLanguage.gameObject, "OpenWindow");
 		NGUI_IDManager.SetButtonEvent(6145, m_TicketMakerWindow.gameObject, "OpenWindow");
 		NGUI_IDManager.SetButtonEvent(90092, m_CharCardWindow.gameObject, "ClickGetCharByPiece");
