@@ -231,7 +231,7 @@ public class Main : MonoBehaviour
 			{
 				held = inner.GetValue(held);
 			}
-			GameObject button = held is Component ? ((Component)held).gameObject : (GameObject)held;
+			GameObject button = WidgetObject(held);
 			if (path.Length > 1 && inner == null)
 			{
 				GameObject parent = button;
@@ -246,6 +246,8 @@ public class Main : MonoBehaviour
 	static readonly Dictionary<Type, string[][]> m_SlotRoots = new Dictionary<Type, string[][]> {
 		{ typeof(LobbyCharSlot), new string[][] { new string[] { "TalkObj", "TalkBalloonSprite", "TalkLabel" } } },
 		{ typeof(LobbyPrincessCostumInfo), new string[][] { new string[] { "TalkObj", "TalkBalloonSprite", "TalkLabel" } } },
+		{ typeof(StageBuffSlot), new string[][] { new string[] { "m_Root", "m_BuffImageSprite", "m_LeftTimeLabel" } } },
+		{ typeof(FarmSlot), new string[][] { new string[] { "m_InfoPanelObj", "m_ProgressBar", "m_PlantNameLabel", "m_PlantLeftTimeLabel", "m_RewardGoldCntLabel" } } },
 		{ typeof(CharCardInfoSlot), new string[][] { new string[] { "m_Root", "*" }, new string[] { "m_ButtonRoot", "m_EnchantBtn", "m_UpGradeBtn", "m_EnchantOptionBtn",
 			"m_DefaultGradeUpBtn", "m_BlackFeatherLevelUpBtn", "m_PassiveOpenBtnObj", "m_PassiveResetBtnObj", "m_LockToggle", "m_SkillLevelUpSlot_10", "m_SkillLevelUpSlot_1" } } },
 		{ typeof(RuneExplainSlot), new string[][] { new string[] { "m_UnLockObj", "m_UnLockBtn_Label", "m_UnLockBtn_PriceTypeSprite", "m_UnLockBtn_PriceLabel", "m_UnlockBtnText" },
@@ -296,9 +298,15 @@ public class Main : MonoBehaviour
 		List<Transform> widgets = new List<Transform>();
 		foreach (object one in held as Array ?? new object[] { held })
 		{
-			widgets.Add(one is Component ? ((Component)one).transform : ((GameObject)one).transform);
+			widgets.Add(WidgetObject(one).transform);
 		}
 		return widgets;
+	}
+
+	// The object of a field's value: a component's, or the GameObject itself.
+	static GameObject WidgetObject(object _Held)
+	{
+		return _Held is Component ? ((Component)_Held).gameObject : _Held as GameObject;
 	}
 
 	void Awake()
@@ -582,20 +590,9 @@ public class Main : MonoBehaviour
 			}
 		}
 		NGUI_IDManager.FindObject(2710).SetActive(false);
-		for (int i = 10220; i < 10225; ++i)
-		{
-			StageBuffSlot pSlot = NGUI_IDManager.FindInID<StageBuffSlot>(i);
-			pSlot.m_BuffImageSprite.transform.parent = pSlot.m_Root.transform;
-			pSlot.m_LeftTimeLabel.transform.parent = pSlot.m_Root.transform;
-		}
 		for (int i = 2510; i < 2526; ++i)
 		{
-			FarmSlot pSlot = NGUI_IDManager.FindInID<FarmSlot>(i);
-			foreach (Component pDetail in new Component[] { pSlot.m_ProgressBar, pSlot.m_PlantNameLabel, pSlot.m_PlantLeftTimeLabel, pSlot.m_RewardGoldCntLabel })
-			{
-				pDetail.transform.parent = pSlot.m_InfoPanelObj.transform;
-			}
-			pSlot.m_CompleteBtnObj.SetActive(false);
+			NGUI_IDManager.FindInID<FarmSlot>(i).m_CompleteBtnObj.SetActive(false);
 		}
 		// The deck's links to the picked PvP and log bridge opponents are empty in the scene until a slot is picked.
 		m_DeckWindowManager.m_pNewPVPCharSlot = null;
@@ -629,7 +626,7 @@ public class Main : MonoBehaviour
 			FieldInfo field = window.GetType().GetField("m_MainPanel", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
 				?? window.GetType().GetField("m_MainPanelObj", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
 			object mainPanel = field == null ? null : field.GetValue(window);
-			GameObject panelObj = mainPanel is Component ? ((Component)mainPanel).gameObject : mainPanel as GameObject;
+			GameObject panelObj = WidgetObject(mainPanel);
 			if (panelObj != null)
 			{
 				panels[window] = panelObj;
