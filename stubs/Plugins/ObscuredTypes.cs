@@ -4,7 +4,7 @@ using System;
 namespace CodeStage.AntiCheat.ObscuredTypes
 {
 	[Serializable]
-	public struct ObscuredInt : IEquatable<ObscuredInt>, IComparable<ObscuredInt>
+	public struct ObscuredInt : IEquatable<ObscuredInt>, IComparable<ObscuredInt>, IFormattable
 	{
 		int m_Value;
 
@@ -103,10 +103,15 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 		{
 			return m_Value.ToString(format);
 		}
+
+		public string ToString(string format, IFormatProvider provider)
+		{
+			return m_Value.ToString(format, provider);
+		}
 	}
 
 	[Serializable]
-	public struct ObscuredLong : IEquatable<ObscuredLong>, IComparable<ObscuredLong>
+	public struct ObscuredLong : IEquatable<ObscuredLong>, IComparable<ObscuredLong>, IFormattable
 	{
 		long m_Value;
 
@@ -205,10 +210,15 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 		{
 			return m_Value.ToString(format);
 		}
+
+		public string ToString(string format, IFormatProvider provider)
+		{
+			return m_Value.ToString(format, provider);
+		}
 	}
 
 	[Serializable]
-	public struct ObscuredFloat : IEquatable<ObscuredFloat>, IComparable<ObscuredFloat>
+	public struct ObscuredFloat : IEquatable<ObscuredFloat>, IComparable<ObscuredFloat>, IFormattable
 	{
 		float m_Value;
 
@@ -307,10 +317,15 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 		{
 			return m_Value.ToString(format);
 		}
+
+		public string ToString(string format, IFormatProvider provider)
+		{
+			return m_Value.ToString(format, provider);
+		}
 	}
 
 	[Serializable]
-	public struct ObscuredDouble : IEquatable<ObscuredDouble>, IComparable<ObscuredDouble>
+	public struct ObscuredDouble : IEquatable<ObscuredDouble>, IComparable<ObscuredDouble>, IFormattable
 	{
 		double m_Value;
 
@@ -414,6 +429,11 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 		public string ToString(string format)
 		{
 			return m_Value.ToString(format);
+		}
+
+		public string ToString(string format, IFormatProvider provider)
+		{
+			return m_Value.ToString(format, provider);
 		}
 	}
 

@@ -6,7 +6,7 @@ namespace UnityEngine
 		static float s_Time;
 		static float s_DeltaTime;
 		static float s_TimeScale = 1f;
-		internal static int frameCount;
+		public static int frameCount { get; internal set; }
 
 		public static float time
 		{

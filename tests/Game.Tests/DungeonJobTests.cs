@@ -173,7 +173,7 @@ public class DungeonJobTests
 				game.Do("wait 5");
 			Assert.True(Main.m_TestTowerRevivalWindow.m_isVisible);
 			Assert.Equal("Floor 42", game.Text("14207"));
-			Assert.Equal("21000", game.Text("14202"));
+			Assert.Equal("21,000", game.Text("14202"));
 
 			game.Do("click 14204");
 			Assert.Equal("Not enough rubies.", game.Message());

@@ -69,11 +69,13 @@ public class HeroJobTests
 			Assert.Equal("0", game.Request("setcharlock")["isLock"]);
 			Assert.Equal(0, Main.m_CharacterManager.FindInvenChar(1006).m_isLock);
 
+			Assert.DoesNotMatch(@"91038\S*GoInnBtn", game.Show());	// each card offers only the other room
 			game.Do("click 91038/m_Root/m_ButtonRoot/GoStoreHouseBtn");
 			game.Do(Cell(91025, 1005), "click 91038/m_Root/m_ButtonRoot/GoStoreHouseBtn");
 			Assert.Equal(new[] { "Footman", "Scout", "Adept", "Cleric" }, Names(91025));
 			game.Do("click 91039");
 			Assert.Equal(new[] { "Squire", "Hunter" }, Names(11306));
+			Assert.DoesNotMatch(@"11309\S*GoStoreHouseBtn", game.Show());
 			game.Do("click 11309/m_Root/m_ButtonRoot/GoInnBtn", "click 11302");
 			Assert.Equal(new[] { "2", "2", "1" }, game.Server.Requests.Where(r => r["select"] == "setcharstore").Select(r => r["isLock"]));
 			Assert.Equal(new[] { "Footman", "Scout", "Adept", "Cleric", "Squire" }, Names(91025));
@@ -319,7 +321,7 @@ public class HeroJobTests
 			Assert.False(NGUI_IDManager.FindInID<UIButton>(1534).isEnabled);
 			game.Do(Cell(1506, 1005));
 			game.Do(Cell(1506, 1006));
-			Assert.Equal("1000", game.Text("1533"));
+			Assert.Equal("1,000", game.Text("1533"));
 
 			game.Do("click 1534");
 			Assert.Equal("1000", game.Request("sellchar")["GoldValue"]);

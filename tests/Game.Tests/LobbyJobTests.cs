@@ -337,6 +337,7 @@ public class LobbyJobTests
 			game.Do("click 97002", "type 90088 fingercat", "click 90089");
 			Assert.Equal(ErrorList.GetErrorText((int)RESPONSECODE.CONGRATULATION), game.Message());
 			Assert.Equal("10,500", game.Text("6141"));
+			Assert.False(game.Shows("97104"));	// the login's ticket text goes with the next reward
 			Assert.False(NGUI_IDManager.FindObject(6159).activeSelf);
 			Assert.Empty(PlayerLoop.LoggedExceptions);
 		}

@@ -110,12 +110,12 @@ public class SocialJobTests
 			Assert.Equal("Mail sent.", game.Message());
 			Assert.Equal(450, Main.m_UserData.m_JewelController.GetValue());
 
-			game.Do("click 97002", "click 2202", "click 2406/2499(Clone)#1.ClickRequestFriendBtn");
+			game.Do("click 97002", "click 2202", "click 2406/2499(Clone)#1/m_FriendOutObjRoot");
 			Assert.Equal("Friend request sent to Hale.", game.Message());
 			game.Do("click 97002", "type 2402 Jory", "click 2404");
 			Assert.Equal("Jory", game.Text("2406/2499(Clone)#1/m_FriendNameLabel"));
 
-			game.Do("click 2403", "click 2203", "click 2302/2399(Clone)#2.ClickAddFriendBtn");
+			game.Do("click 2403", "click 2203", "click 2302/2399(Clone)#2/m_FriendOutObjRoot");
 			Assert.Equal("Gale is now your friend.", game.Message());
 			Assert.True(Main.m_FriendManager.isFriend("10007"));
 			game.Do("click 97002", "click 2305");

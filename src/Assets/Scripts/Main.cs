@@ -215,6 +215,16 @@ public class Main : MonoBehaviour
 			"m_SpecialWeaponSlot/ExtractBtn", "ClickExtractBtn", "m_SpecialWeaponSlot/NoticeBtn", "ClickWeaponNoticeBtn" } },
 	};
 
+	// Where one slot's prefab joins its buttons otherwise, by the scene object or the list that holds the slot: a button (null: this
+	// prefab has no button for the method, nor is it the slot's own touch), its method, ...
+	static readonly Dictionary<string, string[]> m_PrefabButtons = new Dictionary<string, string[]> {
+		{ "91038", new string[] { null, "ClickGoInnBtn" } },
+		{ "11309", new string[] { null, "ClickGoStoreHouseBtn" } },
+		{ "2206", new string[] { null, "ClickRequestFriendBtn", null, "ClickAddFriendBtn" } },
+		{ "2406", new string[] { "m_FriendOutObjRoot", "ClickRequestFriendBtn", null, "ClickAbandonBtn", null, "ClickAddFriendBtn" } },
+		{ "2302", new string[] { "m_FriendOutObjRoot", "ClickAddFriendBtn", null, "ClickAbandonBtn", null, "ClickRequestFriendBtn" } },
+	};
+
 	static void JoinSlotButtons(Component _Slot)
 	{
 		string[] joins;
@@ -222,21 +232,50 @@ public class Main : MonoBehaviour
 		{
 			return;
 		}
+		string[] prefab;
+		Transform list = _Slot.transform.parent;
+		if (m_PrefabButtons.TryGetValue(_Slot.name, out prefab) || (list != null && m_PrefabButtons.TryGetValue(list.name, out prefab)))
+		{
+			List<string> pairs = new List<string>(joins);
+			for (int i = 0; i < prefab.Length; i += 2)
+			{
+				for (int j = pairs.Count - 2; j >= 0; j -= 2)
+				{
+					if ((prefab[i] != null && pairs[j] == prefab[i]) || pairs[j + 1] == prefab[i + 1])
+					{
+						pairs.RemoveRange(j, 2);
+					}
+				}
+				pairs.Add(prefab[i]);
+				pairs.Add(prefab[i + 1]);
+			}
+			joins = pairs.ToArray();
+		}
 		for (int i = 0; i < joins.Length; i += 2)
 		{
-			string[] path = joins[i].Split('/');
-			object held = _Slot.GetType().GetField(path[0]).GetValue(_Slot);
-			FieldInfo inner = path.Length > 1 ? held.GetType().GetField(path[1]) : null;
-			if (inner != null)
+			GameObject button;
+			if (joins[i] == null)
 			{
-				held = inner.GetValue(held);
+				button = new GameObject(joins[i + 1]);
+				button.SetActive(false);
+				button.transform.parent = _Slot.transform;
 			}
-			GameObject button = WidgetObject(held);
-			if (path.Length > 1 && inner == null)
+			else
 			{
-				GameObject parent = button;
-				button = new GameObject(path[1]);
-				button.transform.parent = parent.transform;
+				string[] path = joins[i].Split('/');
+				object held = _Slot.GetType().GetField(path[0]).GetValue(_Slot);
+				FieldInfo inner = path.Length > 1 ? held.GetType().GetField(path[1]) : null;
+				if (inner != null)
+				{
+					held = inner.GetValue(held);
+				}
+				button = WidgetObject(held);
+				if (path.Length > 1 && inner == null)
+				{
+					GameObject parent = button;
+					button = new GameObject(path[1]);
+					button.transform.parent = parent.transform;
+				}
 			}
 			EventDelegate.Set(button.GetComponent<UIButton>().onClick, new EventDelegate((MonoBehaviour)_Slot, joins[i + 1]));
 		}
@@ -593,6 +632,15 @@ public class Main : MonoBehaviour
 		for (int i = 2510; i < 2526; ++i)
 		{
 			NGUI_IDManager.FindInID<FarmSlot>(i).m_CompleteBtnObj.SetActive(false);
+		}
+		// A stage slot shows one drop; the scene hides its other drop slots.
+		for (int i = 1; i < 3; ++i)
+		{
+			NGUI_IDManager.FindInID<StageListSlot_Boss>(9306).m_DropItemsSlot[i].gameObject.SetActive(false);
+			for (int s = 9310; s < 9320; ++s)
+			{
+				NGUI_IDManager.FindInID<StageListSlot>(s).m_DropItemsSlot[i].gameObject.SetActive(false);
+			}
 		}
 		// The deck's links to the picked PvP and log bridge opponents are empty in the scene until a slot is picked.
 		m_DeckWindowManager.m_pNewPVPCharSlot = null;

@@ -14,6 +14,7 @@ public class RewardTextManager : MonoBehaviour
 	UILabel m_EnchantStoneChestLabel;
 	UILabel m_MITItemLabel;
 	bool m_InitGUI = false;
+	int m_ShownFrame = -1;
 
 	public void InitGUI()
 	{
@@ -32,8 +33,15 @@ public class RewardTextManager : MonoBehaviour
 		m_MITItemLabel = NGUI_IDManager.FindInID<UILabel>(97107);
 	}
 
+	// The texts of one reward show together, until the next reward replaces them.
 	void ShowText(UILabel _Label, string _Text)
 	{
+		if (m_ShownFrame != Time.frameCount)
+		{
+			m_ShownFrame = Time.frameCount;
+			foreach (UILabel label in new UILabel[] { m_RewardTextLabel, m_GoldLabel, m_RubyLabel, m_MedalLabel, m_TicketLabel, m_PWChestLabel, m_EnchantStoneChestLabel, m_MITItemLabel })
+				label.text = string.Empty;
+		}
 		_Label.text = _Text;
 		print("[Reward] " + _Text);
 	}
