@@ -215,8 +215,8 @@ public class Main : MonoBehaviour
 			"m_SpecialWeaponSlot/ExtractBtn", "ClickExtractBtn", "m_SpecialWeaponSlot/NoticeBtn", "ClickWeaponNoticeBtn" } },
 	};
 
-	// Where one slot's prefab joins its buttons otherwise, by the scene object or the list that holds the slot: a button (null: this
-	// prefab has no button for the method, nor is it the slot's own touch), its method, ...
+	// Where one slot's prefab joins its methods otherwise, by the scene object or the list that holds the slot: a button (null: this
+	// prefab has no button for the method, nor is it the slot's own touch), its method, ... Each replaces the slot's join of that method.
 	static readonly Dictionary<string, string[]> m_PrefabButtons = new Dictionary<string, string[]> {
 		{ "91038", new string[] { null, "ClickGoInnBtn" } },
 		{ "11309", new string[] { null, "ClickGoStoreHouseBtn" } },
@@ -239,12 +239,10 @@ public class Main : MonoBehaviour
 			List<string> pairs = new List<string>(joins);
 			for (int i = 0; i < prefab.Length; i += 2)
 			{
-				for (int j = pairs.Count - 2; j >= 0; j -= 2)
+				int iJoined = pairs.IndexOf(prefab[i + 1]);
+				if (iJoined > 0)
 				{
-					if ((prefab[i] != null && pairs[j] == prefab[i]) || pairs[j + 1] == prefab[i + 1])
-					{
-						pairs.RemoveRange(j, 2);
-					}
+					pairs.RemoveRange(iJoined - 1, 2);
 				}
 				pairs.Add(prefab[i]);
 				pairs.Add(prefab[i + 1]);
