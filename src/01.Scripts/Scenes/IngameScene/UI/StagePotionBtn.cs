@@ -85,6 +85,9 @@ public class StagePotionBtn : MonoBehaviour {
 			Main.m_MessageBoxManager.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText(125));
 			return;
 		}
+		if (m_BtnType == 0 && Search () == null) {
+			return;
+		}
 		Main.m_BattleManager.m_ClientStageStartInfo.m_UsePotionPrice += m_NeedPrice;
 		curGold = Main.m_UserData.m_GoldController.m_iValue - Main.m_BattleManager.m_ClientStageStartInfo.m_UsePotionPrice;
 		Main.m_StageWindowManager.m_CurGoldLabel.text = string.Format("{0:N0}",curGold);
