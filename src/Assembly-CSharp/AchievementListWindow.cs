@@ -74,7 +74,7 @@ public class AchievementListWindow : MonoBehaviour
 		for (int i = 0; i < Main.m_GameTableManager.m_ACV.Length; i++)
 		{
 			AchievementTable achievementTable = Main.m_GameTableManager.m_ACV[i];
-			if (achievementTable != null && array[i] != string.Empty)
+			if (achievementTable != null && i < array.Length && array[i] != string.Empty)
 			{
 				achievementTable.m_CurCnt = int.Parse(array[i]);
 			}
@@ -91,7 +91,7 @@ public class AchievementListWindow : MonoBehaviour
 		for (int i = 0; i < Main.m_GameTableManager.m_ACV.Length; i++)
 		{
 			AchievementTable achievementTable = Main.m_GameTableManager.m_ACV[i];
-			if (achievementTable != null)
+			if (achievementTable != null && i < array.Length && array[i] != string.Empty)
 			{
 				achievementTable.m_CurGetRewardCnt = int.Parse(array[i]);
 			}
