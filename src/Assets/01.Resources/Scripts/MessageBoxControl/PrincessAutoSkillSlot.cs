@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Globalization;
 
 public class PrincessAutoSkillSlot : MonoBehaviour {
 
@@ -27,7 +28,7 @@ public class PrincessAutoSkillSlot : MonoBehaviour {
                 m_AutoToggle[i].value = false;
             }
         }
-        m_UseTimingSlider.value = float.Parse(StateSplit[3]);
+        m_UseTimingSlider.value = float.Parse(StateSplit[3], CultureInfo.InvariantCulture);
     }
 
     public string GetCurStateString()
@@ -46,7 +47,7 @@ public class PrincessAutoSkillSlot : MonoBehaviour {
             }
         }
 
-        stateString += m_UseTimingSlider.value.ToString();
+        stateString += m_UseTimingSlider.value.ToString(CultureInfo.InvariantCulture);
         return stateString;
     }
 
