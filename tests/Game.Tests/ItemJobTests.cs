@@ -44,14 +44,14 @@ public class ItemJobTests
 			Assert.Equal("-1", game.Request("instantsummon")["ElementType"]);
 
 			game.Do("click 90002", "click 9620");
-			Assert.Equal("Not enough gold.", game.Message());
+			Assert.Equal("1", game.Request("instantsummonall")["SummonCnt"]);	// one stone's gold is enough
 
-			game.Do("click 97002", "click 9611", "click 9620");
+			game.Do("click 12503", "click 9611", "click 9620");
 			Assert.Equal("3", game.Request("instantsummonall")["SummonCnt"]);
 			Assert.Equal("Ranger", game.Text("12506/12599(Clone)#1/m_CharNameLabel"));
 			Assert.Equal("Apprentice", game.Text("12506/12599(Clone)#3/m_CharNameLabel"));
 			Assert.Equal("0", game.Text("9611/m_CntLabel"));
-			Assert.Equal(11, Main.m_CharacterManager.m_CharInven.Count);
+			Assert.Equal(12, Main.m_CharacterManager.m_CharInven.Count);
 			Assert.Empty(PlayerLoop.LoggedExceptions);
 		}
 	}
