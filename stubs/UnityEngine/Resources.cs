@@ -47,6 +47,11 @@ namespace UnityEngine
 			return loaded;
 		}
 
+		public static T Load<T>(string path) where T : Object, new()
+		{
+			return Load(path) as T ?? new T();
+		}
+
 		public static void UnloadUnusedAssets()
 		{
 		}

@@ -426,7 +426,7 @@ public class CharacterManager : MonoBehaviour
 		foreach (SpriteRenderer pRenderer in _CharObj.GetComponentsInChildren<SpriteRenderer>(true))
 		{
 			if (pRenderer.name == "Weapon")
-				pRenderer.sprite = Resources.Load(pSWT.m_ImgFileName) as Sprite;
+				pRenderer.sprite = Resources.Load<Sprite>(pSWT.m_ImgFileName);
 		}
 	}
 }
