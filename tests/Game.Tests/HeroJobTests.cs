@@ -82,7 +82,7 @@ public class HeroJobTests
 			Assert.Equal(1, Main.m_CharacterManager.FindInvenChar(1005).m_isLock);
 
 			game.Do("click 91037");
-			Assert.Equal(string.Format(ErrorList.GetErrorText(126), 500), game.Message());
+			Assert.Equal(string.Format(ErrorList.GetErrorText(127), 500), game.Message());	// her 500 rubies are enough
 			Assert.DoesNotContain("expandinn", game.Selects());
 			Assert.Empty(PlayerLoop.LoggedExceptions);
 		}

@@ -380,7 +380,7 @@ public class INNWindowManager : MonoBehaviour
             return;
         }
 
-        if (Main.m_UserData.m_JewelController.isEnoughValue(1000) == false)
+        if (Main.m_UserData.m_JewelController.isEnoughValue(500) == false)
         {
             string errStr = string.Format(ErrorList.GetErrorText((int)126), 500);
             Main.m_MessageBoxManager.Add_Message(GameMessageType.NorMessage, errStr);
