@@ -62,6 +62,7 @@ public class ServerChatting_Window : MonoBehaviour
 		cds.m_UserID = "-1";
 		cds.m_CreateTime = m_LastMessageTime;
 		cds.m_Message = string.Format(ErrorList.GetErrorText(269));
+		m_ChatList.Clear();
 		m_ChatList.Add(cds);
 		UpdateWindow();
 	}
@@ -75,6 +76,7 @@ public class ServerChatting_Window : MonoBehaviour
 		cds.m_CreateTime = m_LastMessageTime;
 		cds.m_Message = string.Format(ErrorList.GetErrorText(270), m_Channel);
 		
+		m_ChatList.Clear();
 		m_ChatList.Add(cds);
 		UpdateWindow();
 	}
