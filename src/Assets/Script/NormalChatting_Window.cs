@@ -344,6 +344,8 @@ NormalChatting_Window : MonoBehaviour
 			this.m_Grid.AddItem( itemCellData, false );
 		}
 
+		m_ChatList.Clear();
+
 		m_Grid.UpdateAllCellData();
 
 		if( Main.m_ChatWindow.m_AutoScrollToggle.m_isEnable == true )
