@@ -415,7 +415,7 @@ public class SpecialWeaponSettingWindow : MonoBehaviour
 			SpecialWeaponTable pSWT = Main.m_GameTableManager.m_SWT[i];
 			if(pSWT != null)
 			{
-				pSWT.m_WeaponEffectValue	= float.Parse(temp[i]);
+				pSWT.m_WeaponEffectValue	= float.Parse(temp[i], System.Globalization.CultureInfo.InvariantCulture);
 			}
 		}
 	}
