@@ -246,9 +246,9 @@ public class WorldMapWindow : MonoBehaviour
 		int CurFloor = Main.m_UserData.m_UserInfo.m_iMaxClearStageIndex + 1;
 		if( CurFloor <= 139 && CurFloor >= -1 )
 			ClickEasy();
-		if( CurFloor <= 270 && CurFloor >= 140 )
+		if( CurFloor <= 279 && CurFloor >= 140 )
 			ClickNormal();
-		if( CurFloor <= 419 && CurFloor >= 271 )
+		if( CurFloor <= 419 && CurFloor >= 280 )
 			ClickHard();
 		if( CurFloor <= 559 && CurFloor >= 420 )
 			ClickHell();
