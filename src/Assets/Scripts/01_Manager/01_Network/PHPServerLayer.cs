@@ -661,7 +661,7 @@ public class PHPServerLayer : MonoBehaviour
 					
 					
 					//펫 상태
-                    Main.m_UserData.fPetExp = float.Parse(_LineSplit[j][iSplitIndex++]);
+                    Main.m_UserData.fPetExp = float.Parse(_LineSplit[j][iSplitIndex++], System.Globalization.CultureInfo.InvariantCulture);
 			
                     Main.m_UserData.iSelectedPetIndex = int.Parse(_LineSplit[j][iSplitIndex++]);
 			
