@@ -61,6 +61,8 @@ public class EnchantWeaponWindow : MonoBehaviour
 
 	void ClickEnchantBtn()
 	{
+		if( m_isReq)
+			return;
 		SpecialWeaponTable pSWT = Main.m_GameTableManager.Find_SWT_Table( (int)m_pCharInvenData.m_SpecialWeaponIndex);
 		if( pSWT.m_iEnchant >= 10)
 		{
@@ -77,6 +79,7 @@ public class EnchantWeaponWindow : MonoBehaviour
 			Main.m_MessageBoxManager.Add_Message( GameMessageType.NorMessage, ErrorList.GetErrorText(123));
 			return;
 		}
+		m_isReq = true;
 		StartCoroutine( "REQ_EnchantWeapon");
 	}
 
@@ -171,6 +174,7 @@ public class EnchantWeaponWindow : MonoBehaviour
 		yield return Main.m_PHPServerLayer.www;
 		Main.m_PHPServerLayer.ReceivePacket();
 		Main.m_PHPServerLayer.ParseDownloadData();
+		m_isReq = false;
 	}
 
 	public string RES_EnchantWeapon(string _Result, string _text)
