@@ -177,9 +177,9 @@ public class Stage : MonoBehaviour
 				//중복 제거
 				for(int jj =0; jj < iChar; jj++)
 				{
-					if(Main.m_BattleManager.m_AllyCharsList[jj] != null && Main.m_BattleManager.m_AllyCharsList[iChar] != null)
+					if(Main.m_BattleManager.m_AllyCharsList[iGroup * 4 + jj] != null && Main.m_BattleManager.m_AllyCharsList[iIndex] != null)
 					{
-						if(Main.m_BattleManager.m_AllyCharsList[jj].m_CharIndex == Main.m_BattleManager.m_AllyCharsList[iChar].m_CharIndex)
+						if(Main.m_BattleManager.m_AllyCharsList[iGroup * 4 + jj].m_CharIndex == Main.m_BattleManager.m_AllyCharsList[iIndex].m_CharIndex)
 						{
 							l_pCharInvenData = null;
 						}
@@ -334,9 +334,9 @@ public class Stage : MonoBehaviour
 				//중복 제거
 				for(int jj =0; jj < iChar; jj++)
 				{
-					if(Main.m_BattleManager.m_EnemyCharsList[jj] != null && Main.m_BattleManager.m_EnemyCharsList[iChar] != null)
+					if(Main.m_BattleManager.m_EnemyCharsList[iGroup * 4 + jj] != null && Main.m_BattleManager.m_EnemyCharsList[iIndex] != null)
 					{
-						if(Main.m_BattleManager.m_EnemyCharsList[jj].m_CharIndex == Main.m_BattleManager.m_EnemyCharsList[iChar].m_CharIndex)
+						if(Main.m_BattleManager.m_EnemyCharsList[iGroup * 4 + jj].m_CharIndex == Main.m_BattleManager.m_EnemyCharsList[iIndex].m_CharIndex)
 						{
 							l_pCharInvenData = null;
 						}
@@ -406,9 +406,9 @@ public class Stage : MonoBehaviour
 				//중복 제거
 				for(int jj =0; jj < iChar; jj++)
 				{
-					if(Main.m_BattleManager.m_EnemyCharsList[jj] != null && Main.m_BattleManager.m_EnemyCharsList[iChar] != null)
+					if(Main.m_BattleManager.m_EnemyCharsList[iGroup * 4 + jj] != null && Main.m_BattleManager.m_EnemyCharsList[iIndex] != null)
 					{
-						if(Main.m_BattleManager.m_EnemyCharsList[jj].m_CharIndex == Main.m_BattleManager.m_EnemyCharsList[iChar].m_CharIndex)
+						if(Main.m_BattleManager.m_EnemyCharsList[iGroup * 4 + jj].m_CharIndex == Main.m_BattleManager.m_EnemyCharsList[iIndex].m_CharIndex)
 						{
 							l_pCharInvenData = null;
 						}
