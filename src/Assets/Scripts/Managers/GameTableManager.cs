@@ -119,6 +119,8 @@ public class GameTableManager : MonoBehaviour
 	{
 		foreach (CharTalkLine pLine in LoadTable<CharTalkLine>("CharTalkTable", "m_Index"))
 		{
+			if (pLine == null)
+				continue;
 			CharTalk pTalk = new CharTalk();
 			pTalk.m_CharTypeIndex = pLine.m_CharTypeIndex;
 			pTalk.m_Message = pLine.m_Message[Main.m_UserData.m_SelectedLanguageIndex];
