@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Security.Cryptography;
@@ -31,6 +32,27 @@ public class StartTests
 			Assert.Equal("Cleric", game.Text("6173/m_CharNameLabel"));
 			Assert.Equal(6, Main.m_CharacterManager.m_CharInven.Count);
 			Assert.Empty(PlayerLoop.LoggedExceptions);
+		}
+	}
+
+	[Fact]
+	public void A1_ADecimalCommaLocaleReadsTheServersVersionAsWritten()
+	{
+		CultureInfo pCulture = CultureInfo.CurrentCulture;
+		CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+		try
+		{
+			using (TestGame game = new TestGame())
+			{
+				game.Do("click 1042", "click 1021");
+				Assert.Null(game.Message());	// version 7.7 asks for no update
+				Assert.Equal(LOBBYSTATE.LOBBY, Main.m_Lobby.GetState());
+				Assert.Empty(PlayerLoop.LoggedExceptions);
+			}
+		}
+		finally
+		{
+			CultureInfo.CurrentCulture = pCulture;
 		}
 	}
 

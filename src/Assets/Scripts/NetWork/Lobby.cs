@@ -102,7 +102,7 @@ public class Lobby : MonoBehaviour{
                                     string strMessage = Main.m_UserData.m_MaintenanceStruct.MaintenanceMessage[Main.m_UserData.m_SelectedLanguageIndex];
                                     Main.m_MessageBoxManager.Add_Message(GameMessageType.ExitApp, strMessage);
                                 }
-                                if(float.Parse(Main.m_UserData.m_MaintenanceStruct.LimitEnterBundleVersion) > 7.7f)
+                                if(float.Parse(Main.m_UserData.m_MaintenanceStruct.LimitEnterBundleVersion, System.Globalization.CultureInfo.InvariantCulture) > 7.7f)
                                 {
                                     string strMessage = ErrorList.GetErrorText(203);
                                     Main.m_MessageBoxManager.Add_Message(GameMessageType.UpdateApp, strMessage);
