@@ -27,14 +27,14 @@ public class BattleMPManager : MonoBehaviour
         for ( int i = 0; i < Main.m_BattleManager.m_AllyGroupCnt; ++i )
         {
             float MyMP = (float)m_MaxMP[i] / 100.0f;
-            MyMP *= 1.0f;
+            MyMP *= (float)m_TimeChargeMPValue[i];
             AddMP( true, i, MyMP * Time.deltaTime );
         }
 
         for ( int i = 0; i < Main.m_BattleManager.m_EnemyGroupCnt; ++i )
         {
             float MyMP = (float)m_MaxMP[TablePACKAGE.BT_MAX_SLOT_COUNT / 2 + i] / 100.0f;
-            MyMP *= 1.0f;
+            MyMP *= (float)m_TimeChargeMPValue[TablePACKAGE.BT_MAX_SLOT_COUNT / 2 + i];
             AddMP( false, i, MyMP * Time.deltaTime );
         }
     }
