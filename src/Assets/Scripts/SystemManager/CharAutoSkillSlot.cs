@@ -2,6 +2,7 @@ using UnityEngine;
 using Soomla;
 using Soomla.Store;
 using System;
+using System.Globalization;
 using Soomla.Highway;
 using CodeStage.AntiCheat.ObscuredTypes;
 
@@ -38,7 +39,7 @@ public class CharAutoSkillSlot : MonoBehaviour
                 m_AutoToggle[i].value = false;
             }
         }
-        m_UseTimingSlider.value = float.Parse( AutoState[3] );
+        m_UseTimingSlider.value = float.Parse( AutoState[3], CultureInfo.InvariantCulture );
 
     }
 
@@ -56,7 +57,7 @@ public class CharAutoSkillSlot : MonoBehaviour
                 _StateString += "0,";
             }
         }
-        _StateString += m_UseTimingSlider.value.ToString();
+        _StateString += m_UseTimingSlider.value.ToString( CultureInfo.InvariantCulture );
         return _StateString;
     }
 
