@@ -70,7 +70,7 @@ public class InnCharListSlot : UIReuseScrollViewCell
 
     public void UpdateWindow()
     {
-        if(m_InnCharListSlotOpenType == InnCharListSlotOpenType.Collection && m_pCharInvenData.pCHT.m_InAlbum == 0)
+        if(m_InnCharListSlotOpenType == InnCharListSlotOpenType.Collection && m_pCharInvenData != null && m_pCharInvenData.pCHT != null && m_pCharInvenData.pCHT.m_InAlbum == 0)
         {
             if(m_pCharInvenData.pCHT.m_CharCardCnt == 0)
             {
