@@ -373,7 +373,8 @@ public class BeforeChar : MonoBehaviour
 				m_ExpGauge.value = Main.m_CharacterManager.GetExpGauge((int)m_CharInvenData.m_CurExp);
 			}
 			
-			m_ExpGauge.value = Main.m_CharacterManager.GetExpGauge((int)m_CharInvenData.m_CurExp);
+			if(m_ExpGauge != null)
+				m_ExpGauge.value = Main.m_CharacterManager.GetExpGauge((int)m_CharInvenData.m_CurExp);
 			
 			if(Level >= MaxLevel)
 			{
