@@ -97,6 +97,7 @@ public class InGameSkillBtn : MonoBehaviour
                     m_BtnCollider.enabled = false;                 
                     m_RestoreLeftTime = m_RestoreTime;
                 }
+                m_RestoreLeftTime -= Time.deltaTime;
                 if (m_RestoreLeftTime <= 0f)
                 {
                     SetState(InGameSkillBtnState.RESTORECOMPLETE);
