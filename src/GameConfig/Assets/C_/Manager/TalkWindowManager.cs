@@ -188,6 +188,7 @@ public class TalkWindowManager : MonoBehaviour
 			for( int i = m_CurCTT_SubIndex; i < m_CurTalkList.Count; ++i )
 			{
 				string sText = m_CurTalkList[i];
+				m_CurCTT_SubIndex = i + 1;
 				if( sText.Contains("charindex") )
 				{
 					m_TalkWindowState.m_CharIndex = int.Parse(sText.Replace("charindex=", string.Empty));
