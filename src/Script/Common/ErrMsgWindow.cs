@@ -123,7 +123,7 @@ public class ArtifactState
 			if( pBfT == null )
 				continue;
 			
-			if( m_fMultiple[i] != 1 )
+			if( m_fMultiple[i] != 0 )
 			{
 				m_CurBuffEffectString += string.Format( "-" + pBfT.m_BuffDisplayText[Main.m_UserData.m_SelectedLanguageIndex], m_fMultiple[i] ) + "\n";
 			}
