@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using CodeStage.AntiCheat.ObscuredTypes;
 using System;
+using System.Globalization;
 
 public class SearchFriendListWindow : MonoBehaviour
 {
@@ -109,7 +110,7 @@ public class SearchFriendListWindow : MonoBehaviour
 						tItem.m_UserName = mString[i][n++];
 						tItem.m_ClanLevel = int.Parse(mString[i][n++]);
 						tItem.m_ClanName = mString[i][n++];
-						tItem.m_Exp = float.Parse(mString[i][n++]);
+						tItem.m_Exp = float.Parse(mString[i][n++], CultureInfo.InvariantCulture);
 						tItem.m_ExpCharTableIndex = int.Parse(mString[i][n++]);
 						tItem.m_ExpCharCurGrade = int.Parse(mString[i][n++]);
 						tItem.m_AzitBattleAttackPoint = long.Parse(mString[i][n++]);
@@ -124,7 +125,7 @@ public class SearchFriendListWindow : MonoBehaviour
 						tItem.m_CurPrincessCostumIndex = int.Parse(mString[i][n++]);
 						tItem.m_CurKimyongsaCostumIndex = int.Parse(mString[i][n++]);
                         tItem.m_iPetIndex = int.Parse(mString[i][n++]);
-                        tItem.m_fPetExp = float.Parse(mString[i][n++]);
+                        tItem.m_fPetExp = float.Parse(mString[i][n++], CultureInfo.InvariantCulture);
 						tItem.m_ArtifactState = mString[i][n++];
 						tItem.m_FriendMessage = mString[i][n++];
 
@@ -295,7 +296,7 @@ public class SearchFriendListWindow : MonoBehaviour
                         tItem.m_UserName = mString[i][n++];
                         tItem.m_ClanLevel = int.Parse(mString[i][n++]);
                         tItem.m_ClanName = mString[i][n++];
-                        tItem.m_Exp = float.Parse(mString[i][n++]);
+                        tItem.m_Exp = float.Parse(mString[i][n++], CultureInfo.InvariantCulture);
                         tItem.m_ExpCharTableIndex = int.Parse(mString[i][n++]);
                         tItem.m_ExpCharCurGrade = int.Parse(mString[i][n++]);
                         tItem.m_AzitBattleAttackPoint = long.Parse(mString[i][n++]);
@@ -310,7 +311,7 @@ public class SearchFriendListWindow : MonoBehaviour
                         tItem.m_CurPrincessCostumIndex = int.Parse(mString[i][n++]);
                         tItem.m_CurKimyongsaCostumIndex = int.Parse(mString[i][n++]);
                         tItem.m_iPetIndex = int.Parse(mString[i][n++]);
-                        tItem.m_fPetExp = float.Parse(mString[i][n++]);
+                        tItem.m_fPetExp = float.Parse(mString[i][n++], CultureInfo.InvariantCulture);
                         tItem.m_ArtifactState = mString[i][n++];
                         tItem.m_FriendMessage = mString[i][n++];
 
