@@ -72,7 +72,7 @@ public class MaterialItemManager : MonoBehaviour
             MaterialItemTable mit = Main.m_GameTableManager.m_MIT[i];
             if (mit != null)
             {
-                if (MaterialItemStatStrings[i] != string.Empty)
+                if (i < MaterialItemStatStrings.Length && MaterialItemStatStrings[i] != string.Empty)
                     mit.m_CurCnt = int.Parse(MaterialItemStatStrings[i]);
             }
         }
