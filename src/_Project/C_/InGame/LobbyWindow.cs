@@ -762,6 +762,7 @@ public class LobbyWindowManager : MonoBehaviour
         {
 
         }
+        m_SendGetTimeTicketPacket = false;
     }
 
     public string RES_gettimeticket(string _Result, string _text)
