@@ -187,7 +187,7 @@ public class DefenseTownWindow : MonoBehaviour
             RaidBossTable pRBT = Main.m_GameTableManager.m_RBT[i];
             if (pRBT == null)
                 continue;
-            if (strRaidClear[i].Length < 1)
+            if (i >= strRaidClear.Length || strRaidClear[i].Length < 1)
                 continue;
 
             pRBT.m_isClear = int.Parse(strRaidClear[i]);

@@ -432,7 +432,7 @@ public class SpecialWeaponSettingWindow : MonoBehaviour
 			SpecialWeaponTable pSWT = Main.m_GameTableManager.m_SWT[i];
 			if (pSWT != null)
 			{
-				if (temp[i] != string.Empty)
+				if (i < temp.Length && temp[i] != string.Empty)
 					pSWT.m_CurCnt = int.Parse(temp[i]);
 			}
 		}

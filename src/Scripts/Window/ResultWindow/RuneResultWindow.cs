@@ -50,6 +50,8 @@ public class RuneResultWindow : MonoBehaviour
 		for (int i = 0; i < Main.m_GameTableManager.m_RNT.Length; i++)
 		{
 			RuneTable table = Main.m_GameTableManager.m_RNT[i];
+			if (i >= tempArr.Length)
+				break;
 			
 			table.m_NewCnt = int.Parse(tempArr[i]) - (int)table.m_CurCnt;
 

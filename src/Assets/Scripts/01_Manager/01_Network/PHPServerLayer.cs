@@ -1156,7 +1156,7 @@ public class PHPServerLayer : MonoBehaviour
                         
                         if (pMIT != null)
                         {
-                            if (_ArraySplit[i] != string.Empty)
+                            if (i < _ArraySplit.Length && _ArraySplit[i] != string.Empty)
                             {
                                 pMIT.m_CurCnt = int.Parse(_ArraySplit[i]);
                             }

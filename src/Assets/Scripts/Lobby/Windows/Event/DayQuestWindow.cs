@@ -349,7 +349,7 @@ public class QuestWindow : MonoBehaviour
             DayQuestTable pDQT = Main.m_GameTableManager.m_DQT[i];
             if (pDQT != null)
             {
-                if (TempItemLines[i] != string.Empty)
+                if (i < TempItemLines.Length && TempItemLines[i] != string.Empty)
                 {
                     pDQT.m_CurState = int.Parse(TempItemLines[i]);
                 }
@@ -372,7 +372,7 @@ public class QuestWindow : MonoBehaviour
             DayQuestTable pDQT = Main.m_GameTableManager.m_DQT[i];
             if (pDQT != null)
             {
-                if (TempItemLines[i] != string.Empty)
+                if (i < TempItemLines.Length && TempItemLines[i] != string.Empty)
                 {
                     pDQT.m_CurGetState = int.Parse(TempItemLines[i]);
                 }

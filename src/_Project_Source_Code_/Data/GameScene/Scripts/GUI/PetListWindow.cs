@@ -143,7 +143,7 @@ public class PetListWindow : MonoBehaviour
 		for( int i=0; i<Main.m_GameTableManager.m_SWT.Length; ++i )
 		{
 			SpecialWeaponTable pSWT	= Main.m_GameTableManager.m_SWT[i];
-			if( strop[i] != string.Empty )
+			if( i < strop.Length && strop[i] != string.Empty )
 				pSWT.m_CurCnt		= int.Parse( strop[i] );
 		}
 	}
