@@ -98,7 +98,7 @@ public class LogBridgeManager : MonoBehaviour {
 
                         tempCharColor = EnemyCharInfo[i][4];
                         tempCurPetIndex = int.Parse(EnemyCharInfo[i][5]);
-                        tempCurPetExp = float.Parse(EnemyCharInfo[i][6]);
+                        tempCurPetExp = float.Parse(EnemyCharInfo[i][6], System.Globalization.CultureInfo.InvariantCulture);
                 
                         continue;
                     }

@@ -708,7 +708,7 @@ public class AzitInfoWindow : MonoBehaviour
                         string Reward = SplitString[i][index++];
                         Main.m_UserData.m_UserInfo.m_StageStartCnt = int.Parse(SplitString[i][index++]);
 
-                        m_AzitResultInfo.iLeftHP = (long)(double.Parse(SplitString[i][index++]));
+                        m_AzitResultInfo.iLeftHP = (long)(double.Parse(SplitString[i][index++], System.Globalization.CultureInfo.InvariantCulture));
                         m_AzitResultInfo.iMaxHP = long.Parse(SplitString[i][index++]);
                         m_AzitResultInfo.iAttackAzitIndex = int.Parse(SplitString[i][index++]);
                         m_AzitResultInfo.iIsMyConqure = int.Parse(SplitString[i][index++]);

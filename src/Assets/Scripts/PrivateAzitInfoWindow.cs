@@ -676,7 +676,7 @@ public class PrivateAzitInfoWindow : MonoBehaviour
 				int count = 0;
 				string OwnerClanName		= azit[i][count++];
 				Main.m_UserData.m_UserInfo.m_StageStartCnt = int.Parse(azit[i][count++]);
-				m_AzitResultInfo.iLeftHP			= (long)double.Parse(azit[i][count++]);
+				m_AzitResultInfo.iLeftHP			= (long)double.Parse(azit[i][count++], System.Globalization.CultureInfo.InvariantCulture);
 				m_AzitResultInfo.iMaxHP		= long.Parse(azit[i][count++]);
 				m_AzitResultInfo.iAttackAzitIndex	= int.Parse(azit[i][count++]);
 				m_AzitResultInfo.iIsMyConqure		= int.Parse(azit[i][count++]);

@@ -572,7 +572,7 @@ public class Server5WinBattleInfoWindow : MonoBehaviour {
                     int SetIndex = 0;
 
                     string LossUserIndex = values[i][SetIndex++];
-                    m_AzitResultInfo.iLeftHP = (long)double.Parse(values[i][SetIndex++]);
+                    m_AzitResultInfo.iLeftHP = (long)double.Parse(values[i][SetIndex++], System.Globalization.CultureInfo.InvariantCulture);
                     m_AzitResultInfo.iMaxHP = long.Parse(values[i][SetIndex++]);
                     m_AzitResultInfo.iAttackAzitIndex = int.Parse(values[i][SetIndex++]);
                     m_AzitResultInfo.iIsMyConqure = int.Parse(values[i][SetIndex++]);

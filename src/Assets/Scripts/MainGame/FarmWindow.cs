@@ -322,7 +322,7 @@ public class FarmWindow : MonoBehaviour
 				int FarmArrayIndex = int.Parse(ParseData[i][(int)GetFarmInfoIndex.FarmArrayIndex]);
 				int MITIndex = int.Parse(ParseData[i][(int)GetFarmInfoIndex.MITIndex]);
 				int iSetTime = int.Parse(ParseData[i][(int)GetFarmInfoIndex.iSetTime]);
-				double dTime = double.Parse(ParseData[i][(int)GetFarmInfoIndex.dTime]);
+				double dTime = double.Parse(ParseData[i][(int)GetFarmInfoIndex.dTime], System.Globalization.CultureInfo.InvariantCulture);
 				m_FarmSlots[FarmArrayIndex].SetData( MITIndex, dTime , iSetTime );
 										
 			}

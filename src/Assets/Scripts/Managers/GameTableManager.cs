@@ -209,7 +209,7 @@ public class GameTableManager : MonoBehaviour
 					string[] Values = Pair.Split(':');
 					MaterialMixTable_BuffInfo pInfo = new MaterialMixTable_BuffInfo();
 					pInfo.m_BuffIndex = int.Parse(Values[0]);
-					pInfo.m_EffectValue = float.Parse(Values[1]);
+					pInfo.m_EffectValue = float.Parse(Values[1], System.Globalization.CultureInfo.InvariantCulture);
 					BuffInfo.Add(pInfo);
 				}
 			}
@@ -254,12 +254,12 @@ public class GameTableManager : MonoBehaviour
 			return null;
 		if (_Type == typeof(int)) return int.Parse(_Cell);
 		if (_Type == typeof(long)) return long.Parse(_Cell);
-		if (_Type == typeof(float)) return float.Parse(_Cell);
-		if (_Type == typeof(double)) return double.Parse(_Cell);
+		if (_Type == typeof(float)) return float.Parse(_Cell, System.Globalization.CultureInfo.InvariantCulture);
+		if (_Type == typeof(double)) return double.Parse(_Cell, System.Globalization.CultureInfo.InvariantCulture);
 		if (_Type == typeof(bool)) return _Cell == "1" || _Cell == "true";
 		if (_Type == typeof(ObscuredInt)) return (ObscuredInt)int.Parse(_Cell);
 		if (_Type == typeof(ObscuredLong)) return (ObscuredLong)long.Parse(_Cell);
-		if (_Type == typeof(ObscuredFloat)) return (ObscuredFloat)float.Parse(_Cell);
+		if (_Type == typeof(ObscuredFloat)) return (ObscuredFloat)float.Parse(_Cell, System.Globalization.CultureInfo.InvariantCulture);
 		if (_Type.IsEnum) return Enum.Parse(_Type, _Cell);
 		throw new FormatException("Table field type " + _Type);
 	}

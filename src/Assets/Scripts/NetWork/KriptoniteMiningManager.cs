@@ -129,7 +129,7 @@ public class KriptoniteMiningManager : MonoBehaviour {
 
                 for (int i = 0; i < PartDatas.Length - 1; i++)
                 {
-                    m_MiningTime = double.Parse(PartDatas[i][1]);
+                    m_MiningTime = double.Parse(PartDatas[i][1], System.Globalization.CultureInfo.InvariantCulture);
                     int iAddKryptonite = int.Parse(PartDatas[i][2]);
                     int iAddGold = int.Parse(PartDatas[i][3]);
                     Main.m_UserData.m_KryptonController.SetValue(iAddKryptonite);

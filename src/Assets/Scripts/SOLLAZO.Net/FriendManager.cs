@@ -248,7 +248,7 @@ public class FriendManager : MonoBehaviour
 					frdData.m_UserName				= columns[col++];
 					frdData.m_ClanLevel				= int.Parse(columns[col++]);
 					frdData.m_ClanName				= columns[col++];
-					frdData.m_Exp					= float.Parse(columns[col++]);
+					frdData.m_Exp					= float.Parse(columns[col++], System.Globalization.CultureInfo.InvariantCulture);
 					frdData.m_ExpCharTableIndex		= int.Parse(columns[col++]);
 					frdData.m_ExpCharCurGrade		= int.Parse(columns[col++]);
 
@@ -270,7 +270,7 @@ public class FriendManager : MonoBehaviour
 					frdData.m_CurKimyongsaCostumIndex= int.Parse(columns[col++]);
 
 					frdData.m_iPetIndex				= int.Parse(columns[col++]);
-					frdData.m_fPetExp				= float.Parse(columns[col++]);
+					frdData.m_fPetExp				= float.Parse(columns[col++], System.Globalization.CultureInfo.InvariantCulture);
 
 					frdData.m_ArtifactState			= columns[col++];
 					frdData.m_FriendMessage			= columns[col++];

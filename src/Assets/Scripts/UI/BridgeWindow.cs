@@ -303,7 +303,7 @@ public class LogbridgeWindow : MonoBehaviour
 				{
 					if( i == 0 )
 					{	//서버에서 줄때 순서대로 저장해야한다. <--- String 값
-						m_BridgeElapsedTime = float.Parse( col[i][0] );//경과시간					
+						m_BridgeElapsedTime = float.Parse( col[i][0], System.Globalization.CultureInfo.InvariantCulture );//경과시간					
 						m_LastCheckTime = DateTime.Now;
 						MakeEnemySortIndex( col[i][1] );
 						m_LogBridgeEnemyisDie =  col[i][2];//죽었는지 살았는지 정보					

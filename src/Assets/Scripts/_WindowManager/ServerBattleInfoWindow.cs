@@ -678,7 +678,7 @@ public class ServerBattleInfoWindow : MonoBehaviour
 				{
 					int k = 0;
 					string _AttackFlag = psData[j][k++];
-					m_AzitResultInfo.iLeftHP = (long)double.Parse(psData[j][k++]);
+					m_AzitResultInfo.iLeftHP = (long)double.Parse(psData[j][k++], System.Globalization.CultureInfo.InvariantCulture);
 					m_AzitResultInfo.iMaxHP = long.Parse(psData[j][k++]);
 					m_AzitResultInfo.iAttackAzitIndex = int.Parse(psData[j][k++]);
 					m_AzitResultInfo.iIsMyConqure = int.Parse(psData[j][k++]);

@@ -723,7 +723,7 @@ public class LobbyWindowManager : MonoBehaviour
 
                 for (int i = 0; i < tempText2.Length - 1; i++)
                 {
-                    Main.m_ServerTime = double.Parse(tempText2[0][1]);
+                    Main.m_ServerTime = double.Parse(tempText2[0][1], System.Globalization.CultureInfo.InvariantCulture);
                 }
 
                 break;

@@ -38,7 +38,7 @@ public class UsePotionWindow : MonoBehaviour
 
 		for (int i = 0; i < m_BuffList.Count; i++)
 		{		
-			m_BuffList[i].m_BuffTime = double.Parse(strVal[i]);
+			m_BuffList[i].m_BuffTime = double.Parse(strVal[i], System.Globalization.CultureInfo.InvariantCulture);
 		}
 	}
 

@@ -219,7 +219,7 @@ public class DayDungeonWindow : MonoBehaviour  {
                     Main.m_UserData.m_CurDay = int.Parse(split1[i][7]);
                     Main.m_UserData.m_CurDayDungeonAttackStrMulti = Main.m_UserData.m_CurDayDungeonDefaultAttackStrMulti + Main.m_UserData.m_CurDay ;
                     Main.m_UserData.m_CurDayDungeonHPMulti = Main.m_UserData.m_CurDayDungeonDefaultHPMulti + Main.m_UserData.m_CurDay/2f;
-                    Main.m_UserData.m_CurDayValue = float.Parse(split1[i][8]);
+                    Main.m_UserData.m_CurDayValue = float.Parse(split1[i][8], System.Globalization.CultureInfo.InvariantCulture);
                     int BoxGauge =  int.Parse(split1[i][9]);
 
                     Main.m_LobbyWindowManager.SetBoxGaugeValue(BoxGauge);

@@ -368,7 +368,7 @@ public class GuildBossWindow : MonoBehaviour
                     Main.m_UserData.m_UserInfo.m_StageStartCnt = int.Parse(_value[i][index++]);
 
 
-                    m_AzitResultInfo.iLeftHP = (long)double.Parse(_value[i][index++]);
+                    m_AzitResultInfo.iLeftHP = (long)double.Parse(_value[i][index++], System.Globalization.CultureInfo.InvariantCulture);
                     m_AzitResultInfo.iMaxHP = long.Parse(_value[i][index++]);
                     m_AzitResultInfo.iAttackAzitIndex = int.Parse(_value[i][index++]);
                     m_AzitResultInfo.iIsMyConqure = int.Parse(_value[i][index++]);

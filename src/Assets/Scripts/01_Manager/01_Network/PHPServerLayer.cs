@@ -700,10 +700,10 @@ public class PHPServerLayer : MonoBehaviour
 					Main.m_UserData.m_iSummonStoneGradeServerData = int.Parse(_LineSplit[j][iSplitIndex++]);
 				
                     
-                    Main.m_ServerTime = double.Parse(_LineSplit[j][iSplitIndex++]);
+                    Main.m_ServerTime = double.Parse(_LineSplit[j][iSplitIndex++], System.Globalization.CultureInfo.InvariantCulture);
                     Main.m_LastCheckTime = System.DateTime.Now;
                     
-					Main.m_UserData.m_UserInfo.m_Exp = float.Parse(_LineSplit[j][iSplitIndex++]);
+					Main.m_UserData.m_UserInfo.m_Exp = float.Parse(_LineSplit[j][iSplitIndex++], System.Globalization.CultureInfo.InvariantCulture);
 
                     Main.m_UserData.m_UserInfo.m_CurExpCharTableIndex = int.Parse(_LineSplit[j][iSplitIndex++]);
                     Main.m_UserData.m_UserInfo.m_CurExpCharCurGrade = int.Parse(_LineSplit[j][iSplitIndex++]);
@@ -793,10 +793,10 @@ public class PHPServerLayer : MonoBehaviour
 					
 
                     Main.m_UserData.m_CurDay = int.Parse(_LineSplit[j][iSplitIndex++]);
-					Main.m_UserData.m_CurDayValue = float.Parse(_LineSplit[j][iSplitIndex++]);
-                    Main.m_UserData.m_CurDayDungeonDefaultAttackStrMulti = float.Parse(_LineSplit[j][iSplitIndex++]);
-                    Main.m_UserData.m_CurAzitDefaultAttackStrMulti = float.Parse(_LineSplit[j][iSplitIndex++]);
-					Main.m_UserData.m_CurDayDungeonDefaultHPMulti = float.Parse(_LineSplit[j][iSplitIndex++]);
+					Main.m_UserData.m_CurDayValue = float.Parse(_LineSplit[j][iSplitIndex++], System.Globalization.CultureInfo.InvariantCulture);
+                    Main.m_UserData.m_CurDayDungeonDefaultAttackStrMulti = float.Parse(_LineSplit[j][iSplitIndex++], System.Globalization.CultureInfo.InvariantCulture);
+                    Main.m_UserData.m_CurAzitDefaultAttackStrMulti = float.Parse(_LineSplit[j][iSplitIndex++], System.Globalization.CultureInfo.InvariantCulture);
+					Main.m_UserData.m_CurDayDungeonDefaultHPMulti = float.Parse(_LineSplit[j][iSplitIndex++], System.Globalization.CultureInfo.InvariantCulture);
 					
 
 					Main.m_LevelBonusWindow.GetLevelBonusStateString(_LineSplit[j][iSplitIndex++]);
@@ -991,7 +991,7 @@ public class PHPServerLayer : MonoBehaviour
 					pFriendData.m_UserName = _LineSplit[j][iSplitIndex++];
 					pFriendData.m_ClanLevel = int.Parse(_LineSplit[j][iSplitIndex++]);
 					pFriendData.m_ClanName = _LineSplit[j][iSplitIndex++];
-					pFriendData.m_Exp = float.Parse(_LineSplit[j][iSplitIndex++]);
+					pFriendData.m_Exp = float.Parse(_LineSplit[j][iSplitIndex++], System.Globalization.CultureInfo.InvariantCulture);
 					pFriendData.m_ExpCharTableIndex = int.Parse(_LineSplit[j][iSplitIndex++]);
 					pFriendData.m_ExpCharCurGrade = int.Parse(_LineSplit[j][iSplitIndex++]);
 					
@@ -1012,7 +1012,7 @@ public class PHPServerLayer : MonoBehaviour
 					pFriendData.m_CurKimyongsaCostumIndex = int.Parse(_LineSplit[j][iSplitIndex++]);
 					
 					pFriendData.m_iPetIndex = int.Parse(_LineSplit[j][iSplitIndex++]);
-					pFriendData.m_fPetExp = float.Parse(_LineSplit[j][iSplitIndex++]);
+					pFriendData.m_fPetExp = float.Parse(_LineSplit[j][iSplitIndex++], System.Globalization.CultureInfo.InvariantCulture);
 					
 					pFriendData.m_ArtifactState = _LineSplit[j][iSplitIndex++];
 					

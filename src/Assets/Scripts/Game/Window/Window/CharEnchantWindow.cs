@@ -328,7 +328,7 @@ public class CharEnchantWindow : MonoBehaviour
                         int x = int.Parse(colText[i][1]);
                         int iExp = int.Parse(colText[i][2]);
                         long iGold = long.Parse(colText[i][3]);
-                        float fUserExp = float.Parse(colText[i][4]);
+                        float fUserExp = float.Parse(colText[i][4], System.Globalization.CultureInfo.InvariantCulture);
                         int iUserCurExpCharRandomIndex = int.Parse(colText[i][5]);
                         int iUserCurExpCharCurGrade = int.Parse(colText[i][6]);
                         int iUserCurExpCharCurLevel = int.Parse(colText[i][7]);

@@ -211,7 +211,7 @@ public class PetExpRuneWindow : MonoBehaviour
 				int	 RuneIndex											= int.Parse( sToken1[i][1] );
 				int	 RuneCnt											= int.Parse( sToken1[i][2] );
 				long GoldValue											= long.Parse( sToken1[i][3] );
-				float SumPetExp											= float.Parse( sToken1[i][4] );
+				float SumPetExp											= float.Parse( sToken1[i][4], System.Globalization.CultureInfo.InvariantCulture );
 				
 				RuneTable LocalRuneValue								= Main.m_GameTableManager.Find_RNT_Table( RuneIndex );
 				if(LocalRuneValue != null )

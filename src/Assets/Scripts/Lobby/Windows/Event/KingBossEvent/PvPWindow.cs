@@ -202,7 +202,7 @@ public class PvPWindow : MonoBehaviour
                         newFriendData.m_CurPrincessCostumIndex = int.Parse(values[i][valueIndex++]);
                         newFriendData.m_CurKimyongsaCostumIndex = int.Parse(values[i][valueIndex++]);
                         newFriendData.m_iPetIndex           = int.Parse(values[i][valueIndex++]);
-                        newFriendData.m_fPetExp             = float.Parse(values[i][valueIndex++]);
+                        newFriendData.m_fPetExp             = float.Parse(values[i][valueIndex++], System.Globalization.CultureInfo.InvariantCulture);
                         newFriendData.m_ArtifactState       = values[i][valueIndex++];
                         newFriendData.m_FriendMessage       = values[i][valueIndex++];
                         newFriendData.m_ClanLevel           = int.Parse(values[i][valueIndex++]);
