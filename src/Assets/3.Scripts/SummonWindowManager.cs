@@ -96,7 +96,7 @@ public class SummonWindowManager : MonoBehaviour
         if (m_pCurSUT.m_CurCnt < leftSlotCnt)
             leftSlotCnt = m_pCurSUT.m_CurCnt;
 
-        if (Main.m_UserData.m_GoldController.isEnoughValue((int)((m_pCurSUT.m_SummonTimeSecond / 2 + 1f) * 10f) * (int)leftSlotCnt) == false)
+        if (Main.m_UserData.m_GoldController.isEnoughValue(m_iNeedGoldCnt * 10 * (int)leftSlotCnt) == false)
         {
             Main.m_MessageBoxManager.Add_Message(GameMessageType.NorMessage, ErrorList.GetErrorText(125));
             m_AutoSummonToggle.value = false;
