@@ -59,7 +59,7 @@ public class BattleMPManager : MonoBehaviour
                     {
                         case PetPassiveArrayType.AddMPPercent:
                             {
-                                m_MaxMP[TablePACKAGE.BT_MY_MP_START + i] += ( m_DefaultMP[TablePACKAGE.BT_MY_MP_START + i] / (float)TablePACKAGE.BT_MAX_SLOT_COUNT ) * curPetTable.m_PassiveValue[j];
+                                m_MaxMP[TablePACKAGE.BT_MY_MP_START + i] += ( m_DefaultMP[TablePACKAGE.BT_MY_MP_START + i] / 100.0f ) * curPetTable.m_PassiveValue[j];
                             }
                             break;
                     }
@@ -89,7 +89,7 @@ public class BattleMPManager : MonoBehaviour
                     {
                         case PetPassiveArrayType.AddMPPercent:
                             {
-                                m_MaxMP[TablePACKAGE.BT_ENEMY_MP_START + i] += ( m_DefaultMP[TablePACKAGE.BT_ENEMY_MP_START + i] / (float)TablePACKAGE.BT_MAX_SLOT_COUNT ) * curPetTable.m_PassiveValue[j];
+                                m_MaxMP[TablePACKAGE.BT_ENEMY_MP_START + i] += ( m_DefaultMP[TablePACKAGE.BT_ENEMY_MP_START + i] / 100.0f ) * curPetTable.m_PassiveValue[j];
                             }
                             break;
                     }
