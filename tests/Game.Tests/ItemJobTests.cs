@@ -74,7 +74,9 @@ public class ItemJobTests
 		using (TestGame game = new TestGame())
 		{
 			game.LogIn();
-			game.Do("click 6188", "click 1824", "click 1803");
+			game.Do("click 6188", "click 1824");
+			Assert.Equal("1000", game.Text("1811"));					// the price that the summon asks for
+			game.Do("click 1803");
 			Assert.Equal("Not enough rubies.", game.Message());
 
 			game.Do("click 97002", "click 1820", "click 1803");

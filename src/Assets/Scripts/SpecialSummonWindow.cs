@@ -59,31 +59,31 @@ public class SpecialSummonWindow : MonoBehaviour
     }
     void ClickElementType0()
     {
-        m_SummonJewelPriceLabel.text = "200";
+        m_SummonJewelPriceLabel.text = "500";
         m_SelectedSummonElementType = 0;
         m_7GradeFixGaugeRoot.SetActive(false);
     }
     void ClickElementType1()
     {
-        m_SummonJewelPriceLabel.text = "200";
+        m_SummonJewelPriceLabel.text = "500";
         m_SelectedSummonElementType = 1;
         m_7GradeFixGaugeRoot.SetActive(false);
     }
     void ClickElementType2()
     {
-        m_SummonJewelPriceLabel.text = "200";
+        m_SummonJewelPriceLabel.text = "500";
         m_SelectedSummonElementType = 2;
         m_7GradeFixGaugeRoot.SetActive(false);
     }
     void ClickElementType3()
     {
-        m_SummonJewelPriceLabel.text = "300";
+        m_SummonJewelPriceLabel.text = "1000";
         m_SelectedSummonElementType = 3;
         m_7GradeFixGaugeRoot.SetActive(false);
     }
     void ClickElementType4()
     {
-        m_SummonJewelPriceLabel.text = "200";
+        m_SummonJewelPriceLabel.text = "500";
         m_SelectedSummonElementType = 4;
         m_7GradeFixGaugeRoot.SetActive(false);
     }
