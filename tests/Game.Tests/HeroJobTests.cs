@@ -363,6 +363,9 @@ public class HeroJobTests
 			Assert.Equal("Level his skill first.", game.Text("13602/13602_0/m_MessageLabel"));
 			game.Do("click 13602/13602_1.ClickLikeBtn");
 			Assert.Equal("3", game.Text("13602/13602_1/m_LikePointLabel"));
+			game.Do("type 13603 Nice hero");
+			Assert.Equal(ErrorList.GetErrorText(20555), game.Message());
+			Assert.Equal("Level his skill first.", game.Text("13602/13602_0/m_MessageLabel"));	// a refused post keeps the list
 			Assert.DoesNotContain("adddecknotice", game.Selects());
 			Assert.Empty(PlayerLoop.LoggedExceptions);
 		}

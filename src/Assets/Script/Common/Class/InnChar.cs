@@ -155,8 +155,6 @@ public class CharNoticeWindow : MonoBehaviour
 
 	public void OnSummit()
 	{
-		Clear();
-
 		ClickSendMessageBtn();
 	}
 
@@ -180,6 +178,7 @@ public class CharNoticeWindow : MonoBehaviour
 			
 			pCharNoticeData.m_Message = m_NoticeInput.value;
 
+			Clear();
 			StartCoroutine(REQ_addcharnotice(pCharNoticeData));
 
 			m_NoticeInput.value = string.Empty;
