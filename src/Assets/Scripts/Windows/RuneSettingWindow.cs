@@ -98,7 +98,7 @@ public class RuneSettingWindow : MonoBehaviour
     {
         m_LastRemoveRuneTable = _pRNT;
         m_LastRemoveRuneSettingSlotArrayIndex = _iSlotIndex;
-        StartCoroutine("REQ_RemoveRune");
+        Main.m_EnchantRuneWindow.OpenWindow(m_TargetCharInvenData, m_CurSettingRuneSlot[_iSlotIndex]);
     }
 
     public void ClickRuneRemoveBtn(RuneTable _pRNT, int _iSlotIndex)
