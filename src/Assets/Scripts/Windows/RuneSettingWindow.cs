@@ -96,8 +96,6 @@ public class RuneSettingWindow : MonoBehaviour
 
     public void ClickRuneEnchantBtn(RuneTable _pRNT, int _iSlotIndex)
     {
-        m_LastRemoveRuneTable = _pRNT;
-        m_LastRemoveRuneSettingSlotArrayIndex = _iSlotIndex;
         Main.m_EnchantRuneWindow.OpenWindow(m_TargetCharInvenData, m_CurSettingRuneSlot[_iSlotIndex]);
     }
 
